@@ -1,0 +1,10 @@
+using Holoville.HOTween;
+
+
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class CotuongPlayerUI
+{
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Test-only object. It stays active only when a Flag exists at Awake time and its IsTest is true.
+/// </summary>
+public class DisableTestObjec : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Awake()
+    {
+        Flag ins = FindObjectOfType<Flag>() as Flag;
+        if (ins == null)
+        {
+            this.gameObject.SetActive(false);
+        }
+        else
+        {
+            Debug.Log("Is Test " + ins.IsTest);
+            this.gameObject.SetActive(ins.IsTest);
+        }
+    }
+
+}

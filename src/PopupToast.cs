@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class PopupToast : PopupBase {
+    public static PopupToast instance;
+    public UILabel lblContent;
+    public UISprite Background;
+    private int MAX_LETTER = 50;
+	
+	public static void Show(string message){
+        if (instance == null) {
+			GameObject popup = GameController.CreatePopup("PopupToast");
+			instance = popup.GetComponent<PopupToast>();
+        }
+        instance.Init(message);
+    }
+
+    /// <summary>
+    /// Each Show schedules another Hide after 3 seconds, and earlier pending Hides are not
+    /// cancelled.
+    /// </summary>
+    private void Init(string message) {
+        gameObject.SetActive(true);
+		lblContent.text = message;
+		Invoke ("Hide",3f);
+    }
+
+	public override void Hide ()
+	{
+		base.Hide ();
+	}
+}
