@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Facebook.MiniJSON;
 using ExitGames.Client.Photon;
 using LitJson;
 /// <summary>

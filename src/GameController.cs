@@ -1,5 +1,4 @@
 using AdminCMS.Common;
-using AdminCMS.Models;
 using Assets.Kp.References;
 using Assets.Kp.Shop;
 using ExitGames.Client.Photon;
@@ -9,7 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using XD;
 
 [Serializable]
 public class GameController : MonoBehaviour

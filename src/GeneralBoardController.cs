@@ -1,6 +1,5 @@
 using LitJson;
 using UnityEngine;
-using Facebook.MiniJSON;
 using Holoville.HOTween;
 using Photon.LoadBalancing.KpServer;
 

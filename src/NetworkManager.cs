@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LoadBalancing;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using ArrayList = System.Collections.ArrayList;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Utils;
 using Facebook.Unity;
 
 public class PanelGeneral : MonoBehaviour {

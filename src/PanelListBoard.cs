@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Utils;
 using System.Collections.Generic;
 
 ///

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Utils;
 using Facebook.Unity;
 using LitJson;
 using System.Collections.Generic;

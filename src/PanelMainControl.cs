@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 public class PanelMainControl : MonoBehaviour {
 	public PanelListGame pnMainGame;

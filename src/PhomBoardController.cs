@@ -2,9 +2,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using ExitGames.Client.Photon;
 
 /// <summary>

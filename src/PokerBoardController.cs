@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
-using ExitGames.Client.Photon.Chat;
 using Const = PokerClient;
 
 public class PokerBoardController : BaseBoardController

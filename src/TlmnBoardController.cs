@@ -1,6 +1,4 @@
 using Facebook.Unity;
-using Photon.LoadBalancing.GameServer;
-using Photon.LoadBalancing.Operations;
 using UnityEngine;
 using System;
 using System.Collections;

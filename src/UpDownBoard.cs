@@ -7,11 +7,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Photon.LoadBalancing.KpServer.Games;
 using SimpleJSON;
-using RCUtils;
-using RCUtils.Popup.Toast;
-using RCUtils.Popup.Loading;
 
-using KpUtils;
 
 public class UpDownBoard : MonoBehaviour, IGame
 {

@@ -2,7 +2,6 @@ using Photon.LoadBalancing.KpServer.Games;
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
-using RCUtils.Popup.Loading;
 
 public class UpDownHistory : MonoBehaviour 
 {

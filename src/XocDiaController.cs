@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
 using ExitGames.Client.Photon;
-using KPMiniGame.LoadingProgress;
 using Photon.LoadBalancing.KpServer.Games;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 using System.Collections.Generic;
 using Photon.LoadBalancing.KpServer.BaseMiniGame.Games;
 

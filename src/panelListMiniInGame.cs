@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Utils;
 using Photon.LoadBalancing.KpServer.BaseMiniGame.Games;
 
 public class PanelListMiniInGame : MonoBehaviour

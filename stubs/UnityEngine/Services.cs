@@ -1,0 +1,223 @@
+// Stand-in for Unity's engine services: PlayerPrefs (in memory), Resources (src/Resources/ files
+// as TextAsset, any other path as a placeholder), Debug (standard output), Application, Input
+// (no key pressed), SystemInfo, Handheld, TouchScreenKeyboard, WWW (file:// only, no network),
+// AndroidJavaClass (throws, as off Android), assets and components with no behaviour here
+// (AudioClip, AudioSource, Texture2D, LineRenderer, BoxCollider), and SceneManager.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public static void SetString(string key, string value) { values[key] = value; }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
+        public static void SetInt(string key, int value) { values[key] = value; }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
+        public static void SetFloat(string key, float value) { values[key] = value; }
+        public static float GetFloat(string key, float defaultValue = 0f) { object v; return values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static void DeleteKey(string key) { values.Remove(key); }
+        public static void DeleteAll() { values.Clear(); }
+        public static void Save() { }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+    }
+
+    public class AudioClip : Object { }
+    public class Texture : Object { public int width, height; }
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Collider : Component { public bool enabled = true; }
+    public class BoxCollider : Collider { public Vector3 size, center; }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop, mute;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip) { }
+    }
+
+    public class LineRenderer : Component
+    {
+        readonly List<Vector3> points = new List<Vector3>();
+        public bool enabled = true;
+        public int positionCount { get { return points.Count; } set { while (points.Count < value) points.Add(Vector3.zero); points.RemoveRange(value, points.Count - value); } }
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetPosition(int index, Vector3 position) { points[index] = position; }
+        public Vector3 GetPosition(int index) { return points[index]; }
+    }
+
+    public static class Resources
+    {
+        internal static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path, Type type)
+        {
+            string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
+            string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            string name = Path.GetFileName(path);
+            if (file != null && !type.IsAssignableFrom(typeof(GameObject)))
+                return new TextAsset { name = name, text = File.ReadAllText(file) };
+            if (type == typeof(Object) || type == typeof(GameObject))
+            {
+                var prefab = new GameObject(name) { placeholder = true, asset = true };
+                return prefab;
+            }
+            var placeholder = (Object)Activator.CreateInstance(type, true);
+            placeholder.name = name;
+            return placeholder;
+        }
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return true; } }
+        public static void Log(object message) { Write("", message); }
+        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+        public static void LogException(Exception exception) { Write("Exception: ", exception); }
+        static void Write(string kind, object message)
+        {
+            Console.Out.WriteLine(kind + message);
+        }
+    }
+
+    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor, LinuxPlayer }
+
+    public static class Application
+    {
+        internal static bool quitting;
+        /// <summary>Not a Unity member: true once Quit has been called; the host stops its frames then.</summary>
+        public static bool isQuitting { get { return quitting; } }
+        public static int targetFrameRate { get; set; }
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static string persistentDataPath { get { return Path.GetTempPath(); } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isEditor { get { return false; } }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void Quit() { quitting = true; Debug.Log("Application.Quit"); }
+    }
+
+    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+
+    public static class Input
+    {
+        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return "device-0000"; } }
+        public static string deviceModel { get { return "Stand-in"; } }
+    }
+
+    public static class Handheld
+    {
+        public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
+    }
+
+    public enum TouchScreenKeyboardType { Default }
+    public class TouchScreenKeyboard
+    {
+        public string text = "";
+        public bool active, done;
+        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return new TouchScreenKeyboard { text = text }; }
+    }
+
+    /// <summary>Reads file:// addresses; anything else fails with an error, as there is no network.</summary>
+    public class WWW : IDisposable
+    {
+        public readonly string url;
+        public string text { get; private set; }
+        public byte[] bytes { get; private set; }
+        public string error { get; private set; }
+        public bool isDone { get { return true; } }
+        public Texture2D texture { get { return error == null ? new Texture2D(2, 2) : null; } }
+
+        public WWW(string url)
+        {
+            this.url = url;
+            try
+            {
+                if (!url.StartsWith("file://")) throw new IOException("no network");
+                bytes = File.ReadAllBytes(url.Substring("file://".Length));
+                text = System.Text.Encoding.UTF8.GetString(bytes);
+            }
+            catch (Exception e)
+            {
+                error = "Cannot connect to destination host: " + e.Message;
+                text = "";
+                bytes = new byte[0];
+            }
+        }
+        public void Dispose() { }
+    }
+
+    /// <summary>Off Android there is no Java class to reach: throws, as Unity does.</summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
+        public T Call<T>(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
+        public void Call(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
+        public T Get<T>(string fieldName) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
+        public T GetStatic<T>(string fieldName) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
+        public void Dispose() { }
+    }
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        static string active = "";
+
+        /// <summary>Not a Unity member: the host registers what loading a scene of that name builds.</summary>
+        public static void Register(string name, Action build) { builders[name] = build; }
+
+        public static Scene GetActiveScene() { return new Scene { name = active }; }
+
+        /// <summary>Destroys every object, then builds the scene anew.</summary>
+        public static void LoadScene(string name)
+        {
+            Engine.DestroyAll();
+            active = name;
+            builders[name]();
+        }
+    }
+}

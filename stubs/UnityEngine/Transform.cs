@@ -1,0 +1,116 @@
+// Stand-in for Unity's Transform: the parent/child tree with local and world placement.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentValue;
+        public Vector3 localPosition;
+        public Vector3 localScale = Vector3.one;
+        public Quaternion localRotation = Quaternion.identity;
+
+        public Transform parent { get { return parentValue; } set { SetParent(value); } }
+        public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
+        public int childCount { get { return children.Count; } }
+
+        public void SetParent(Transform value) { SetParent(value, true); }
+        public void SetParent(Transform value, bool worldPositionStays)
+        {
+            if (value == parentValue) return;
+            Vector3 world = position;
+            bool wasActive = gameObject.activeInHierarchy;
+            if (parentValue != null) parentValue.children.Remove(this);
+            else Engine.roots.Remove(gameObject);
+            parentValue = value;
+            if (value != null) value.children.Add(this);
+            else if (!gameObject.destroyed) Engine.roots.Add(gameObject);
+            if (worldPositionStays) position = world;
+            bool isActive = gameObject.activeInHierarchy;
+            if (isActive && !wasActive) Engine.Activate(gameObject);
+            else if (wasActive && !isActive)
+                foreach (Behaviour b in Engine.LiveBehaviours(gameObject, true)) b.Disabled();
+        }
+
+        public Vector3 position
+        {
+            get
+            {
+                Vector3 p = localPosition;
+                for (Transform t = parentValue; t != null; t = t.parentValue)
+                    p = t.localRotation * Vector3.Scale(p, t.localScale) + t.localPosition;
+                return p;
+            }
+            set
+            {
+                if (parentValue == null) { localPosition = value; return; }
+                Vector3 p = Quaternion.Inverse(parentValue.rotation) * (value - parentValue.position);
+                Vector3 s = parentValue.lossyScale;
+                localPosition = new Vector3(s.x == 0 ? 0 : p.x / s.x, s.y == 0 ? 0 : p.y / s.y, s.z == 0 ? 0 : p.z / s.z);
+            }
+        }
+        public Vector3 lossyScale
+        {
+            get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+            set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+        public void Translate(Vector3 translation) { localPosition += translation; }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+
+        internal void CopyPlacement(Transform from)
+        {
+            localPosition = from.localPosition;
+            localScale = from.localScale;
+            localRotation = from.localRotation;
+        }
+
+        public Transform GetChild(int index) { return children[index]; }
+        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
+        public void SetSiblingIndex(int index)
+        {
+            if (parentValue == null) return;
+            parentValue.children.Remove(this);
+            parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this);
+        }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public bool IsChildOf(Transform other)
+        {
+            for (Transform t = this; t != null; t = t.parentValue) if (t == other) return true;
+            return false;
+        }
+        public void DetachChildren() { foreach (Transform child in children.ToList()) child.SetParent(null); }
+
+        /// <summary>Finds a child by name or by a path of names; a placeholder grows the child it lacks.</summary>
+        public Transform Find(string name)
+        {
+            Transform t = this;
+            foreach (string part in name.Split('/'))
+            {
+                Transform next = t.children.FirstOrDefault(c => c.name == part);
+                if (next == null && t.gameObject.placeholder)
+                {
+                    var go = new GameObject(part) { placeholder = true };
+                    go.transform.SetParent(t, false);
+                    next = go.transform;
+                }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+        public Transform FindChild(string name) { return Find(name); }
+
+        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+    }
+}
