@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void SlderCallBack(long value);
 
 public class CCreateBoardSlider : MonoBehaviour {
 	public UILabel lblValue;

@@ -6,3 +6,5 @@ public delegate void RemoveItem(int id);
 /// The value is a long, so slider amounts beyond the int range pass through without narrowing.
 /// </summary>
 public delegate void SlderCallBack(long value);
+
+public delegate void EndCallback();

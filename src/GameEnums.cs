@@ -5,11 +5,169 @@ using System;
 /// order. Inserting or reordering a member shifts every value after it. The first member is also
 /// what an unset field holds.
 /// </summary>
+public enum BacayType
+{
+}
+
+public enum BetType
+{
+    TAI,
+    XIU,
+}
+
+public enum BoardSettingCode
+{
+    BET,
+    MAX_PLAYER,
+}
+
+/// <summary>
+/// READY is 0: a board that is waiting for its players to be ready.
+/// </summary>
+public enum BoardStatus
+{
+    READY,
+    PLAYING,
+    FINISHED,
+}
+
+public enum CardColor
+{
+    RED,
+    BLACK,
+}
+
+/// <summary>
+/// ACE is 0 and KING is 12, as CCard computes a rank from a server value.
+/// </summary>
+public enum CardRank
+{
+    ACE,
+    TWO,
+    THREE,
+    FOUR,
+    FIVE,
+    SIX,
+    SEVEN,
+    EIGHT,
+    NINE,
+    TEN,
+    JACK,
+    QUEEN,
+    KING,
+}
+
+/// <summary>
+/// Same numbering as CardRank, as CardMiniPoker computes it.
+/// </summary>
+public enum CardRankMiniPoker
+{
+    ACE,
+    TWO,
+    THREE,
+    FOUR,
+    FIVE,
+    SIX,
+    SEVEN,
+    EIGHT,
+    NINE,
+    TEN,
+    JACK,
+    QUEEN,
+    KING,
+}
+
+public enum CardSuit
+{
+    SPADE,
+    CLUB,
+    DIAMOND,
+    HEART,
+}
+
+public enum CardSuitMiniPoker
+{
+    SPADE,
+    CLUB,
+    DIAMOND,
+    HEART,
+}
+
+/// <summary>
+/// The states below SPECIAL compare the hands row by row.
+/// </summary>
+public enum CompareState
+{
+    COMPARE,
+    SPECIAL,
+    KNOCK,
+}
+
+public enum CurrentStateChat
+{
+    LOBBY,
+}
+
+/// <summary>
+/// The main games first, in the order of the lobby tiles; TOM_CUA_CA is 11 and UP_DOWN 13, as
+/// their controllers send them.
+/// </summary>
+public enum GameCode
+{
+    NONE,
+    BA_CAY,
+    TIEN_LEN_MIEN_NAM,
+    SAM,
+    PHOM,
+    POKER,
+    XOC_DIA,
+    MAU_BINH,
+    SLOT_MACHINE,
+    TAI_XIU,
+    MINI_POKER,
+    TOM_CUA_CA,
+    LO_DE,
+    UP_DOWN,
+    MENU_GAME,
+}
+
+public enum GiftInBoardCode
+{
+    BEER,
+    BEAR,
+    CANDY,
+    COFFEE,
+    CIGARETTE,
+    GRENADE,
+    ROSE,
+}
+
+public enum InviteToPlayType
+{
+}
+
 public enum LoginType
 {
     NORMAL,
     FACEBOOK,
     QUICK,
+}
+
+/// <summary>
+/// The values rise with the strength of a row, so rows compare by value.
+/// </summary>
+public enum MauBinhCardType
+{
+    NONE,
+    HIGH_CARD,
+    PAIR,
+    TWO_PAIRS,
+    THREE_OF_A_KIND,
+    STRAIGHT,
+    FLUSH,
+    FULL_HOUSE,
+    FOUR_OF_A_KIND,
+    STRAIGHT_FLUSH,
 }
 
 public enum MauBinhKnockType
@@ -393,4 +551,28 @@ public enum status_run
     PlayerCard,
     BoardCard,
     InvitePlayer,
+}
+
+/// <summary>
+/// The phases of a Xoc Dia round, in the order they run.
+/// </summary>
+public enum XocDiaState
+{
+    Empty,
+    PreShakeDish,
+    ShakeDish,
+    PostShakeDish,
+    PreBet,
+    Bet,
+    PostBet,
+    PreDealerSellSlot,
+    DealerSellSlot,
+    PostDealerSellSlot,
+    PreOpenDish,
+    OpenDish,
+    PostOpenDish,
+    PreMatchResult,
+    MatchResult,
+    PostMatchResult,
+    EndMatch,
 }

@@ -9,7 +9,7 @@ public class KeyBackAndroid : MonoBehaviour
 	void Update ()
 	{
 		if (Input.GetKeyDown (KeyCode.Escape)) {
-			if (GameController.Instance.checkAllPopupClose ()) {
+			if (!GameController.Instance.checkAllPopupClose ()) {
 				GameController.Instance.closeAllPopup ();
 			} else {
 				switch (GameController.CurrentScreen) {

@@ -40,7 +40,7 @@ public class NetworkController : MonoBehaviour {
 				SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 			};
 			EndCallback noClick = delegate() {
-				MainApplication.getInst().quitApp();
+				MainApplication.Instance.quitApp();
 			};
 			string contentMsg = Config.GetText("TXT_DISCONNECT");
 			Debug.Log("TXT_DISCONNECT");

@@ -3,7 +3,6 @@ using System.Collections;
 using Facebook.Unity;
 using System.Collections.Generic;
 
-public enum status_run { PlayerCard, BoardCard, BtPlayCard, BtAutoPlayCard, InvitePlayer };
 public class PokerTutorial : MonoBehaviour
 {
     public GameObject[] Tutorials;

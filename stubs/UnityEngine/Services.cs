@@ -80,6 +80,7 @@ namespace UnityEngine
             if (type == typeof(Object) || type == typeof(GameObject))
             {
                 var prefab = new GameObject(name) { placeholder = true, asset = true };
+                Engine.roots.Remove(prefab);
                 return prefab;
             }
             var placeholder = (Object)Activator.CreateInstance(type, true);

@@ -1,0 +1,6 @@
+/// <summary>
+/// A phone network operator.
+/// </summary>
+public class CTelCo
+{
+}
