@@ -15,12 +15,11 @@ public class AppUtils
     }
 
     /// <summary>
-    /// The whole amount, or when full is false a short one (1.5M), with the prefix before it and
-    /// the unit after it.
+    /// The whole amount, or in short form (1.5M), with the prefix before it and the unit after it.
     /// </summary>
-    public static string FormatMoney(long money, bool full = false, string unit = "", string prefix = "")
+    public static string FormatMoney(long money, bool isShortForm = false, string unit = "", string prefix = "")
     {
-        string text = full ? Format(money) : FormatMoneyCompress(money);
+        string text = isShortForm ? FormatMoneyCompress(money) : Format(money);
         return prefix + text + (string.IsNullOrEmpty(unit) ? string.Empty : " " + unit);
     }
 

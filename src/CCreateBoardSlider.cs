@@ -35,7 +35,7 @@ public class CCreateBoardSlider : MonoBehaviour {
 	/// <summary>
 	/// data must not be empty, because data[0] is read before the Count check.
 	/// </summary>
-	public void show(List<int> data, SlderCallBack callback){
+	public void show(List<int> data, SlderCallBack callback = null){
 		ListData = data;
 		Slider.numberOfSteps = data.Count;
 		this.gameObject.SetActive (true);

@@ -25,7 +25,7 @@ public class CotuongPlayer : BasePlayerController
     }
     public void onEnd()
     {
-        mTotalTimerScript.stopTimer();
+        mTotalTimerScript.StopTimer();
     }
 
     public void onExit()

@@ -126,9 +126,9 @@ public class GameController : MonoBehaviour
         GameController.GiftInBoardPrice = (int)operation_response[(byte)2];
         var jsonConfig = operation_response[(byte)3].ToString();
         Config.DataConfig = JsonMapper.ToObject<ConfigData>(jsonConfig);
-        var data = operation_response[(byte)4].ToString();
-        Debug.Log(data);
-        BoardConfig.GameTableConfigs = JsonMapper.ToObject<Dictionary<string, List<int>>>(data);
+        var tableData = operation_response[(byte)4].ToString();
+        Debug.Log(tableData);
+        BoardConfig.GameTableConfigs = JsonMapper.ToObject<Dictionary<string, List<int>>>(tableData);
         if (operation_response.Parameters.Keys.Contains((byte)5))
         {
             var chargeListJson = operation_response[(byte)5].ToString();

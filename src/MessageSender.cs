@@ -69,7 +69,7 @@ public class MessageSender : MonoBehaviour {
 		msg[2] = username;
 		// Only a Normal login hashes the password, as the MD5 of password followed by username;
 		// other login types pass the password field through unchanged.
-		msg[3] =  (login_type == LoginType.Normal) ? Utils.Md5(password + username) : password;
+		msg[3] =  (login_type == LoginType.NORMAL) ? Utils.Md5(password + username) : password;
 		msg[4] = version;
 		msg[5] = os;
 		msg[6] = device_id;

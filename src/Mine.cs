@@ -68,7 +68,7 @@ public class Mine
     /// <summary>
     /// The server's balance update; the reason tells what changed it.
     /// </summary>
-    public static void setBalance(long zen, long gold, int reason)
+    public static void setBalance(long zen, long gold, int reason = 0)
     {
         Zen = zen;
         Gold = gold;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Assets.Kp.References;
 
 /// <summary>
 /// Top-up popup with tabs for phone card, SMS, rate table and in-app purchase, plus paged top-up

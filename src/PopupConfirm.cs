@@ -21,7 +21,7 @@ public class PopupConfirm : PopupBase {
     protected EndCallback ActionWhenOk;
     protected EndCallback ActionWhenCancel;
 
-    public static void Show(string message, EndCallback action_ok, EndCallback action_cancel, bool show_CancelBtn = true) {
+    public static void Show(string message, EndCallback action_ok = null, EndCallback action_cancel = null, bool show_CancelBtn = true) {
         if (instance == null) {
             var go = GameController.CreatePopup("PopupConfirm");
             instance = go.GetComponent<PopupConfirm>();

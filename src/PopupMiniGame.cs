@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games;
+using Photon.LoadBalancing.KpServer.BaseMiniGame.Games;
 using System.Text.RegularExpressions;
 
 public class PopupMiniGame : PopupBase {

@@ -80,7 +80,7 @@ public class PopupUserInfos : PopupBase
 		onTabHeaderClick (0);
 		Inited = true;
 
-		if (GameController.LoginType == LoginType.EMAIL) {
+		if (GameController.LoginType == LoginType.NORMAL) {
 			BtnChangePass.gameObject.SetActive (true);
 		} else {
 			BtnChangePass.gameObject.SetActive (false);

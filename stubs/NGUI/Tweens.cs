@@ -112,7 +112,12 @@ public abstract class UITweener : MonoBehaviour
 public class TweenPosition : UITweener
 {
     public Vector3 from, to;
-    public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
+    public bool worldSpace;
+    public Vector3 value
+    {
+        get { return worldSpace ? transform.position : transform.localPosition; }
+        set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
+    }
     protected override void OnUpdate(float f, bool isFinished) { value = Vector3.LerpUnclamped(from, to, f); }
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
@@ -178,10 +183,20 @@ public class UIGrid : MonoBehaviour
     public float cellWidth = 200f, cellHeight = 200f;
     public int maxPerLine;
     public bool hideInactive, repositionNow;
+    public Comparison<Transform> onCustomSort;
+
+    public bool RemoveChild(Transform t)
+    {
+        if (t.parent != transform) return false;
+        t.SetParent(null);
+        return true;
+    }
 
     public List<Transform> GetChildList()
     {
-        return transform.Cast<Transform>().Where(t => !hideInactive || t.gameObject.activeSelf).ToList();
+        List<Transform> list = transform.Cast<Transform>().Where(t => !hideInactive || t.gameObject.activeSelf).ToList();
+        if (onCustomSort != null) list.Sort(onCustomSort);
+        return list;
     }
 
     /// <summary>Lays the children out in order on the grid's cells.</summary>
@@ -295,7 +310,7 @@ public static class NGUITools
 public static class NGUIText
 {
     /// <summary>Reads an RRGGBB colour at that offset of the text.</summary>
-    public static Color ParseColor(string text, int offset)
+    public static Color ParseColor(string text, int offset = 0)
     {
         Func<int, float> part = i => Convert.ToInt32(text.Substring(offset + i, 2), 16) / 255f;
         return new Color(part(0), part(2), part(4));

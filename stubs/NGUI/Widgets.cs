@@ -12,6 +12,10 @@ public class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
+    public class AnchorPoint { public int absolute; }
+    public AnchorPoint bottomAnchor = new AnchorPoint(), topAnchor = new AnchorPoint();
+    public void UpdateAnchors() { }
+    public void MakePixelPerfect() { }
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
     public Color color = Color.white;
     public int width = 100, height = 100, depth;
@@ -41,7 +45,6 @@ public class UISprite : UIWidget
 {
     public string spriteName = "";
     public float fillAmount = 1f;
-    public void MakePixelPerfect() { }
 }
 
 public class UITexture : UIWidget
@@ -95,12 +98,13 @@ public class UIToggle : MonoBehaviour
     void Awake() { all.Add(this); }
     void OnDestroy() { all.Remove(this); }
 
-    public void Set(bool value)
+    public void Set(bool value, bool notify = true)
     {
         if (value == state) return;
         state = value;
         if (value && group != 0)
-            foreach (UIToggle other in all.Where(t => t != this && t.group == group && t.state).ToList()) other.Set(false);
+            foreach (UIToggle other in all.Where(t => t != this && t.group == group && t.state).ToList()) other.Set(false, notify);
+        if (!notify) return;
         UIToggle previous = current;
         current = this;
         EventDelegate.Execute(onChange);
@@ -120,6 +124,7 @@ public class UIInput : MonoBehaviour
     public int characterLimit;
     public InputType inputType;
     public string defaultText = "";
+    public Color activeTextColor = Color.white;
     public bool isSelected;
     string text = "";
 
@@ -198,6 +203,7 @@ public class UIProgressBar : UIWidgetContainer
         }
     }
     public float sliderValue { get { return value; } set { this.value = value; } }
+    public void ForceUpdate() { }
 }
 
 public class UIWidgetContainer : MonoBehaviour { }
@@ -206,7 +212,7 @@ public class UISlider : UIProgressBar { }
 
 public class UIPanel : UIRect
 {
-    public int depth;
+    public int depth, sortingOrder;
     public Vector2 clipOffset;
     public void Refresh() { }
 }

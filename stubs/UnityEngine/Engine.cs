@@ -186,7 +186,7 @@ namespace UnityEngine
         }
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) return false;
             return f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
         }
 

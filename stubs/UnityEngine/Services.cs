@@ -58,6 +58,9 @@ namespace UnityEngine
     {
         readonly List<Vector3> points = new List<Vector3>();
         public bool enabled = true;
+        public Color startColor = Color.white, endColor = Color.white;
+        public int sortingOrder;
+        public void SetPositions(Vector3[] positions) { points.Clear(); points.AddRange(positions); }
         public int positionCount { get { return points.Count; } set { while (points.Count < value) points.Add(Vector3.zero); points.RemoveRange(value, points.Count - value); } }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }

@@ -44,13 +44,7 @@ namespace UnityEngine
                     p = t.localRotation * Vector3.Scale(p, t.localScale) + t.localPosition;
                 return p;
             }
-            set
-            {
-                if (parentValue == null) { localPosition = value; return; }
-                Vector3 p = Quaternion.Inverse(parentValue.rotation) * (value - parentValue.position);
-                Vector3 s = parentValue.lossyScale;
-                localPosition = new Vector3(s.x == 0 ? 0 : p.x / s.x, s.y == 0 ? 0 : p.y / s.y, s.z == 0 ? 0 : p.z / s.z);
-            }
+            set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
         }
         public Vector3 lossyScale
         {
@@ -64,6 +58,12 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            Vector3 p = Quaternion.Inverse(rotation) * (point - position);
+            Vector3 s = lossyScale;
+            return new Vector3(s.x == 0 ? 0 : p.x / s.x, s.y == 0 ? 0 : p.y / s.y, s.z == 0 ? 0 : p.z / s.z);
+        }
         public void Translate(Vector3 translation) { localPosition += translation; }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 

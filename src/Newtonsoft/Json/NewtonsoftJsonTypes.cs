@@ -107,6 +107,10 @@ namespace Newtonsoft.Json
 
 namespace Newtonsoft.Json.Converters
 {
+    internal interface IXmlNode
+    {
+    }
+
     internal interface IXmlDeclaration : IXmlNode
     {
         string Version { get; }
@@ -134,7 +138,15 @@ namespace Newtonsoft.Json.Converters
 
 namespace Newtonsoft.Json.ObservableSupport
 {
+    public class AddingNewEventArgs : EventArgs
+    {
+    }
+
     public delegate void AddingNewEventHandler(object sender, AddingNewEventArgs e);
+
+    public delegate void NotifyCollectionChangedEventHandler(object sender, EventArgs e);
+
+    public delegate void PropertyChangingEventHandler(object sender, EventArgs e);
 
     public interface INotifyCollectionChanged
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Countdown in whole seconds. It runs only while Check is true and stops itself once Total reaches
 /// 0 or below.
 /// </summary>
-public class TotalTime : MonoBehaviour
+public class TotalTimer : MonoBehaviour
 {
 
 

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// A board of the board list; a click joins it.
+/// </summary>
+public class BoardItem : MonoBehaviour
+{
+    public UILabel lblName;
+    public UILabel lblBet;
+    public UILabel lblPlayers;
+    public CBoard Board { get; private set; }
+    private EndCallback onClick;
+
+    public void init(CBoard board, EndCallback callback)
+    {
+        Board = board;
+        onClick = callback;
+        lblName.text = board.Name;
+        lblBet.text = AppUtils.FormatMoney(board.MoneyRequire, true, NameTypeMoney.Get(board.BetMoneyType));
+        lblPlayers.text = string.Format("{0}/{1}", board.NumPlayer, board.MaxPlayer);
+    }
+
+    public void OnClick()
+    {
+        if (onClick != null)
+            onClick();
+    }
+}

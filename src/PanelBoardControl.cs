@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The board-list screen of a game: its name and its boards.
+/// </summary>
+public class PanelBoardControl : MonoBehaviour
+{
+    public PanelListBoard PanelListBoard;
+    public UILabel lblGameName;
+    public GameCode GameCode { get; private set; }
+
+    public void ShowListBoard(List<CBoard> list_boards)
+    {
+        gameObject.SetActive(true);
+        PanelListBoard.Show(list_boards);
+    }
+
+    public void SetGameCode(GameCode game_code, string game_name)
+    {
+        GameCode = game_code;
+        lblGameName.text = game_name;
+    }
+}

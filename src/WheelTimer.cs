@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The lucky wheel's countdown in the lobby.
+/// </summary>
+public class WheelTimer : MonoBehaviour
+{
+}
