@@ -4,7 +4,7 @@ using ExitGames.Client.Photon;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using ArrayList = System.Collections.ArrayList;
 
-public class NetworkManager : Photon.PunBehaviour {
+public class NetworkManager : Photon.PunBehaviour, IPhotonPeerListener {
 	/// <summary>
 	/// Chooses the host used by _masterIP; any value not listed falls back to 127.0.0.1.
 	/// </summary>
@@ -51,6 +51,7 @@ public class NetworkManager : Photon.PunBehaviour {
 	void Awake()
 	{
 		Instance = this;
+		PhotonNetwork.networkingPeer.Listener = this;
 		// Scenes are loaded by the client itself, not synced through the master client.
 		PhotonNetwork.automaticallySyncScene = false;
 	}
@@ -94,6 +95,27 @@ public class NetworkManager : Photon.PunBehaviour {
 		} else {
 			MessageParser.parse(operationResponse);
 		}
+	}
+
+	/*
+	 * Once connected the handler that Connect was given runs (the log-in). A connection lost
+	 * while logged in reconnects; after a log-in elsewhere (431) the scene is reloaded instead.
+	*/
+	public void OnStatusChanged(StatusCode statusCode)
+	{
+		IsConnecting = false;
+		if (statusCode == StatusCode.Connect) {
+			if (onJoinedRoom != null)
+				onJoinedRoom();
+		} else if (NetworkController.isLoggedByAnother) {
+			NetworkController.Instance.ReloadScene();
+		} else if (GameController.IsLogin && !GameController.IsLogout) {
+			NetworkController.Instance.Reconnect();
+		}
+	}
+
+	public void OnEvent(EventData eventData)
+	{
 	}
 
 	/*
