@@ -1,8 +1,6 @@
 // The start: does the engine's part and no more. The scene builder creates the scene's root
 // objects, one per root script, as the scene file would hold them; Main loads the scene and runs
 // frames until Application.Quit() is called or the time limit passes.
-using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -16,8 +14,8 @@ public static class Scene
     /// </summary>
     public static readonly string[] RootScripts =
     {
-        "PopupManager", "SoundController", "MainApplication", "NetworkManager", "NetworkController",
-        "MiniGameManager", "GameController", "KeyBackAndroid",
+        "PopupManager", "GameController", "SoundController", "MainApplication", "NetworkManager",
+        "NetworkController", "MiniGameManager", "KeyBackAndroid", "CotuongBoardController",
     };
 
     /// <summary>Registers the scene with the engine; loading it builds the root objects.</summary>
@@ -34,18 +32,39 @@ public static class Scene
 
     static void Build()
     {
-        var game = typeof(GameObject).Assembly;
+        var game = typeof(GameController).Assembly;
         foreach (string script in RootScripts)
         {
-            Type type = game.GetType(script);
-            if (type == null)
-            {
-                Debug.LogWarning("Scene: " + script + " is not in the build yet");
-                continue;
-            }
-            Engine.Placeholder(script).AddComponent(type);
+            GameObject root = Engine.Placeholder(script);
+            // The root starts inactive so that the scene's layout is in place before its Awake.
+            root.SetActive(false);
+            Component c = root.AddComponent(game.GetType(script));
+            if (c is GameController gc)
+                Arrange(gc);
+            root.SetActive(true);
         }
         Engine.Frame();
+    }
+
+    /// <summary>
+    /// The scene's layout under GameController: the screens in the out-of-board container, the
+    /// boards (hidden until a board is joined) in the in-board container.
+    /// </summary>
+    static void Arrange(GameController gc)
+    {
+        foreach (var field in typeof(GameController).GetFields())
+        {
+            var c = field.GetValue(gc) as MonoBehaviour;
+            if (c == null || c.transform.parent != gc.transform)
+                continue;
+            if (c is BaseBoardController || c is GeneralBoardController)
+            {
+                c.transform.SetParent(gc.inBoardContainer.transform, false);
+                c.gameObject.SetActive(false);
+            }
+            else if (c.GetType().Name.StartsWith("Panel"))
+                c.transform.SetParent(gc.outBoardContainer.transform, false);
+        }
     }
 }
 
@@ -55,6 +74,7 @@ public static class Program
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture) : 10f;
         Scene.Load();
+        Debug.Log("Screen: " + GameController.CurrentScreen);
         while (!Application.isQuitting && Time.time < seconds)
             Engine.Frame();
         Debug.Log(string.Format("Stopped after {0:F1} s of game time", Time.time));

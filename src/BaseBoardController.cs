@@ -503,7 +503,7 @@ public class BaseBoardController : MonoBehaviour
     /// <summary>
     /// Stops all timers first, so a time of 0 just clears every timer.
     /// </summary>
-    protected void doStartTurnTimer(BasePlayerController turn_player, int time)
+    protected void doStartTurnTimer(BasePlayerController turn_player = null, int time = 0)
     {
         for (int i = 0; i < ListPlayerIds.Count; i++)
         {

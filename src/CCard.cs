@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CCard
 {
-    public CCard(GameCode game_id, int value, int index)
+    public CCard(GameCode game_id, int value, int index = 0)
     {
         Value = value;
         this.Index = index;

@@ -61,7 +61,7 @@ public class CardItemController : MonoBehaviour
 		}	
 	}
 
-	public void onOpenCard(float duration, float delay = 0f) {
+	public void onOpenCard(float duration = 0.15f, float delay = 0f) {
 		if (this.Opened) {
 			return;
 		}
@@ -73,7 +73,7 @@ public class CardItemController : MonoBehaviour
 		}
 	}
 
-    public void onCloseCard(float duration)
+    public void onCloseCard(float duration = 0.2f)
     {
         if (this.Closed) {
 			return;

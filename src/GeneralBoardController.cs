@@ -144,7 +144,7 @@ public class GeneralBoardController : MonoBehaviour
     {
         // Leaving before the hand starts as a seated player needs a confirm outside POKER; viewers
         // or a running hand send exit with false right away.
-        GameBoard board = GameController.CurrentBoard;
+        BaseBoardController board = GameController.CurrentBoard;
 
         if (board.Status == 0 && Mine.Status != PlayerStatus.VIEWING)
         {//Bàn chưa diễn ra & người chơi là player

@@ -415,7 +415,7 @@ public class MauBinhBoardController : BaseBoardController
                 {
                     // If the local hand was never marked done before time ran out, the current
                     // order is submitted.
-                    if (player.MaubinhPlayerStatus == MauBinhPlayerStatus.UNDEFINED ||
+                    if (player.MaubinhPlayerStatus == MauBinhPlayerStatus.NONE ||
                         player.MaubinhPlayerStatus == MauBinhPlayerStatus.ARRANGEMENT)
                     {
                         Debug.Log("Auto Send!!!");

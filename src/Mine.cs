@@ -74,6 +74,17 @@ public class Mine
         Gold = gold;
     }
 
+    /// <summary>
+    /// The balance of one currency, as a board reports it for the currency it is played in.
+    /// </summary>
+    public static void setBalance(long balance, TypeMoney type)
+    {
+        if (type == TypeMoney.Gold)
+            Gold = balance;
+        else
+            Zen = balance;
+    }
+
     public static void setAlowInvitePlay(bool alow)
     {
         AlowInvitePlay = alow;

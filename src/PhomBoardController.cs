@@ -186,7 +186,7 @@ public class PhomBoardController : BaseBoardController
                     BasePlayerController player = this.getPlayerByIndex(j);
                     CardItemController card_item_controller = player.ListCardItems[i];
                     card_item_controller.init();
-                    if (player.Id != this.Mine.Id)
+                    if (player.Id != Mine.Id)
                     {
                         card_item_controller.transform.position = player.CardsArea.transform.position;
                     }
@@ -213,7 +213,7 @@ public class PhomBoardController : BaseBoardController
                 player.ListSendCardDatas = null;
                 player.ListMelds = new List<List<CCard>>();
 
-                if (player.Id == this.Mine.Id)
+                if (player.Id == Mine.Id)
                 {
                     // Only the local player's real hand values are sent. Card.Index from setCards
                     // is used as the pool slot, so slots 0..n-1 hold the hand.
@@ -253,7 +253,7 @@ public class PhomBoardController : BaseBoardController
             // local hand is sorted.
             this.StartCoroutine(this.doDealCards(false));
 
-            if (this.Mine.Status != PlayerStatus.VIEWING)
+            if (Mine.Status != PlayerStatus.VIEWING)
             {
                 this.btnSortCards.SetActive(true);
             }
@@ -274,7 +274,7 @@ public class PhomBoardController : BaseBoardController
                     // The local player's discard items sit right after the hand slots (NumCard +
                     // c). Other players' discards take the low slots 0, 1, 2… in order, counted by
                     // CardsGambleCount.
-                    int card_index = player.Id == this.Mine.Id ? (player.NumCard + c) : (player.CardsGambleCount);
+                    int card_index = player.Id == Mine.Id ? (player.NumCard + c) : (player.CardsGambleCount);
                     CardItemController card_item = player.ListCardItems[card_index];
                     card_item.show(card.SpriteName, true);
                     card_item.setDepth(c);
@@ -311,7 +311,7 @@ public class PhomBoardController : BaseBoardController
                             continue;
                         }
 
-                        if (player.Id == this.Mine.Id)
+                        if (player.Id == Mine.Id)
                         {
                             // The local player's taken cards are already in the hand from
                             // setCards, so they are only tinted and tracked. FirstOrDefault gives
@@ -347,7 +347,7 @@ public class PhomBoardController : BaseBoardController
             }
 
             // Only the turn player's own client restores the action buttons, after a short delay.
-            if (this.TurnPlayer.Id != this.Mine.Id)
+            if (this.TurnPlayer.Id != Mine.Id)
             {
                 return;
             }
@@ -409,9 +409,9 @@ public class PhomBoardController : BaseBoardController
         // ReshowMeld is cleared each new game. Meld and discard slot choices later depend on it.
         this.ReshowMeld = false;
 
-        if (this.Mine.Status != PlayerStatus.VIEWING)
+        if (Mine.Status != PlayerStatus.VIEWING)
         {
-            BasePlayerController player = this.getPlayerById(this.Mine.Id);
+            BasePlayerController player = this.getPlayerById(Mine.Id);
             player.gameObject.transform.localPosition = GameConfigs.MinePlayerPositionWhenPlaying[this.GameId];
         }
 
@@ -480,7 +480,7 @@ public class PhomBoardController : BaseBoardController
                 player.ListSendCardDatas = null;
                 player.ListMelds = new List<List<CCard>>();
 
-                if (player.Id == this.Mine.Id)
+                if (player.Id == Mine.Id)
                 {
                     int[] card_values = (int[])operation_response[(byte)3];
                     player.setCards(card_values);
@@ -533,14 +533,14 @@ public class PhomBoardController : BaseBoardController
 
             // The sort button is shown again only for the local turn player after melds are
             // reshown. Otherwise it keeps its current state.
-            if (this.ReshowMeld && this.TurnPlayer.Id == this.Mine.Id)
+            if (this.ReshowMeld && this.TurnPlayer.Id == Mine.Id)
             {
                 this.btnSortCards.SetActive(true);
             }
 
             this.doStartTurnTimer(this.TurnPlayer, turn_time);
 
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 // With no previous discard, as on the first turn, no take or draw buttons are
                 // shown.
@@ -590,7 +590,7 @@ public class PhomBoardController : BaseBoardController
             bool killed_last_round_card = (bool)operation_response[(byte)6];
             this.StartCoroutine(this.onPlayerKillCard(ctn_price, nba_price, killed_last_round_card));
 
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 this.btnGambleCards.gameObject.SetActive(true);
             }
@@ -600,7 +600,7 @@ public class PhomBoardController : BaseBoardController
             int card_value = (int)operation_response[(byte)2];
             this.onPlayerGetNewCard(card_value);
 
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 this.btnGambleCards.gameObject.SetActive(true);
             }
@@ -609,7 +609,7 @@ public class PhomBoardController : BaseBoardController
         {
             int turn_time = (int)operation_response[(byte)2];
             this.doStartTurnTimer(this.TurnPlayer, turn_time);
-            if (this.Mine.Id == this.TurnPlayer.Id)
+            if (Mine.Id == this.TurnPlayer.Id)
             {
                 this.btnSortCards.SetActive(false);
 
@@ -628,7 +628,7 @@ public class PhomBoardController : BaseBoardController
                 this.PrevTurnPlayer = this.getPrevTurnPlayer(this.TurnPlayer);
             }
 
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 this.btnSortCards.SetActive(false);
             }
@@ -650,7 +650,7 @@ public class PhomBoardController : BaseBoardController
         {
             int turn_time = (int)operation_response[(byte)2];
             this.doStartTurnTimer(this.TurnPlayer, turn_time);
-            if (this.Mine.Id == this.TurnPlayer.Id)
+            if (Mine.Id == this.TurnPlayer.Id)
             {
                 int[][] send_card_datas = (int[][])operation_response[(byte)3];
                 this.onSetPlayerSendCards(send_card_datas);
@@ -705,7 +705,7 @@ public class PhomBoardController : BaseBoardController
                     }
                     Vector3 position = player.CardsArea.transform.position;
                     card_item.init();
-                    if (player.Id == this.Mine.Id)
+                    if (player.Id == Mine.Id)
                     {
                         // The local hand is fanned by CardOnHandOffset per slot: slot 3 sits 3
                         // offsets right of CardsArea. Other hands stay stacked.
@@ -728,7 +728,7 @@ public class PhomBoardController : BaseBoardController
                 }
             }
 
-            if (this.Mine.Status != PlayerStatus.VIEWING)
+            if (Mine.Status != PlayerStatus.VIEWING)
             {
                 this.btnSortCards.SetActive(true);
             }
@@ -744,7 +744,7 @@ public class PhomBoardController : BaseBoardController
                     card_item.init();
                     Vector3 position = player.CardsArea.transform.position;
                     card_item.setDepth(i);
-                    if (player.Id == this.Mine.Id)
+                    if (player.Id == Mine.Id)
                     {
                         position += GameConfigs.CardOnHandOffset * i;
                         // Without animation, the zoomed scale of 1.2 is set directly to match what
@@ -758,7 +758,7 @@ public class PhomBoardController : BaseBoardController
                         card_item.gameObject.transform.position = position;
                     }
                 }
-                if (player.Id == this.Mine.Id)
+                if (player.Id == Mine.Id)
                 {
                     player.onSortCards();
                 }
@@ -774,7 +774,7 @@ public class PhomBoardController : BaseBoardController
             return;
 
         PhomPlayerController player = (PhomPlayerController)this.getPlayerById(player_id);
-        if (player.Id == this.Mine.Id)
+        if (player.Id == Mine.Id)
         {
             player.onSelectCards(card_index, this.SubStatus);
         }
@@ -782,14 +782,14 @@ public class PhomBoardController : BaseBoardController
 
     public void onSortCardClick()
     {
-        PhomPlayerController player = (PhomPlayerController)this.getPlayerById(this.Mine.Id);
+        PhomPlayerController player = (PhomPlayerController)this.getPlayerById(Mine.Id);
         player.onSortCards();
         SoundController.play(SoundController.Instance.SortCard);
     }
 
     public void onGambleCardsClick()
     {
-        if (this.TurnPlayer.Id != this.Mine.Id)
+        if (this.TurnPlayer.Id != Mine.Id)
             return;
         
         // If several cards are selected, the last one in hand order is the one sent.
@@ -821,7 +821,7 @@ public class PhomBoardController : BaseBoardController
 
     public void onKillCardClick()
     {   
-        if (this.TurnPlayer.Id != this.Mine.Id)
+        if (this.TurnPlayer.Id != Mine.Id)
             return;
         
         MessageSender.MTurn(new Dictionary<byte, object>
@@ -835,7 +835,7 @@ public class PhomBoardController : BaseBoardController
 
     public void onNewCardClick()
     {
-        if (this.TurnPlayer.Id != this.Mine.Id)
+        if (this.TurnPlayer.Id != Mine.Id)
             return;
         
         MessageSender.MTurn(new Dictionary<byte, object>
@@ -853,7 +853,7 @@ public class PhomBoardController : BaseBoardController
         // offset 2.
         Vector3 position = this.TurnPlayer.CardsArea2.transform.position + GameConfigs.CardOnBoardOffset * this.TurnPlayer.ListGambleCards.Count;
 
-        if (this.TurnPlayer.Id == this.Mine.Id)
+        if (this.TurnPlayer.Id == Mine.Id)
         {
             CCard card = this.TurnPlayer.ListCards.FirstOrDefault(c => c.Value == card_value);
 
@@ -926,7 +926,7 @@ public class PhomBoardController : BaseBoardController
 
         card_item = this.TurnPlayer.ListCardItems[card_index];
         Vector3 to_position = this.TurnPlayer.CardsArea.gameObject.transform.position;
-        if (this.TurnPlayer.Id == this.Mine.Id)
+        if (this.TurnPlayer.Id == Mine.Id)
         {
             this.TurnPlayer.ListCards.Add(card);
             this.TurnPlayer.ListKilledCards.Add(card);
@@ -1017,7 +1017,7 @@ public class PhomBoardController : BaseBoardController
         CardItemController card_item = this.TurnPlayer.ListCardItems[card_index];
         Vector3 position = this.TurnPlayer.CardsArea.gameObject.transform.position;
 
-        if (this.TurnPlayer.Id == this.Mine.Id)
+        if (this.TurnPlayer.Id == Mine.Id)
         {
             this.TurnPlayer.ListCards.Add(card);
             card_item.show(card.SpriteName, false,
@@ -1050,7 +1050,7 @@ public class PhomBoardController : BaseBoardController
     /// <param name="meld_card_values">Meld card values.</param>
     void onSetPlayerShowMelds(int[][] meld_card_values)
     {
-        if (this.TurnPlayer.Id != this.Mine.Id)
+        if (this.TurnPlayer.Id != Mine.Id)
             return;
 
         this.SubStatus = PhomStatus.SET_SHOW_MELD;
@@ -1155,7 +1155,7 @@ public class PhomBoardController : BaseBoardController
 
         Vector3 position = turn_player.CardsArea3.transform.position;
 
-        if (turn_player.Id == this.Mine.Id)
+        if (turn_player.Id == Mine.Id)
         {
             if (!effect)
             {
@@ -1293,7 +1293,7 @@ public class PhomBoardController : BaseBoardController
     /// <param name="send_card_datas">Send card datas.</param>
     void onSetPlayerSendCards(int[][] send_card_datas)
     {
-        if (this.TurnPlayer.Id != this.Mine.Id)
+        if (this.TurnPlayer.Id != Mine.Id)
             return;
 
         this.SubStatus = PhomStatus.SET_SEND_CARD;
@@ -1450,7 +1450,7 @@ public class PhomBoardController : BaseBoardController
             Vector3 to_position = position - GameConfigs.CardOnBoardOffsetY * meld_index
                                            + GameConfigs.CardOnBoardOffset * (meld_index + sending_player.ListMelds[meld_index].Count - 1);
 
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 card = this.TurnPlayer.ListCards.FirstOrDefault(c => c.Value == card_value);
                 card_item = this.TurnPlayer.ListCardItems[card.Index];
@@ -1522,7 +1522,7 @@ public class PhomBoardController : BaseBoardController
 
         // Viewing status is read before the wait, so a status change during the wait does not
         // change whether onWait runs.
-        bool viewing = this.Mine.Status == PlayerStatus.VIEWING;
+        bool viewing = Mine.Status == PlayerStatus.VIEWING;
         yield return new WaitForSeconds(wait_time);
         if (!viewing)
             this.onWait();

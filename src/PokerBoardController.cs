@@ -126,7 +126,7 @@ public class PokerBoardController : BaseBoardController
 				// so the bet display and the stored Bet can differ on reconnect.
 				player.ListCards = null;
 				player.Bet = 0;
-				if(player.Id == this.Mine.Id){
+				if(player.Id == Mine.Id){
 					int[] card_values = (int[])operation_response[Const.Data22];
 					// An empty array means this client holds no hole cards, for example while
 					// viewing, so nothing is dealt for this seat.
@@ -220,7 +220,7 @@ public class PokerBoardController : BaseBoardController
 			// actions.
 			if (this.TurnPlayer.Chip > 0) {
 				
-				if (this.TurnPlayer.Id == this.Mine.Id)
+				if (this.TurnPlayer.Id == Mine.Id)
 				{
 					// On this client's own turn, any pre-set auto choice is applied first. The
 					// auto toggles are then hidden.
@@ -390,7 +390,7 @@ public class PokerBoardController : BaseBoardController
 			int player_id = player.Id;
 			player.ListCards = null ;
 			player.Bet = 0;
-			if(player.Id == this.Mine.Id){
+			if(player.Id == Mine.Id){
 				int[] card_values = (int[])operation_response[Const.Data2];
 				player.setCards(card_values);
 
@@ -457,7 +457,7 @@ public class PokerBoardController : BaseBoardController
 			BasePlayerController player = this.getPlayerById(player_ids[i]);
 			// This client's own cards are already face up, so only other players' cards are
 			// revealed.
-			if(player.Id != this.Mine.Id){
+			if(player.Id != Mine.Id){
 				player.setCards(card_values[i]);
 				foreach(CardItemController card_item in player.ListCardItems){
 					int ci = player.ListCardItems.IndexOf(card_item);
@@ -481,7 +481,7 @@ public class PokerBoardController : BaseBoardController
 		this.doStartTurnTimer(this.TurnPlayer, time_left);
 
 		if (this.TurnPlayer.Chip > 0) {
-			if (this.TurnPlayer.Id == this.Mine.Id) {
+			if (this.TurnPlayer.Id == Mine.Id) {
 				this.TurnBet = (long)operation_response [Const.Data4];
 				ProcessCheckAuto (true,  curent_bet_type);
 				ListButtonController.hideBtAuto ();
@@ -704,7 +704,7 @@ public class PokerBoardController : BaseBoardController
 		this.TurnBet = (long)operation_response[Const.Data4];
 		bool isNewRound = (bool)operation_response[Const.Data5];
 		if (this.TurnPlayer.Chip > 0) {
-			if (this.TurnPlayer.Id == this.Mine.Id) {
+			if (this.TurnPlayer.Id == Mine.Id) {
 				this.ProcessCheckAuto (false,  curent_bet_type);
 				ListButtonController.hideBtAuto ();
 			}else  if (this.curent_bet_type != PokerBetType.ALLIN && this.curent_bet_type != PokerBetType.FOLD){
@@ -973,8 +973,8 @@ public class PokerBoardController : BaseBoardController
 					card_item.onSortCard(sprPos);
 				}				
 			}
-			if(this.Mine.Status != PlayerStatus.VIEWING){
-				this.setPlayerCardType(this.Mine.Id);
+			if(Mine.Status != PlayerStatus.VIEWING){
+				this.setPlayerCardType(Mine.Id);
 			}
 		} else {
 			for(int i = 0; i < this.ListPlayerIds.Count; ++i){
@@ -987,8 +987,8 @@ public class PokerBoardController : BaseBoardController
 					card_item.onSortCardNotEffect(sprPos, sprRot);
 				}
 			}
-			if(this.Mine.Status != PlayerStatus.VIEWING){
-				this.setPlayerCardType(this.Mine.Id);
+			if(Mine.Status != PlayerStatus.VIEWING){
+				this.setPlayerCardType(Mine.Id);
 			}
 			yield return null;
 		}
@@ -1022,12 +1022,12 @@ public class PokerBoardController : BaseBoardController
 				card_item.onOpenCard(0.2f, 0.25f);
 				yield return new WaitForSeconds(0.35f);
 			}
-			if(this.Mine.Status != PlayerStatus.VIEWING){
-				this.setPlayerCardType(this.Mine.Id);
+			if(Mine.Status != PlayerStatus.VIEWING){
+				this.setPlayerCardType(Mine.Id);
 			}
 		} else {
-			if(this.Mine.Status != PlayerStatus.VIEWING){
-				this.setPlayerCardType(this.Mine.Id);
+			if(Mine.Status != PlayerStatus.VIEWING){
+				this.setPlayerCardType(Mine.Id);
 			}
 		}
 	}
@@ -1039,7 +1039,7 @@ public class PokerBoardController : BaseBoardController
 			foreach(CardItemController card_item in this.TurnPlayer.ListCardItems){
 				card_item.onCloseCard(0.15f);
 			}
-			Debug.Log ("1 _ Mine :" + this.Mine.Name + " TurnPlayer :" + this.TurnPlayer.Name);
+			Debug.Log ("1 _ Mine :" + Mine.Name + " TurnPlayer :" + this.TurnPlayer.Name);
 		}
 		foreach(CardItemController card_item in this.TurnPlayer.ListCardItems){
 			card_item.transform.localPosition = Vector3.zero;
@@ -1047,7 +1047,7 @@ public class PokerBoardController : BaseBoardController
 			card_item.onMoveCard(card_item.transform.position, this.NewCards.transform.position, 0.35f, true);
 		}
 
-		Debug.Log ("Mine :" + this.Mine.Name + " TurnPlayer :" + this.TurnPlayer.Name);
+		Debug.Log ("Mine :" + Mine.Name + " TurnPlayer :" + this.TurnPlayer.Name);
 	}
 	#endregion
 
@@ -1055,7 +1055,7 @@ public class PokerBoardController : BaseBoardController
 
 	public void onBetClick(){
 		// Ignored when it is not this client's turn.
-		if(this.TurnPlayer.Id != this.Mine.Id) return;
+		if(this.TurnPlayer.Id != Mine.Id) return;
 		if(this.GameId == GameCode.POKER){
 			GeneralBoardController.instance.popupSlider.show(minBet, maxBet, minBet, onBetValueChange);
 		} else{
@@ -1235,7 +1235,7 @@ public class PokerBoardController : BaseBoardController
 		this.ListCardsArea.gameObject.SetActive (false);
 		// Read before the 4-second wait, so a status change during the wait does not affect
 		// whether onWait runs.
-		bool viewing = this.Mine.Status == PlayerStatus.VIEWING;
+		bool viewing = Mine.Status == PlayerStatus.VIEWING;
 
 		yield return new WaitForSeconds(4.0f);
 		if(!viewing){

@@ -142,7 +142,7 @@ public class SamBoardController : BaseBoardController
                     StartCoroutine(player.onRegisterKnock(false));
                 }
 
-                if (player.Id == this.Mine.Id)
+                if (player.Id == Mine.Id)
                 {
                     var cardValues = (int[])operation_response[(byte)Define.SAM_GAME_KEY.ListCardValue];
                     player.setCards(cardValues);
@@ -231,7 +231,7 @@ public class SamBoardController : BaseBoardController
             
             // TurnPlayer is used without a null check here, so a CurrentTurn id with no matching
             // player stops this handler at this line.
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 btnGambleCards.gameObject.SetActive(true);
                 btnSkipTurn.gameObject.SetActive(false);
@@ -241,7 +241,7 @@ public class SamBoardController : BaseBoardController
                 btnGambleCards.isEnabled = valid;
             }
 
-            if (this.Mine.Status != PlayerStatus.VIEWING)
+            if (Mine.Status != PlayerStatus.VIEWING)
             {
                 btnSortCards.SetActive(true);
             }
@@ -267,9 +267,9 @@ public class SamBoardController : BaseBoardController
         this.BoardCards = new List<CCard>();
         this.BoardCardItems = new List<CardItemController>();
         this.BoardCardDepth = 0;
-        if (this.Mine.Status != PlayerStatus.VIEWING)
+        if (Mine.Status != PlayerStatus.VIEWING)
         {
-            var mine = this.getPlayerById(this.Mine.Id);
+            var mine = this.getPlayerById(Mine.Id);
             mine.gameObject.transform.localPosition = GameConfigs.MinePlayerPositionWhenPlaying[this.GameId];
             if(GameController.StraitScreen)
             {
@@ -308,7 +308,7 @@ public class SamBoardController : BaseBoardController
         {
             //time remaining in seconds
             this.ListCardsArea.SetActive(false);
-            if (this.Mine.Status != PlayerStatus.VIEWING)
+            if (Mine.Status != PlayerStatus.VIEWING)
             {
                 CanRaffle = true;
             }
@@ -375,7 +375,7 @@ public class SamBoardController : BaseBoardController
                 player.iconRegisterKnock0.gameObject.SetActive(false);
                 player.iconRegisterKnock1.gameObject.SetActive(false);
                 player.hideNumberCard();
-                if (player.Id == this.Mine.Id)
+                if (player.Id == Mine.Id)
                 {
                     var cardValues = (int[])operation_response[(byte)Define.SAM_GAME_KEY.ListCardValue];
                     
@@ -434,7 +434,7 @@ public class SamBoardController : BaseBoardController
             var time_remaining = (int)operation_response[(byte)Define.SAM_GAME_KEY.TimeRemaining];
             
             this.doStartTurnTimer(null, (int)time_remaining);
-            if(this.Mine.Status != PlayerStatus.VIEWING)
+            if(Mine.Status != PlayerStatus.VIEWING)
             {
                 
                 btnRegisterKnock.SetActive(true);
@@ -474,7 +474,7 @@ public class SamBoardController : BaseBoardController
                 player.iconSkipTurn.SetActive(false);
             }
             // Skip is hidden for the player who leads a new round, so that player has to play.
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 btnGambleCards.gameObject.SetActive(true);
                 btnSkipTurn.gameObject.SetActive(false);
@@ -491,7 +491,7 @@ public class SamBoardController : BaseBoardController
 
             // TurnPlayer must still be the player set by the last NEW_ROUND or CONTINUE_ROUND,
             // since GAMBLE_CARD carries only the card values, not who played them.
-            this.onPlayerGambleCards(card_values, this.TurnPlayer.Id == this.Mine.Id);
+            this.onPlayerGambleCards(card_values, this.TurnPlayer.Id == Mine.Id);
 
 
             var win_player_id = (int)operation_response[(byte)Define.SAM_GAME_KEY.WhoWinId];
@@ -528,7 +528,7 @@ public class SamBoardController : BaseBoardController
 
             this.TurnPlayer = (SamPlayerController)this.getPlayerById(player_id);
             this.doStartTurnTimer(this.TurnPlayer, (int)time_remaining);
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
             {
                 btnGambleCards.gameObject.SetActive(true);
                 btnSkipTurn.gameObject.SetActive(true);
@@ -592,7 +592,7 @@ public class SamBoardController : BaseBoardController
                 }
                 
                 player.setResultRemainCard(remain_cards[i]);
-                if(player.Id == this.Mine.Id)
+                if(player.Id == Mine.Id)
                 {
                     if(ranks[i] == 1)
                     {
@@ -603,7 +603,7 @@ public class SamBoardController : BaseBoardController
                     }
                 }
                 // Other players' hands are only turned face up when they still hold cards.
-                if (player.Id != this.Mine.Id && !player.EmptyCards)
+                if (player.Id != Mine.Id && !player.EmptyCards)
                 {
                     var index = this.ListPlayers.IndexOf(player);
                     player.onOpenAllCards(list_cards[i], index);
@@ -661,7 +661,7 @@ public class SamBoardController : BaseBoardController
                     yield return new WaitForSeconds(0.07f);
                 }
             }
-            if (this.Mine.Status != PlayerStatus.VIEWING)
+            if (Mine.Status != PlayerStatus.VIEWING)
             {
                 btnSortCards.SetActive(true);
             }
@@ -754,10 +754,10 @@ public class SamBoardController : BaseBoardController
             return;
         }
         var player = (SamPlayerController)this.getPlayerById(player_id);
-        if (player.Id == this.Mine.Id)
+        if (player.Id == Mine.Id)
         {
             bool isTurn = false;
-            if (this.TurnPlayer.Id == this.Mine.Id)
+            if (this.TurnPlayer.Id == Mine.Id)
                 isTurn = true;
             // Selecting is allowed out of turn; isTurn tells the player controller whether it is
             // this player's turn.
@@ -797,7 +797,7 @@ public class SamBoardController : BaseBoardController
 
     public void onGambleCardsClick()
     {
-        if (this.TurnPlayer.Id != this.Mine.Id)
+        if (this.TurnPlayer.Id != Mine.Id)
             return;
         var selecting = new List<CCard>();
         foreach (var card in this.TurnPlayer.ListCards)
@@ -970,7 +970,7 @@ public class SamBoardController : BaseBoardController
             }
         }
         this.ListCardsArea.SetActive(false);
-        var viewing = this.Mine.Status == PlayerStatus.VIEWING;
+        var viewing = Mine.Status == PlayerStatus.VIEWING;
         this.setPlayerBalances(balances, chips);
 
         //delays to show

@@ -210,8 +210,8 @@ public class SamPlayerController : BasePlayerController
 	public void setResultRemainCard (RemainCardType type)
 	{
 		EndGameEffect.gameObject.SetActive (true);
-		// NORMAL turns the effect on but leaves whatever label text was set before.
-		if (type == RemainCardType.NORMAL) {
+		// NONE turns the effect on but leaves whatever label text was set before.
+		if (type == RemainCardType.NONE) {
 		
 		} else if (type == RemainCardType.TWO) {
 			EndGameEffect.GetComponentInChildren<UILabel> ().text = Config.GetText ("SAM_THOI_2");

@@ -252,7 +252,7 @@ public class SamRule
 	/// selected_card, swapping in selected_card itself when another card of that rank was chosen.
 	/// Returns null when none fits.
 	/// </summary>
-	public static List<CCard> getCardsCanGamble (List<CCard> board_cards, List<CCard> player_cards, CCard selected_card)
+	public static List<CCard> getCardsCanGamble (List<CCard> board_cards, List<CCard> player_cards, CCard selected_card = null)
 	{
 		if (board_cards != null && board_cards.Count > 0) {
 			sortCards (ref board_cards, false);

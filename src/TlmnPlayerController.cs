@@ -215,7 +215,7 @@ public class TlmnPlayerController : BasePlayerController
         }
     }
 
-    public void onEmptyCard(int rank_in_board, bool cant_gamble_any_card)
+    public void onEmptyCard(int rank_in_board, bool cant_gamble_any_card = false)
     {
         EndGameEffect.SetActive(true);
 

@@ -407,7 +407,7 @@ public class TlmnRule
     /// Suggests a set from the hand that can be played on the board, built around selected_card
     /// when one is given. Returns null when nothing fits.
     /// </summary>
-    public static List<CCard> getCardsCanGamble(List<CCard> board_cards, List<CCard> player_cards, CCard selected_card)
+    public static List<CCard> getCardsCanGamble(List<CCard> board_cards, List<CCard> player_cards, CCard selected_card = null)
     {
         Utils.Sort(ref player_cards, card => card.Value, Utils.Dir.ASCENDING);
         List<TlmnCardType> gamble_order = new List<TlmnCardType>();

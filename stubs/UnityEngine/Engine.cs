@@ -126,14 +126,22 @@ namespace UnityEngine
             try { Fill(b); } finally { filling--; }
             if (!b.gameObject.activeInHierarchy) return;
             if (filling > 0) { pendingAwake.Add(b); return; }
-            Wake(b);
-            while (pendingAwake.Count > 0)
+            // Scripts added while another Awake runs wake at once; the queued ones wait for the outer Awake.
+            bool outer = !waking;
+            waking = true;
+            try
             {
-                Behaviour next = pendingAwake[0];
-                pendingAwake.RemoveAt(0);
-                if (!next.awoken && !next.destroyed && next.gameObject.activeInHierarchy) Wake(next);
+                Wake(b);
+                while (outer && pendingAwake.Count > 0)
+                {
+                    Behaviour next = pendingAwake[0];
+                    pendingAwake.RemoveAt(0);
+                    if (!next.awoken && !next.destroyed && next.gameObject.activeInHierarchy) Wake(next);
+                }
             }
+            finally { if (outer) waking = false; }
         }
+        static bool waking;
 
         static void Wake(Behaviour b)
         {
@@ -164,13 +172,17 @@ namespace UnityEngine
                     if (!IsSerialized(f) || f.GetCustomAttribute<HideInInspector>() != null || f.GetValue(c) != null) continue;
                     Type ft = f.FieldType;
                     object value = null;
-                    if (ft == typeof(GameObject))
+                    if (ft.IsArray)
+                        value = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        value = Activator.CreateInstance(ft);
+                    else if (ft == typeof(GameObject))
                         value = Child(c, f.Name);
                     else if (ft == typeof(Transform))
                         value = Child(c, f.Name).transform;
                     else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                     {
-                        if (typeof(MonoBehaviour).IsAssignableFrom(ft) && !ft.Namespace.StartsWith("UnityEngine"))
+                        if (typeof(MonoBehaviour).IsAssignableFrom(ft) && (ft.Namespace == null || !ft.Namespace.StartsWith("UnityEngine")))
                             value = AllComponents().FirstOrDefault(x => ft.IsInstanceOfType(x) && x != c);
                         if (value == null) value = Child(c, f.Name).AddComponent(ft);
                     }

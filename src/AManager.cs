@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// The Up/Down aces of the streak: how many are lit, and the jackpot light at three.
+/// </summary>
+public class AManager : MonoBehaviour
+{
+	public UILabel lblCount;
+	public GameObject WinLight;
+	public int Count { get; private set; }
+
+	public void TurnA(int count)
+	{
+		Count = count;
+		lblCount.text = count.ToString();
+	}
+
+	public void TurnWin(bool win)
+	{
+		WinLight.SetActive(win);
+	}
+}
