@@ -41,6 +41,8 @@ public static class Scene
             Component c = root.AddComponent(game.GetType(script));
             if (c is GameController gc)
                 Arrange(gc);
+            if (c is MiniGameManager mgm)
+                Arrange(mgm);
             root.SetActive(true);
         }
         Engine.Frame();
@@ -65,6 +67,15 @@ public static class Scene
             else if (c.GetType().Name.StartsWith("Panel"))
                 c.transform.SetParent(gc.outBoardContainer.transform, false);
         }
+    }
+    /// <summary>The mini games' prefabs and the script each holds.</summary>
+    static void Arrange(MiniGameManager mgm)
+    {
+        mgm.SlotMachinePrefab.AddComponent<SlotMachineController>();
+        mgm.TomCuaCaPrefabs.AddComponent<TccBoardController>();
+        mgm.TaiXiuPrefab.AddComponent<TaiXiuBoardController>();
+        mgm.MiniPokerPrefab.AddComponent<MiniPokerController>();
+        mgm.UpDownPrefab.AddComponent<UpDownBoard>();
     }
 }
 

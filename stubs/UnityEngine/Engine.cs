@@ -182,13 +182,19 @@ namespace UnityEngine
                         value = Child(c, f.Name).transform;
                     else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                     {
-                        if (typeof(MonoBehaviour).IsAssignableFrom(ft) && (ft.Namespace == null || !ft.Namespace.StartsWith("UnityEngine")))
+                        if (IsProjectScript(ft))
                             value = AllComponents().FirstOrDefault(x => ft.IsInstanceOfType(x) && x != c);
                         if (value == null) value = Child(c, f.Name).AddComponent(ft);
                     }
                     if (value != null) f.SetValue(c, value);
                 }
             }
+        }
+        /// <summary>A script of the project's own, not the engine's nor an NGUI widget or tween (UI*, Tween*).</summary>
+        static bool IsProjectScript(Type t)
+        {
+            return typeof(MonoBehaviour).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("UnityEngine"))
+                && !t.Name.StartsWith("UI") && !t.Name.StartsWith("Tween");
         }
         static GameObject Child(Component c, string name)
         {
