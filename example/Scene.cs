@@ -14,8 +14,8 @@ public static class Scene
     /// </summary>
     public static readonly string[] RootScripts =
     {
-        "PopupManager", "GameController", "SoundController", "MainApplication", "NetworkManager",
-        "NetworkController", "MiniGameManager", "KeyBackAndroid", "CotuongBoardController",
+        "PopupManager", "SoundController", "MainApplication", "NetworkManager", "NetworkController",
+        "MiniGameManager", "GameController", "KeyBackAndroid", "CotuongBoardController",
     };
 
     /// <summary>Registers the scene with the engine; loading it builds the root objects.</summary>

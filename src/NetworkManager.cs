@@ -99,7 +99,8 @@ public class NetworkManager : Photon.PunBehaviour, IPhotonPeerListener {
 
 	/*
 	 * Once connected the handler that Connect was given runs (the log-in). A connection lost
-	 * while logged in reconnects; after a log-in elsewhere (431) the scene is reloaded instead.
+	 * while logged in reconnects; after a log-in elsewhere (431) the scene is reloaded instead;
+	 * after a log-out the login screen is shown.
 	*/
 	public void OnStatusChanged(StatusCode statusCode)
 	{
@@ -111,6 +112,8 @@ public class NetworkManager : Photon.PunBehaviour, IPhotonPeerListener {
 			NetworkController.Instance.ReloadScene();
 		} else if (GameController.IsLogin && !GameController.IsLogout) {
 			NetworkController.Instance.Reconnect();
+		} else if (GameController.IsLogout) {
+			GameController.Instance.setScreen(ScreenCode.LOGIN);
 		}
 	}
 

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using ExitGames.Client.Photon;
+using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -29,5 +32,84 @@ public class AccountTests
         Assert.Equal(ScreenCode.LIST_GAMES, GameController.CurrentScreen);
         Assert.True(GameController.Instance.PanelGeneral.gameObject.activeInHierarchy);
         Assert.False(GameController.Instance.PanelLogin.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void SavedLogInIsSentAgainAtTheStart()
+    {
+        Server.Reset();
+        PlayerPrefs.SetString("LastLogin", "NORMAL");
+        PlayerPrefs.SetString("Username", "player1");
+        PlayerPrefs.SetString("Password", "secret1");
+        Scene.Load();
+        Engine.Frame();
+        OperationRequest login = Server.Last(101);
+        Assert.Equal("player1", login[2]);
+        Assert.Equal(Utils.Md5("secret1player1"), login[3]);
+    }
+
+    [Fact]
+    public void FacebookLogInSendsTheTokenAndCancelLogsOut()
+    {
+        Server.Start();
+        GameController.Instance.PanelLogin.onLoginFacebookClick();
+        Engine.Frame();
+        Assert.Null(Server.Last(101));
+        Assert.Equal("Đăng nhập facebook thất bại", PopupToast.instance.lblContent.text);
+
+        FB.NextAccessToken = new AccessToken { TokenString = "tok-1", UserId = "fb1", Permissions = new List<string>() };
+        GameController.Instance.PanelLogin.onLoginFacebookClick();
+        OperationRequest login = Server.Last(101);
+        Assert.Equal(LoginType.FACEBOOK, login[1]);
+        Assert.Contains("tok-1", (string)login[2]);
+    }
+
+    [Fact]
+    public void GuestLogInSendsQuick()
+    {
+        Server.Start();
+        GameController.Instance.PanelLogin.onQuickLoginClick();
+        Engine.Frame();
+        Assert.Equal(LoginType.QUICK, Server.Last(101)[1]);
+        Server.AcceptLogin();
+        Assert.Equal(ScreenCode.LIST_GAMES, GameController.CurrentScreen);
+    }
+
+    [Fact]
+    public void RegisterChecksThePasswordsAndSendsTag100()
+    {
+        Server.Start();
+        GameController.Instance.PanelLogin.onRegisterClick();
+        PanelRegister register = GameController.Instance.PanelRegister;
+        Assert.True(register.gameObject.activeInHierarchy);
+        register.inputUsername.value = "newplayer";
+        register.inputPassword.value = "secret1";
+        register.inputPasswordRepeat.value = "secret2";
+        register.onRegisterClick();
+        Engine.Frame();
+        Assert.Equal(Config.GetText("PASSWORD_KHONG_GIONG_NHAU"), PopupToast.instance.lblContent.text);
+        Assert.Null(Server.Last(100));
+
+        register.inputPasswordRepeat.value = "secret1";
+        register.onRegisterClick();
+        Engine.Frame();
+        OperationRequest sent = Server.Last(100);
+        Assert.Equal("newplayer", sent[2]);
+        Assert.Equal(Utils.Md5("secret1newplayer"), sent[3]);
+    }
+
+    [Fact]
+    public void LogOutAfterConfirmReturnsToTheLoginScreen()
+    {
+        Server.LogIn();
+        GameController.Instance.PanelTop.onBackClick();
+        Assert.Null(Server.Last(116));
+        PopupConfirm.instance.onAcceptClick();
+        Assert.NotNull(Server.Last(116));
+        Assert.False(GameController.IsLogin);
+        Server.Reply(233);
+        Engine.Frame();
+        Assert.False(PhotonNetwork.connected);
+        Assert.Equal(ScreenCode.LOGIN, GameController.CurrentScreen);
     }
 }

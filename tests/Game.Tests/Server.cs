@@ -16,9 +16,17 @@ static class Server
 {
     public static void Start()
     {
-        Engine.Reset();
+        Reset();
         Scene.Load();
         Engine.Frame();
+    }
+
+    /// <summary>The engine and the program's static state as a new process starts with them.</summary>
+    public static void Reset()
+    {
+        Engine.Reset();
+        GameController.IsLogout = false;
+        GameController.IsLogin = false;
     }
 
     public static List<OperationRequest> Sent { get { return PhotonNetwork.networkingPeer.SentOperations; } }
