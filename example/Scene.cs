@@ -32,6 +32,7 @@ public static class Scene
 
     static void Build()
     {
+        ArrangePrefabs();
         var game = typeof(GameController).Assembly;
         foreach (string script in RootScripts)
         {
@@ -76,6 +77,46 @@ public static class Scene
         mgm.TaiXiuPrefab.AddComponent<TaiXiuBoardController>();
         mgm.MiniPokerPrefab.AddComponent<MiniPokerController>();
         mgm.UpDownPrefab.AddComponent<UpDownBoard>();
+    }
+
+    static bool prefabsArranged;
+
+    /// <summary>
+    /// What the seat prefabs hold: each game's player script, with its card areas and its two chat
+    /// bubbles (left and right, each a background and a label).
+    /// </summary>
+    static void ArrangePrefabs()
+    {
+        if (prefabsArranged)
+            return;
+        prefabsArranged = true;
+        Seat<BaCayPlayerController>(ResourceControllers.prefabBacayPlayer);
+        Seat<TlmnPlayerController>(ResourceControllers.prefabTlmnPlayer);
+        Seat<SamPlayerController>(ResourceControllers.prefabSamPlayer);
+        Seat<PhomPlayerController>(ResourceControllers.prefabPhomPlayer);
+        Seat<PokerPlayerController>(ResourceControllers.prefabPokerPlayer);
+        Seat<XocDiaPlayerController>(ResourceControllers.prefabXocDiaPlayer);
+        Seat<MauBinhPlayerController>(ResourceControllers.prefabMauBinhPlayer);
+    }
+
+    static void Seat<T>(GameObject prefab) where T : BasePlayerController
+    {
+        T seat = prefab.AddComponent<T>();
+        // Only Phom's seat has a third card area, and Xoc Dia's none but the first.
+        if (!(seat is PhomPlayerController))
+            seat.CardsArea3 = null;
+        if (seat is XocDiaPlayerController)
+            seat.CardsArea2 = null;
+        seat.PanelChat = new GameObject[2];
+        seat.BackgroundChat = new UISprite[2];
+        seat.lblChat = new UILabel[2];
+        for (int i = 0; i < 2; i++)
+        {
+            seat.PanelChat[i] = new GameObject("PanelChat" + i);
+            seat.PanelChat[i].transform.SetParent(prefab.transform, false);
+            seat.BackgroundChat[i] = seat.PanelChat[i].AddComponent<UISprite>();
+            seat.lblChat[i] = seat.PanelChat[i].AddComponent<UILabel>();
+        }
     }
 }
 

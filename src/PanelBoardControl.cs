@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The board-list screen of a game: its name and its boards.
+/// The board-list screen of a game: its name, its boards, and its create-board and quick-play buttons.
 /// </summary>
 public class PanelBoardControl : MonoBehaviour
 {
@@ -20,5 +20,16 @@ public class PanelBoardControl : MonoBehaviour
     {
         GameCode = game_code;
         lblGameName.text = game_name;
+    }
+
+    public void onCreateBoardClick()
+    {
+        PopupCreateBoard.Show(true);
+    }
+
+    public void onQuickPlayClick()
+    {
+        PopupLoading.Show(true);
+        MessageSender.MQuickPlay();
     }
 }

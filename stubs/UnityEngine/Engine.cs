@@ -120,10 +120,11 @@ namespace UnityEngine
                 .Where(b => b.awoken && b.enabledValue && (ignoreActive || b.gameObject.activeInHierarchy)).ToList();
         }
 
-        internal static void Added(Behaviour b)
+        /// <summary>A script added to an object; a copy made by Instantiate keeps the original's references.</summary>
+        internal static void Added(Behaviour b, bool fill = true)
         {
             filling++;
-            try { Fill(b); } finally { filling--; }
+            try { if (fill) Fill(b); } finally { filling--; }
             if (!b.gameObject.activeInHierarchy) return;
             if (filling > 0) { pendingAwake.Add(b); return; }
             // Scripts added while another Awake runs wake at once; the queued ones wait for the outer Awake.

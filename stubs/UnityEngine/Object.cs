@@ -224,7 +224,7 @@ namespace UnityEngine
             foreach (var pair in map.ToList())
                 if (pair.Value is GameObject g)
                     foreach (Component c in g.components.ToList())
-                        if (c is Behaviour b) Engine.Added(b);
+                        if (c is Behaviour b) Engine.Added(b, false);
             return copy;
         }
         static GameObject CopyTree(Transform source, Transform parent, Dictionary<object, object> map)

@@ -109,4 +109,36 @@ static class Server
         Engine.Frame();
         AcceptLogin(id, "player1", gold, zen);
     }
+
+    /// <summary>
+    /// The slots of a board's infos (206) with the players seated in the order given, each with
+    /// 100000 of balance; extra slots of the game follow.
+    /// </summary>
+    public static object[] BoardInfo(long board_id, int owner_id, BoardStatus status, long bet, int[] ids, params object[] extra)
+    {
+        int n = ids.Length;
+        var positions = Enumerable.Range(0, n).ToArray();
+        var slots = new List<object>
+        {
+            1, board_id, 2, owner_id, 3, (int)status, 4, bet, 17, 4, 5, ids,
+            6, ids.Select(i => "player" + i).ToArray(), 42, ids.Select(i => "Người " + i).ToArray(),
+            7, Enumerable.Repeat(100000L, n).ToArray(), 8, positions,
+            9, Enumerable.Repeat((int)PlayerStatus.PLAYING, n).ToArray(), 10, new int[n], 11, new bool[n],
+            13, new int[n], 14, new int[n], 15, Enumerable.Repeat("2026-01-01", n).ToArray(),
+            16, Enumerable.Repeat("", n).ToArray(), 19, Enumerable.Repeat("HN", n).ToArray(), 20, new int[n],
+            40, new long[n], 43, Enumerable.Repeat(100000L, n).ToArray(), 44, Enumerable.Repeat(100000L, n).ToArray(),
+            41, (int)TypeMoney.Zen, 12, (int)PlayerStatus.PLAYING,
+        };
+        slots.AddRange(extra);
+        return slots.ToArray();
+    }
+
+    /// <summary>Logs in, opens the game's board list (203) and joins a board (206) with the slots given.</summary>
+    public static void JoinBoard(GameCode game, object[] board_info)
+    {
+        LogIn();
+        Reply(203, 1, (int)game, 2, (int)RoomType.BINH_DAN, 4, (int)TypeMoney.Zen,
+            3, new[] { new object[] { 11L, "Bàn 11", (int)TypeBoard.DEFAULT, (int)TypeMoney.Zen, 1000L, 4, 1 } });
+        Reply(206, board_info);
+    }
 }
