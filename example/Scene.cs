@@ -97,6 +97,22 @@ public static class Scene
         Seat<PokerPlayerController>(ResourceControllers.prefabPokerPlayer);
         Seat<XocDiaPlayerController>(ResourceControllers.prefabXocDiaPlayer);
         Seat<MauBinhPlayerController>(ResourceControllers.prefabMauBinhPlayer);
+
+        // The invite popup's two tabs, each a header and a grid of players.
+        var invite = ((GameObject)Resources.Load("Popups/PopupInviteToPlay")).AddComponent<PopupInviteToPlay>();
+        for (int i = 0; i < 2; i++)
+        {
+            invite.ListTabHeaders.Add(Child(invite.gameObject, "Tab" + i).AddComponent<TabHeader>());
+            invite.ListTabContents.Add(Child(invite.gameObject, "Content" + i));
+            invite.ListTabContents[i].AddComponent<UIGrid>();
+        }
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
     }
 
     static void Seat<T>(GameObject prefab) where T : BasePlayerController
@@ -112,8 +128,7 @@ public static class Scene
         seat.lblChat = new UILabel[2];
         for (int i = 0; i < 2; i++)
         {
-            seat.PanelChat[i] = new GameObject("PanelChat" + i);
-            seat.PanelChat[i].transform.SetParent(prefab.transform, false);
+            seat.PanelChat[i] = Child(prefab, "PanelChat" + i);
             seat.BackgroundChat[i] = seat.PanelChat[i].AddComponent<UISprite>();
             seat.lblChat[i] = seat.PanelChat[i].AddComponent<UILabel>();
         }

@@ -977,7 +977,7 @@ public class GameController : MonoBehaviour
         }
 
         ListMailbox.Insert(0, mailbox);
-        PopupBase popup = PopupManager.instance.activePopups.FirstOrDefault(x => x.gameObject.name.Contains("PopupMailBox"));
+        PopupBase popup = PopupManager.instance.activePopups.FirstOrDefault(x => x.gameObject.name.Contains("PopupMailbox"));
         if (popup != null)
         {
             (popup as PopupMailbox).Init();

@@ -20,8 +20,11 @@ public class MailboxItem : MonoBehaviour
         lblFrom.text = from;
         lblDate.text = date;
         MarkUnread.SetActive(!is_read);
-        onView = view;
-        onDelete = delete;
+        // A reused row is given no callbacks and keeps those it was built with.
+        if (view != null)
+            onView = view;
+        if (delete != null)
+            onDelete = delete;
     }
 
     public void OnClick()

@@ -14,7 +14,7 @@ public class Mine
     public static string PhoneNumber { get; set; }
     public static int Level { get; set; }
     public static bool HadGift { get; set; }
-    public static bool AlowInvitePlay { get; set; }
+    public static bool AlowInvitePlay { get; set; } = true;
     public static PlayerStatus Status { get; set; }
     public static bool IsBoardOwner { get; set; }
     public static int ServerPosition { get; set; }

@@ -69,6 +69,7 @@ namespace UnityEngine
 
     public static class Resources
     {
+        static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         internal static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -78,12 +79,17 @@ namespace UnityEngine
             string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             string name = Path.GetFileName(path);
-            if (file != null && !type.IsAssignableFrom(typeof(GameObject)))
+            if (file != null && type != typeof(GameObject))
                 return new TextAsset { name = name, text = File.ReadAllText(file) };
             if (type == typeof(Object) || type == typeof(GameObject))
             {
-                var prefab = new GameObject(name) { placeholder = true, asset = true };
-                Engine.roots.Remove(prefab);
+                // As in Unity, a path gives the same asset each time, and assets outlive scenes.
+                GameObject prefab;
+                if (!prefabs.TryGetValue(path, out prefab))
+                {
+                    prefabs[path] = prefab = new GameObject(name) { placeholder = true, asset = true };
+                    Engine.roots.Remove(prefab);
+                }
                 return prefab;
             }
             var placeholder = (Object)Activator.CreateInstance(type, true);

@@ -76,4 +76,78 @@ public class LobbyTests
         Assert.Equal(31L, request[2]);
         Assert.Equal(GameCode.POKER, request[3]);
     }
+
+    [Fact]
+    public void InviteSendsTheChosenPlayersAndTheInviteeJoins()
+    {
+        Server.JoinBoard(GameCode.TIEN_LEN_MIEN_NAM, Server.BoardInfo(11, 7, BoardStatus.READY, 1000, new[] { 7 }, 21, 0));
+        PopupInviteToPlay.show();
+        Assert.NotNull(Server.Last(120));
+        Server.Reply(226, 1, 0, 2, new[] { new object[] { 30, "Lan", 5000L, 100L }, new object[] { 31, "Minh", 6000L, 200L } });
+        PopupInviteToPlay popup = PopupInviteToPlay.instance;
+        InviteToPlayItem[] items = popup.ListTabContents[0].GetComponentsInChildren<InviteToPlayItem>();
+        Assert.Equal("Lan", items[0].lblName.text);
+        items[1].SendMessage("OnClick");
+        popup.onInviteClick();
+        Assert.Equal(new[] { 30 }, Server.Last(121)[1]);
+
+        Server.Reply(227, 1, "Bàn 12", 2, (int)GameCode.PHOM, 3, (int)RoomType.BINH_DAN, 4, 12L);
+        Assert.Equal("Bàn 12", PopupInviteConfirm.instance.lblContent.text);
+        PopupInviteConfirm.instance.onAcceptClick();
+        Assert.Equal(12L, Server.Last(122)[3]);
+        Assert.Equal(GameCode.PHOM, GameController.CurrentGameId);
+    }
+
+    [Fact]
+    public void WorldChatFiltersBadWordsAndRefusesLongText()
+    {
+        Server.LogIn();
+        PopupChatAll chat = GameController.Instance.PanelGeneral.chatPopup;
+        chat.mInput.value = new string('a', 120);
+        chat.OnSubmitText();
+        Assert.Null(Server.Last(112));
+        Assert.Equal(Localization.Get("text_limit_40"), PopupToast.instance.lblContent.text);
+
+        chat.mInput.value = "chào DM cả nhà";
+        chat.OnSubmitText();
+        Assert.Equal("chào ** cả nhà", Server.Last(112)[1]);
+        Server.Reply(243, 2, "{\"UserId\":\"7\",\"UserName\":\"player1\",\"Content\":\"chào ** cả nhà\"}");
+        Assert.Contains("[FFFF00]player1[-]: chào ** cả nhà", chat.areaTextList.lines);
+    }
+
+    [Fact]
+    public void QuickChatShowsOnTheSeat()
+    {
+        Server.JoinBoard(GameCode.TIEN_LEN_MIEN_NAM, Server.BoardInfo(11, 7, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        PopupChatLobby.Show();
+        PopupChatLobby.instance.textGrid.GetComponentInChildren<QuickChatTextItem>().SendMessage("OnClick");
+        OperationRequest sent = Server.Last(139);
+        Assert.Equal("Chào cả nhà!", LitJson.JsonMapper.ToObject<QuickChatData>((string)sent[2]).msg);
+        Server.Reply(242, 2, "{\"UserId\":\"8\",\"Content\":" + System.Text.Json.JsonSerializer.Serialize((string)sent[2]) + "}");
+        BasePlayerController seat = GameController.CurrentBoard.getPlayerById(8);
+        Assert.Contains(seat.lblChat, l => l.text == "Chào cả nhà!");
+    }
+
+    [Fact]
+    public void MailboxCountsUnreadViewsAndDeletes()
+    {
+        Server.LogIn();
+        Server.Reply(415, 1, "[{\"Id\":1,\"From\":\"Admin\",\"Title\":\"Chào mừng\",\"Content\":\"Xin chào\",\"CreateAt\":\"2026-12-01T10:00:00\",\"IsRead\":false},"
+            + "{\"Id\":2,\"From\":\"Admin\",\"Title\":\"Cũ\",\"Content\":\"...\",\"CreateAt\":\"2026-11-01T10:00:00\",\"IsRead\":true}]");
+        Assert.Equal("1", GameController.Instance.PanelTop.lblNumberNewMail.text);
+        PopupMailbox.show();
+        Server.Reply(413, 1, "{\"Id\":3,\"From\":\"Lan\",\"Title\":\"Mời chơi\",\"Content\":\"Vào bàn nhé\",\"CreateAt\":\"2026-12-02T10:00:00\",\"IsRead\":false}");
+        Assert.Equal(2, GameController.UnRead);
+        PopupMailbox popup = PopupMailbox.instance;
+        Assert.Equal("Mời chơi", popup.MailItems[0].lblTitle.text);
+
+        popup.MailItems[0].SendMessage("OnClick");
+        Assert.Equal(3, Server.Last(409)[1]);
+        popup.hideDetail();
+        Assert.Equal(1, GameController.UnRead);
+        popup.MailItems[1].onDeleteClick();
+        Assert.Equal(1, Server.Last(410)[1]);
+        Assert.Equal(0, GameController.UnRead);
+        Assert.Equal(2, GameController.ListMailbox.Count);
+    }
 }
