@@ -615,7 +615,7 @@ public class GameController : MonoBehaviour
         int total_record = (int)(operation_response[(byte)7]);
         int page = (int)(operation_response[(byte)8]);
         int page_size = (int)(operation_response[(byte)9]);
-        PopupChargeCard.instance.onLoadChargeZen(null, datetimes, costs, balances, exchanges, contents, total_record);
+        PopupChargeCard.instance.onLoadChargeZen(null, datetimes, costs, balances, exchanges, contents, page);
     }
 
     public void makeGoldHistory(OperationResponse operation_response)
@@ -629,7 +629,7 @@ public class GameController : MonoBehaviour
         int total_record = (int)(operation_response[(byte)7]);
         int page = (int)(operation_response[(byte)8]);
         int page_size = (int)(operation_response[(byte)9]);
-        PopupChargeCard.instance.onLoadChargeGold(null, datetimes, costs, balances, exchanges, contents, total_record);
+        PopupChargeCard.instance.onLoadChargeGold(null, datetimes, costs, balances, exchanges, contents, page);
     }
 
     public void makeChangeCardHistory(OperationResponse operation_response)
@@ -641,8 +641,9 @@ public class GameController : MonoBehaviour
         long[] zens = (long[])operation_response[(byte)5];
         string[] statuses = (string[])operation_response[(byte)6];
         int total_record = (int)(operation_response[(byte)7]);
+        int page = (int)(operation_response[(byte)8]);
 
-        PopupCashOut.instance.onLoadChageCard(dates, providers, prices, amounts, zens, statuses, total_record);
+        PopupCashOut.instance.onLoadChageCard(dates, providers, prices, amounts, zens, statuses, page);
     }
 
     public void showJPHistory(OperationResponse operation_response)
