@@ -522,7 +522,7 @@ public class GameController : MonoBehaviour
             {
                 zen = (long)operation_response[(byte)3];
             }
-            PopupGift.instance.onReceiveGiftInGiftCodeSuccess((long)gold, (long)zen);
+            PopupGift.instance.onReceiveGiftInGiftCodeSuccess((long)zen, (long)gold);
         }
 
         PopupGift.instance.showValidateGiftCode(error_message);

@@ -33,9 +33,10 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += FrameTime;
             Time.frameCount++;
-            foreach (Action service in services.ToList()) Guard(service);
             foreach (MonoBehaviour b in Behaviours())
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
+            // The services (the network's per-frame dispatch) run in the Update phase, after Start.
+            foreach (Action service in services.ToList()) Guard(service);
             foreach (MonoBehaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Call(b, "Update");
             foreach (MonoBehaviour b in Behaviours())
             {

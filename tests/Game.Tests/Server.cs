@@ -52,6 +52,18 @@ static class Server
         Engine.Frame();
     }
 
+    /// <summary>A JSON reply (slot 1, UTF-8) with the tag; one frame runs.</summary>
+    public static void ReplyJson(int tag, string json)
+    {
+        Reply(tag, 1, System.Text.Encoding.UTF8.GetBytes(json));
+    }
+
+    /// <summary>The JSON of the last JSON request sent with the tag.</summary>
+    public static SimpleJSON.JSONNode LastJson(int tag)
+    {
+        return SimpleJSON.JSON.Parse(System.Text.Encoding.UTF8.GetString((byte[])Last(tag)[1]));
+    }
+
     /// <summary>A mini-game reply (operation 101) for the game and sub-operation; one frame runs.</summary>
     public static void ReplyMini(GameCode game, int sub, params object[] slots)
     {
