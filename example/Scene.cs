@@ -106,6 +106,11 @@ public static class Scene
             invite.ListTabContents.Add(Child(invite.gameObject, "Content" + i));
             invite.ListTabContents[i].AddComponent<UIGrid>();
         }
+
+        // The tutorial popup's pages, one per game, in its grid.
+        var tutorial = ((GameObject)Resources.Load("Popups/PopupTutorial")).AddComponent<PopupTutorial>();
+        foreach (string game in new[] { "BaCay", "TienLenMienNam", "Phom", "Sam", "Poker", "XocDia" })
+            tutorial.ListItems.Add(Child(tutorial.Grid.gameObject, game));
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -185,7 +185,8 @@ namespace UnityEngine
                     else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                     {
                         if (IsProjectScript(ft))
-                            value = AllComponents().FirstOrDefault(x => ft.IsInstanceOfType(x) && x != c);
+                            // one elsewhere in the scene, not the script's own parts (two fields of a type are two parts)
+                            value = AllComponents().FirstOrDefault(x => ft.IsInstanceOfType(x) && !x.transform.IsChildOf(c.transform));
                         if (value == null) value = Child(c, f.Name).AddComponent(ft);
                     }
                     if (value != null) f.SetValue(c, value);

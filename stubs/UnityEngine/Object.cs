@@ -166,7 +166,13 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T found = GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-            return found == null && placeholder ? GetComponent<T>() : found;
+            Type type = typeof(T);
+            if (found != null || !placeholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+                return found;
+            // A placeholder grows a child holding it, as the prefab would have held it.
+            var child = new GameObject(type.Name) { placeholder = true };
+            child.transform.SetParent(transform, false);
+            return (T)(object)child.AddComponent(type);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)

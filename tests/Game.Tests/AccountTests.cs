@@ -112,4 +112,55 @@ public class AccountTests
         Assert.False(PhotonNetwork.connected);
         Assert.Equal(ScreenCode.LOGIN, GameController.CurrentScreen);
     }
+
+    [Fact]
+    public void ProfileChangesPasswordAndPhoneAndFollowsBalances()
+    {
+        Server.LogIn(id: 7, zen: 20000);
+        PopupUserInfos.show();
+        PopupUserInfos profile = PopupUserInfos.instance;
+        Assert.Equal("7", profile.lblUsername.text);
+        Assert.Equal("20.000", profile.lblZen.text);
+
+        profile.onUpdatePassClick();
+        profile.PopupChangePass.IOldPass.value = "secret1";
+        profile.PopupChangePass.INewPass.value = "secret2";
+        profile.PopupChangePass.IRepeatPass.value = "secret3";
+        profile.PopupChangePass.OnSubmit();
+        Assert.Null(Server.Last(429));
+        profile.PopupChangePass.IRepeatPass.value = "secret2";
+        profile.PopupChangePass.OnSubmit();
+        Assert.Equal(Utils.Md5("secret2player1"), Server.Last(429)[2]);
+
+        profile.onUpdatePhoneNumberClick();
+        profile.PopupUpdatePhone.IPhoneNumber.value = "0987654321";
+        profile.PopupUpdatePhone.OnSubmit();
+        Assert.Equal("0987654321", Server.Last(135)[2]);
+        Server.Reply(244, 1, "PhoneNumber", 2, "0987654321");
+        Assert.Equal("0987654321", Mine.PhoneNumber);
+        Assert.Equal("Cập nhật thành công", PopupToast.instance.lblContent.text);
+
+        Server.Reply(214, 1, 25000L, 2, 60000L, 3, 0);
+        Assert.Equal("25.000", GameController.Instance.PanelTop.lblBalanceZen.text);
+        Server.Reply(600, 1, 26000L, 2, 61000L);
+        Assert.Equal(61000, Mine.Gold);
+    }
+
+    [Fact]
+    public void SettingsAreSavedOnClose()
+    {
+        Server.LogIn();
+        PopupSettings.Show(true);
+        PopupSettings settings = PopupSettings.instance;
+        Assert.True(settings.SoundCb.Value);
+        Assert.True(settings.AllowInviteCb.Value);
+        settings.SoundCb.SendMessage("OnClick");
+        Assert.Equal(0f, NGUITools.soundVolume);
+        settings.AllowInviteCb.SendMessage("OnClick");
+        settings.onCloseClick();
+        Assert.Equal(0, PlayerPrefs.GetInt("@Sound", 1));
+        Assert.False(Mine.AlowInvitePlay);
+        Assert.Equal(false, Server.Last(138)[1]);
+        Mine.AlowInvitePlay = true;
+    }
 }

@@ -150,4 +150,23 @@ public class LobbyTests
         Assert.Equal(0, GameController.UnRead);
         Assert.Equal(2, GameController.ListMailbox.Count);
     }
+
+    [Fact]
+    public void TutorialOpensOnTheGamesPage()
+    {
+        Server.LogIn();
+        GameController.CurrentGameId = GameCode.PHOM;
+        GameController.Instance.PanelTop.onShowTutorial();
+        PopupTutorial tutorial = PopupTutorial.instance;
+        UICenterOnChild pages = tutorial.Grid.GetComponent<UICenterOnChild>();
+        Assert.Equal("Phom", pages.centeredObject.name);
+        tutorial.next();
+        Assert.Equal("Sam", pages.centeredObject.name);
+        tutorial.previous();
+        tutorial.previous();
+        tutorial.previous();
+        Assert.Equal("BaCay", pages.centeredObject.name);
+        tutorial.previous();
+        Assert.Equal("XocDia", pages.centeredObject.name);
+    }
 }
