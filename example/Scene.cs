@@ -115,7 +115,7 @@ public static class Scene
 
     static GameObject Child(GameObject parent, string name)
     {
-        var child = new GameObject(name);
+        var child = Engine.Placeholder(name);
         child.transform.SetParent(parent.transform, false);
         return child;
     }
@@ -128,6 +128,10 @@ public static class Scene
             seat.CardsArea3 = null;
         if (seat is XocDiaPlayerController)
             seat.CardsArea2 = null;
+        // Ba Cay's three cards are part of its seat.
+        if (seat is BaCayPlayerController)
+            for (int i = 0; i < 3; i++)
+                seat.ListCardItems.Add(Child(prefab, "Card" + i).AddComponent<CardItemController>());
         seat.PanelChat = new GameObject[2];
         seat.BackgroundChat = new UISprite[2];
         seat.lblChat = new UILabel[2];

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+public class CardGameTests
+{
+    static T Board<T>() where T : BaseBoardController
+    {
+        return (T)GameController.CurrentBoard;
+    }
+
+    [Fact]
+    public void BaCayBetOpenCardsAndFinish()
+    {
+        Server.JoinBoard(GameCode.BA_CAY, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        var board = Board<BaCayBoardController>();
+        Server.Reply(215);
+        Server.Reply(210, 1, (int)BaCayStatus.BETTING, 2, 10, 3, new[] { 1000L, 1000L });
+        Assert.True(board.btnBet.activeSelf);
+        board.onBetClick();
+        CSlider slider = GeneralBoardController.instance.popupSlider;
+        slider.Slider.value = 1f;
+        OperationRequest bet = Server.Last(110);
+        Assert.Equal(BaCayStatus.CHANGE_BET, bet[21]);
+        Assert.Equal(7000L, bet[1]);
+
+        // 3 of spades, 4 of clubs (13) and the ace of diamonds (100): 3 + 4 + 1 = 8 points.
+        Server.Reply(210, 1, (int)BaCayStatus.OPEN_CARD, 2, 10, 3, new[] { 3, 13, 100 });
+        var me = (BaCayPlayerController)board.getPlayerById(7);
+        foreach (CardItemController card in me.ListCardItems)
+            card.SendMessage("OnClick");
+        Assert.Equal("8 " + Config.GetText("TXT_POINT"), me.lblCardPoint.text);
+
+        // The dealer's 9 of spades, 9 of clubs and 1 of hearts: 9 + 9 + 1 = 19, so 9 points.
+        Server.Reply(210, 1, (int)BaCayStatus.FINISHED, 2, new[] { new[] { 3, 13, 100 }, new[] { 9, 18, 19 } }, 3, new int[2]);
+        Engine.Run(2f);
+        var dealer = (BaCayPlayerController)board.getPlayerById(8);
+        Assert.Equal("9 " + Config.GetText("TXT_POINT"), dealer.lblCardPoint.text);
+
+        Server.Reply(216, 1, new[] { 1, 0 }, 2, new[] { 92000L, 108000L }, 3, new[] { -8000L, 8000L }, 4, new long[2]);
+        Assert.Equal(92000, me.Balance);
+        Assert.Equal(92000, Mine.Zen);
+    }
+
+    static readonly int[] TlmnHand = { 0, 1, 4, 8, 12, 16, 20, 24, 28, 32, 36, 40, 44 };
+
+    [Fact]
+    public void TienLenDealPlayAndRefuseAWeakerPlay()
+    {
+        Server.JoinBoard(GameCode.TIEN_LEN_MIEN_NAM, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        var board = Board<TlmnBoardController>();
+        Server.Reply(215);
+        Server.Reply(210, 1, (int)TlmnStatus.DEAL_CARDS, 3, TlmnHand);
+        Engine.Run(3f);
+        var me = (TlmnPlayerController)board.getPlayerById(7);
+        Assert.Equal(13, me.ListCards.Count);
+
+        Server.Reply(210, 1, (int)TlmnStatus.NEW_ROUND, 2, 7, 3, 20);
+        Assert.True(board.btnGambleCards.gameObject.activeSelf);
+        me.ListCardItems[0].SendMessage("OnClick");
+        board.onGambleCardsClick();
+        OperationRequest play = Server.Last(110);
+        Assert.Equal(TlmnCardType.ONE_CARD, play[1]);
+        Assert.Equal(new[] { 0 }, play[2]);
+        Server.Reply(210, 1, (int)TlmnStatus.GAMBLE_CARD, 2, (int)TlmnCardType.ONE_CARD, 3, new[] { 0 }, 4, 12);
+        Assert.Equal(12, me.ListCards.Count);
+
+        // The other player answers with the pair of aces of diamonds and hearts; nothing beats it.
+        Server.Reply(210, 1, (int)TlmnStatus.CONTINUE_ROUND, 2, 8, 3, 20);
+        Server.Reply(210, 1, (int)TlmnStatus.GAMBLE_CARD, 2, (int)TlmnCardType.PAIR, 3, new[] { 46, 47 }, 4, 11);
+        Server.Reply(210, 1, (int)TlmnStatus.CONTINUE_ROUND, 2, 7, 3, 20);
+        Assert.False(board.btnGambleCards.isEnabled);
+        me.ListCards[0].Selected = true;
+        int sent = Server.Sent.Count;
+        board.onGambleCardsClick();
+        Assert.Equal("Quân bài đánh không hợp lệ!", PopupToast.instance.lblContent.text);
+        Assert.Equal(sent, Server.Sent.Count);
+        board.onSkipTurnClick();
+        Assert.Equal(TlmnCardType.NONE, Server.Last(110)[1]);
+
+        Server.Reply(216, 1, new[] { 1, 0 }, 2, new[] { 95000L, 105000L }, 3, new[] { -5000L, 5000L }, 4, new long[2]);
+        Assert.Equal(95000, me.Balance);
+    }
+}
