@@ -83,4 +83,41 @@ public class CardGameTests
         Server.Reply(216, 1, new[] { 1, 0 }, 2, new[] { 95000L, 105000L }, 3, new[] { -5000L, 5000L }, 4, new long[2]);
         Assert.Equal(95000, me.Balance);
     }
+
+    [Fact]
+    public void PhomDiscardEatAndFinish()
+    {
+        Server.JoinBoard(GameCode.PHOM, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        var board = Board<PhomBoardController>();
+        Server.Reply(215);
+        // Five and six of spades (16, 20) wait for the seven (24); the king of clubs (49) is discarded.
+        Server.Reply(210, 1, (int)PhomStatus.DEAL_CARDS, 2, 7, 3, new[] { 0, 1, 9, 13, 16, 20, 30, 35, 43, 49 });
+        Engine.Run(4f);
+        var me = (PhomPlayerController)board.getPlayerById(7);
+        Server.Reply(210, 1, (int)PhomStatus.SET_GAMBLE_CARD);
+        Assert.True(board.btnGambleCards.gameObject.activeSelf);
+        me.ListCards.Single(c => c.Value == 49).Selected = true;
+        board.onGambleCardsClick();
+        OperationRequest discard = Server.Last(110);
+        Assert.Equal(PhomStatus.GAMBLE_CARD, discard[1]);
+        Assert.Equal(49, discard[2]);
+        Server.Reply(210, 1, (int)PhomStatus.GAMBLE_CARD, 2, 49);
+        Assert.Equal(49, me.ListGambleCards.Single().Value);
+
+        Server.Reply(210, 1, (int)PhomStatus.NEW_TURN, 2, 8, 3, false, 4, 20);
+        Server.Reply(210, 1, (int)PhomStatus.GAMBLE_CARD, 2, 24);
+        Server.Reply(210, 1, (int)PhomStatus.NEW_TURN, 2, 7, 3, false, 4, 20);
+        Engine.Run(1f);
+        Assert.True(board.btnKillCard.activeSelf);
+        Assert.True(board.btnNewCard.activeSelf);
+        board.onKillCardClick();
+        Assert.Equal(PhomStatus.KILL_CARD, Server.Last(110)[1]);
+        Server.Reply(210, 1, (int)PhomStatus.KILL_CARD, 2, 101000L, 3, 99000L, 4, 1000L, 5, 1000L, 6, false);
+        Assert.Equal(101000, me.Balance);
+        Engine.Run(1f);
+        Assert.Contains(me.ListKilledCards, c => c.Value == 24);
+
+        Server.Reply(216, 1, new[] { 0, 1 }, 2, new[] { 110000L, 90000L }, 3, new[] { 10000L, -10000L }, 4, new long[2]);
+        Assert.Equal(110000, me.Balance);
+    }
 }
