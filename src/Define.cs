@@ -8,24 +8,28 @@ public class Define
     /// </summary>
     public enum SAM_GAME_KEY : byte
     {
+        // A turn (210) names its action in slot 1, as in the other games.
         Status = 1,
-        SubStatus,
+        // The board's infos (206) carry the game's own slots from 21, past the common ones.
+        SubStatus = 21,
         TimeRemaining,
         ListCardValue,
         ListChoosingNames,
         ListCardIndexChoosen,
-        ListPlayerCards,
         ListNumCard,
         CurrentTurn,
-        TurnTo,
+        ListRegisterKnock,
         Last_player,
+        CardValueOnBoard,
+        // The rest travel in turns only, past the common slots of the board's infos (40 to 45).
+        ListPlayerCards = 46,
+        TurnTo,
         Who,
         Dealer,
         IsLocked,
         IsCheckFinished,
         CardRegister,
         CardValueRegister,
-        CardValueOnBoard,
         ListCardRegister,
         ListCardValueRegister,
         ListCardValueGamble,
@@ -33,7 +37,6 @@ public class Define
         ListPlayerNameRegister,
         RegisterKnock,
         PlayerRegKnock,
-        ListRegisterKnock,
         ListRemainCardType,
         ListPlayerRank,
         RemainCardsPoint,
@@ -60,11 +63,11 @@ public class Define
     }
 
     /// <summary>
-    /// The slots of a game's end (reply 216).
+    /// The slots of a game's end (reply 216), as in the other games.
     /// </summary>
     public enum EGameKey : byte
     {
-        RankInBoards = 50,
+        RankInBoards = 1,
         Balances,
         ResultBalances,
         Chips,

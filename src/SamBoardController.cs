@@ -958,7 +958,7 @@ public class SamBoardController : BaseBoardController
                         continue;
                     player.MoneyEffect.onPay(winners[0].gameObject.transform.position, player.MoneyEffectPosition);
                 }
-            } else
+            } else if (losers.Count > 0)
             {
                 for (int i = 0; i < rank_in_boards.Length; i++)
                 {

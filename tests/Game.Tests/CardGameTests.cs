@@ -120,4 +120,41 @@ public class CardGameTests
         Server.Reply(216, 1, new[] { 0, 1 }, 2, new[] { 110000L, 90000L }, 3, new[] { 10000L, -10000L }, 4, new long[2]);
         Assert.Equal(110000, me.Balance);
     }
+
+    static byte Sam(Define.SAM_GAME_KEY key)
+    {
+        return (byte)key;
+    }
+
+    [Fact]
+    public void SamKnockPlayAndADrawnEnd()
+    {
+        Server.JoinBoard(GameCode.SAM, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        var board = Board<SamBoardController>();
+        Server.Reply(215);
+        Server.Reply(210, Sam(Define.SAM_GAME_KEY.Status), (int)SamStatus.DEAL_CARDS, Sam(Define.SAM_GAME_KEY.ListCardValue), new[] { 0, 1, 4, 8, 12, 16, 20, 24, 28, 32 },
+            Sam(Define.SAM_GAME_KEY.Dealer), 8, Sam(Define.SAM_GAME_KEY.IsCheckFinished), false);
+        Engine.Run(3f);
+        var me = (SamPlayerController)board.getPlayerById(7);
+        Assert.Equal(10, me.ListCards.Count);
+
+        Server.Reply(210, Sam(Define.SAM_GAME_KEY.Status), (int)SamStatus.START_REGISTER_KNOCK, Sam(Define.SAM_GAME_KEY.TimeRemaining), 10);
+        Assert.True(board.btnRegisterKnock.activeSelf);
+        board.onRegisterKnockClick();
+        Assert.Equal(true, Server.Last(110)[(byte)Define.SAM_GAME_PARAM_KEY.RegisterKnock]);
+
+        Server.Reply(210, Sam(Define.SAM_GAME_KEY.Status), (int)SamStatus.NEW_ROUND, Sam(Define.SAM_GAME_KEY.TurnTo), 7, Sam(Define.SAM_GAME_KEY.TimeRemaining), 20);
+        me.ListCards.Where(c => c.Value <= 1).ToList().ForEach(c => c.Selected = true);
+        board.onGambleCardsClick();
+        OperationRequest play = Server.Last(110);
+        Assert.Equal(SamCardType.PAIR, play[(byte)Define.SAM_GAME_PARAM_KEY.GambleCard]);
+        Assert.Equal(new[] { 0, 1 }, play[(byte)Define.SAM_GAME_PARAM_KEY.ListCardValue]);
+        Server.Reply(210, Sam(Define.SAM_GAME_KEY.Status), (int)SamStatus.GAMBLE_CARD, Sam(Define.SAM_GAME_KEY.ListCardValueGamble), new[] { 0, 1 },
+            Sam(Define.SAM_GAME_KEY.WhoWinId), 0, Sam(Define.SAM_GAME_KEY.IsLocked), false);
+        Assert.Equal(8, me.ListCards.Count);
+
+        // A drawn game: two winners and no loser still settles the balances.
+        Server.Reply(216, 1, new[] { 0, 0 }, 2, new[] { 100500L, 99500L }, 3, new[] { 500L, -500L }, 4, new long[2]);
+        Assert.Equal(100500, me.Balance);
+    }
 }
