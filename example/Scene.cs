@@ -68,6 +68,9 @@ public static class Scene
             else if (c.GetType().Name.StartsWith("Panel"))
                 c.transform.SetParent(gc.outBoardContainer.transform, false);
         }
+        // The five places of Poker's board cards.
+        for (int i = 0; i < 5; i++)
+            gc.PokerBoardController.BoardCardItems.Add(Child(gc.PokerBoardController.gameObject, "BoardCard" + i).AddComponent<CardItemController>());
     }
     /// <summary>The mini games' prefabs and the script each holds.</summary>
     static void Arrange(MiniGameManager mgm)
@@ -128,10 +131,10 @@ public static class Scene
             seat.CardsArea3 = null;
         if (seat is XocDiaPlayerController)
             seat.CardsArea2 = null;
-        // Ba Cay's three cards are part of its seat.
-        if (seat is BaCayPlayerController)
-            for (int i = 0; i < 3; i++)
-                seat.ListCardItems.Add(Child(prefab, "Card" + i).AddComponent<CardItemController>());
+        // Ba Cay's three cards and Poker's two are part of the seat.
+        int cards = seat is BaCayPlayerController ? 3 : seat is PokerPlayerController ? 2 : 0;
+        for (int i = 0; i < cards; i++)
+            seat.ListCardItems.Add(Child(prefab, "Card" + i).AddComponent<CardItemController>());
         seat.PanelChat = new GameObject[2];
         seat.BackgroundChat = new UISprite[2];
         seat.lblChat = new UILabel[2];

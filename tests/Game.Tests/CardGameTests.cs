@@ -157,4 +157,32 @@ public class CardGameTests
         Server.Reply(216, 1, new[] { 0, 0 }, 2, new[] { 100500L, 99500L }, 3, new[] { 500L, -500L }, 4, new long[2]);
         Assert.Equal(100500, me.Balance);
     }
+
+    [Fact]
+    public void PokerBlindsBetsBoardCardsAndEnd()
+    {
+        Server.JoinBoard(GameCode.POKER, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        var board = Board<PokerBoardController>();
+        Server.Reply(215);
+        Server.Reply(210, 1, (int)PokerStatus.DEAL_CARDS, 2, new[] { 48, 49 }, 3, 8, 4, 8, 5, 7, 6, new[] { 20000L, 20000L });
+        Engine.Run(3f);
+        var me = (PokerPlayerController)board.getPlayerById(7);
+        Assert.Equal(1000, me.Bet);
+        Assert.Equal(500, board.getPlayerById(8).Bet);
+        Assert.Equal(CardRank.ACE, me.ListCards[0].Rank);
+
+        Server.Reply(210, 1, (int)PokerStatus.NEW_ROUND, 2, 7, 3, 20, 4, 1000L);
+        board.onCallClick();
+        Assert.Equal(PokerBetType.CALL, Server.Last(110)[1]);
+        board.onFoldClick();
+        Assert.Equal(PokerBetType.FOLD, Server.Last(110)[1]);
+
+        Server.Reply(210, 1, (int)PokerStatus.DEAL_BOARD_CARDS, 2, new[] { 0, 4, 8 });
+        Engine.Run(2f);
+        Assert.Equal(3, board.BoardCardItems.Count(c => c.Opened));
+
+        Server.Reply(216, 2, new[] { 100000L, 100000L }, 4, new[] { 21000L, 19000L });
+        Engine.Run(1f);
+        Assert.Equal(21000, me.Chip);
+    }
 }
