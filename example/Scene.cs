@@ -68,6 +68,9 @@ public static class Scene
             else if (c.GetType().Name.StartsWith("Panel"))
                 c.transform.SetParent(gc.outBoardContainer.transform, false);
         }
+        // The labels of Mau Binh's three rows.
+        for (int i = 0; i < 3; i++)
+            gc.MauBinhBoardController.ListCurrentType.Add(Child(gc.MauBinhBoardController.gameObject, "Row" + i).AddComponent<UILabel>());
         // The five places of Poker's board cards.
         for (int i = 0; i < 5; i++)
             gc.PokerBoardController.BoardCardItems.Add(Child(gc.PokerBoardController.gameObject, "BoardCard" + i).AddComponent<CardItemController>());

@@ -185,4 +185,30 @@ public class CardGameTests
         Engine.Run(1f);
         Assert.Equal(21000, me.Chip);
     }
+
+    [Fact]
+    public void MauBinhArrangeByDragAndDone()
+    {
+        Server.JoinBoard(GameCode.MAU_BINH, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        var board = Board<MauBinhBoardController>();
+        Server.Reply(215);
+        int[] hand = { 1, 5, 9, 14, 18, 22, 27, 31, 35, 40, 44, 48, 2 };
+        Server.Reply(210, 1, (int)MauBinhStatus.DEAL_CARDS, 3, hand, 10, 60f);
+        Engine.Run(4f);
+        Assert.True(board.btnDone.gameObject.activeSelf);
+        var me = (MauBinhPlayerController)board.getPlayerById(7);
+        CardItemController first = me.ListCardItems[0], last = me.ListCardItems[12];
+        last.SendMessage("OnDrop", first.gameObject);
+        Assert.Equal(2, me.ListCards[0].Value);
+        Assert.Equal(1, me.ListCards[12].Value);
+        Assert.Same(first, me.ListCardItems[12]);
+
+        board.onArrangementDone();
+        OperationRequest done = Server.Last(110);
+        Assert.Equal(MauBinhPlayerStatus.ARRANGEMENT_DONE, done[2]);
+        Assert.Equal(13, ((int[])done[3]).Length);
+
+        Server.Reply(216, 1, new[] { 0, 1 }, 2, new[] { 106000L, 94000L }, 3, new[] { 6000L, -6000L }, 4, new long[2], 6, new[] { 7, 8 });
+        Assert.Equal(106000, me.Balance);
+    }
 }
