@@ -602,9 +602,8 @@ public class MauBinhRule
     {
         List<CCard> firstList = getCardsByType(firstType, firstCards, true);
         List<CCard> secondList = getCardsByType(secondType, secondCards, true);
-        // Uses the longer list's size, so rows of different sizes with equal types would index
-        // past the shorter list.
-        int size = Math.Max(firstList.Count, secondList.Count);
+        // Rows of different sizes with equal types are compared over the shorter list.
+        int size = Math.Min(firstList.Count, secondList.Count);
 
         for (int i = 0; i < size; i++)
         {

@@ -33,15 +33,14 @@ public class MiniPokerRule : MonoBehaviour {
         Utils.Sort(ref cards, card => card.Value, Utils.Dir.ASCENDING);
 
         var listCardKey = new List<CardRankMiniPoker>();
-        // Records the rank of each adjacent equal pair in the sorted list. Two equal entries in a
-        // row count as four of a kind.
+        // Records the rank of each adjacent equal pair in the sorted list, skipping the pair's
+        // second card. Two equal entries in a row count as four of a kind.
         for (var i = 0; i < cards.Count - 1; i++)
         {
             if (cards[i].Rank == cards[i + 1].Rank)
             {
                 listCardKey.Add(cards[i].Rank);
-                if (i + 2 < cards.Count - 1)
-                    i = i + 1;
+                i = i + 1;
             }
         }
         if(listCardKey.Count>0){
@@ -109,11 +108,11 @@ public class MiniPokerRule : MonoBehaviour {
         }
         else
         {
-            // Otherwise each rank must be exactly one above the next, so the run is consecutive in
-            // descending order.
+            // Otherwise each rank must be exactly one below the next, so the run is consecutive in
+            // the ascending order of the sorted cards.
             for (var i = 0; i < cards.Count - 1; i++)
             {
-                if ((int)cards[i].Rank == (int)cards[i + 1].Rank + 1)
+                if ((int)cards[i].Rank + 1 == (int)cards[i + 1].Rank)
                 {
                     if (i == cards.Count - 2)
                         return true;

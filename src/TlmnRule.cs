@@ -111,11 +111,10 @@ public class TlmnRule
         if (type == TlmnCardType.DOUBLE_FOUR_OF_KIND)
         {
             int z = 0;
-            // Two four of a kinds need eight cards, but this only requires seven before indexing
-            // up to i + 3 with i below 5.
-            if (cards.Count < 7)
+            // Two four of a kinds need eight cards.
+            if (cards.Count < 8)
                 return null;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < cards.Count - 3; i++)
             {
                 // In a sorted list, equal ranks at i and i + 3 mean the four cards between them
                 // all share that rank.
