@@ -71,6 +71,21 @@ public static class Scene
         // The labels of Mau Binh's three rows.
         for (int i = 0; i < 3; i++)
             gc.MauBinhBoardController.ListCurrentType.Add(Child(gc.MauBinhBoardController.gameObject, "Row" + i).AddComponent<UILabel>());
+        // Xoc Dia's six bet slots (even, odd, and the four face counts) and its five chip buttons.
+        XocDiaController xocDia = gc.XocDiaController;
+        xocDia.BetSlots = new BetSlot[6];
+        for (int i = 0; i < 6; i++)
+        {
+            xocDia.BetSlots[i] = Child(xocDia.gameObject, "BetSlot" + i).AddComponent<BetSlot>();
+            xocDia.BetSlots[i].SlotId = i;
+        }
+        xocDia.CoinBtn = new CoinController[5];
+        for (int i = 0; i < 5; i++)
+        {
+            xocDia.CoinBtn[i] = Child(xocDia.gameObject, "Coin" + i).AddComponent<CoinController>();
+            xocDia.CoinBtn[i].Index = i;
+            xocDia.CoinBtn[i].SetValue(xocDia.CoinValue[i]);
+        }
         // The five places of Poker's board cards.
         for (int i = 0; i < 5; i++)
             gc.PokerBoardController.BoardCardItems.Add(Child(gc.PokerBoardController.gameObject, "BoardCard" + i).AddComponent<CardItemController>());

@@ -186,8 +186,8 @@ public class XocDiaController : BaseBoardController {
     }
 
     /// <summary>
-    /// Doubles each slot's current bet; the affordability test and the deduction use different
-    /// amounts, GetUserBetAmount and GetLastPlayerBetAmount.
+    /// Doubles each slot's current bet: what the player has on the slot is bet again and taken
+    /// off the shown balance.
     /// </summary>
     public void BetX2() {
         BasePlayerController p = getPlayerById(Mine.Id);
@@ -198,7 +198,7 @@ public class XocDiaController : BaseBoardController {
                     // A slot at its per-user cap is skipped without ending the loop, unlike a
                     // shortfall in balance.
                     if (slot.IsLessThanMaxPerUser()) {
-                        p.Balance -= slot.GetLastPlayerBetAmount();
+                        p.Balance -= slot.GetUserBetAmount();
                         p.setBalance(p.Balance);
                         slot.BetX2();
                     }

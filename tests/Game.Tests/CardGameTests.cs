@@ -211,4 +211,40 @@ public class CardGameTests
         Server.Reply(216, 1, new[] { 0, 1 }, 2, new[] { 106000L, 94000L }, 3, new[] { 6000L, -6000L }, 4, new long[2], 6, new[] { 7, 8 });
         Assert.Equal(106000, me.Balance);
     }
+
+    [Fact]
+    public void XocDiaChipsBetDoubleDishAndHistory()
+    {
+        Server.JoinBoard(GameCode.XOC_DIA, Server.BoardInfo(11, 8, BoardStatus.PLAYING, 1000, new[] { 7, 8 }, 21, 0));
+        var board = Board<XocDiaController>();
+        Engine.Frame();
+        Server.ReplyJson(210, "{\"codeRun\":\"gameState\",\"gameState\":" + (int)XocDiaState.Bet + ",\"time\":15}");
+        Assert.Equal(XocDiaState.Bet, board.gameState);
+        board.CoinBtn[1].SendMessage("OnClick");
+        board.BetSlots[0].SendMessage("OnClick");
+        var bet = Server.LastJson(110);
+        Assert.Equal("bet", (string)bet["codeRun"]);
+        Assert.Equal(0, bet["slotId"].AsInt);
+        Assert.Equal(5000, bet["amount"].AsInt);
+        Server.ReplyJson(210, "{\"codeRun\":\"bet\",\"ok\":true,\"uid\":7,\"slotId\":0,\"userBet\":\"5000\",\"totalBet\":\"5000\","
+            + "\"userGold\":\"0\",\"userZen\":\"95000\",\"userBalance\":\"95000\",\"amount\":\"5000\"}");
+        Assert.Equal(5000, board.BetSlots[0].GetUserBetAmount());
+        Assert.True(board.DatX2Btn.isEnabled);
+
+        board.BetX2();
+        Assert.Equal(5000, Server.LastJson(110)["amount"].AsInt);
+        Assert.Equal(90000, board.getPlayerById(7).Balance);
+
+        Server.ReplyJson(210, "{\"codeRun\":\"gameState\",\"gameState\":" + (int)XocDiaState.OpenDish + ",\"time\":0,\"chips\":[1,1,0,0]}");
+        Assert.Equal(new[] { 1, 1, 0, 0 }, board.BatDia.ChipFaces);
+        Server.ReplyJson(210, "{\"codeRun\":\"gameState\",\"gameState\":" + (int)XocDiaState.EndMatch + ",\"time\":0}");
+        Assert.Equal("getHistory", (string)Server.LastJson(110)["codeRun"]);
+        Server.ReplyJson(210, "{\"codeRun\":\"getHistory\",\"history\":[2,3,4]}");
+        Assert.Equal(3, board.HistoryController.Grid.transform.childCount);
+
+        board.RegisterDealer();
+        Assert.Equal("registerDealer", (string)Server.LastJson(110)["codeRun"]);
+        Server.ReplyJson(210, "{\"codeRun\":\"registerDealer\",\"ok\":true}");
+        Assert.Equal(Localization.Get("register_dealer_success"), PopupToast.instance.lblContent.text);
+    }
 }
