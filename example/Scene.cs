@@ -1,6 +1,7 @@
 // The start: does the engine's part and no more. The scene builder creates the scene's root
 // objects, one per root script, as the scene file would hold them; Main loads the scene and runs
 // frames until Application.Quit() is called or the time limit passes.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -97,6 +98,21 @@ public static class Scene
         mgm.TomCuaCaPrefabs.AddComponent<TccBoardController>();
         mgm.TaiXiuPrefab.AddComponent<TaiXiuBoardController>();
         mgm.MiniPokerPrefab.AddComponent<MiniPokerController>();
+        // Mini Poker's view: three bet buttons with their labels, five reels of three cards.
+        var miniPoker = mgm.MiniPokerPrefab.AddComponent<MiniPokerManager>();
+        miniPoker.listBtSelectMoney = new UIButton[3];
+        miniPoker.listLableValueMoney = new UILabel[3];
+        for (int i = 0; i < 3; i++)
+        {
+            miniPoker.listBtSelectMoney[i] = Child(mgm.MiniPokerPrefab, "Bet" + i).AddComponent<UIButton>();
+            miniPoker.listLableValueMoney[i] = miniPoker.listBtSelectMoney[i].gameObject.AddComponent<UILabel>();
+        }
+        UISprite[] Reel(int reel) { return Enumerable.Range(0, 3).Select(i => Child(mgm.MiniPokerPrefab, "Reel" + reel + "_" + i).AddComponent<UISprite>()).ToArray(); }
+        miniPoker.listCardView1 = Reel(1);
+        miniPoker.listCardView2 = Reel(2);
+        miniPoker.listCardView3 = Reel(3);
+        miniPoker.listCardView4 = Reel(4);
+        miniPoker.listCardView5 = Reel(5);
         mgm.UpDownPrefab.AddComponent<UpDownBoard>();
     }
 

@@ -181,7 +181,9 @@ public class MiniPokerController : MonoBehaviour, IGame
     {
         if (canRoll())
         {
-            Dictionary<byte, object> parameters = new Dictionary<byte, object> { { (byte)ParameterCode.MONEY_TYPE, curentTypeMoney }, { (byte)ParameterCode.GAME_CODE, Code }, { (byte)ParameterCode.SUB_OPERATION_CODE, (int)MiniGameSubOperationCode.ChangeMoneyType } };
+            // Asks for the other currency; the reply (ChangeMoneyTypeMinipoker) switches to it.
+            TypeMoney otherTypeMoney = curentTypeMoney == TypeMoney.Zen ? TypeMoney.Gold : TypeMoney.Zen;
+            Dictionary<byte, object> parameters = new Dictionary<byte, object> { { (byte)ParameterCode.MONEY_TYPE, otherTypeMoney }, { (byte)ParameterCode.GAME_CODE, Code }, { (byte)ParameterCode.SUB_OPERATION_CODE, (int)MiniGameSubOperationCode.ChangeMoneyType } };
             MiniGameManager.SendMessage(parameters);
         }
     }

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTests
+{
+    [Fact]
+    public void MiniPokerOpenBetSpinHistoryAndClose()
+    {
+        Server.LogIn();
+        MiniGameManager.JoinGameRequest(GameCode.MINI_POKER);
+        Assert.Equal((int)GameCode.MINI_POKER, Server.LastMini(301)[102]);
+        Server.ReplyMini(GameCode.MINI_POKER, MiniPokerTag.S_PLAYER_JOIN_MINI_POKER, 1, 500000L, 2, 20000L, 3, 50000L, 4, (int)TypeMoney.Zen, 5, 77L);
+        MiniPokerController game = MiniPokerController.Instance;
+        MiniPokerManager view = MiniPokerManager.Instance;
+        Assert.True(game.gameObject.activeInHierarchy);
+        Assert.Equal("Phiên #77", view.txPhien.text);
+        Assert.Equal("500.000", view.txTongQuy.text);
+
+        view.listBtSelectMoney[1].SendMessage("OnClick");
+        game.btQuay();
+        OperationRequest spin = Server.LastMini(MiniPokerTag.M_QUAY_MINI_POKER);
+        Assert.Equal(1L, spin[(byte)ParameterCode.MONEY]);
+        Assert.Equal(TypeMoney.Zen, spin[(byte)ParameterCode.MONEY_TYPE]);
+        Server.ReplyMini(GameCode.MINI_POKER, MiniPokerTag.S_RESULT_QUAY_MINI_POKER, 1, new[] { 0, 36, 40, 44, 48 }, 3, (int)TypeMiniPoker.STRAIGHT_FLUSH_ACE,
+            4, (int)TypeMoney.Zen, 5, 519000L, 9, 50000L, 6, 500000L, 7, 100000L, 8, 501000L, 10, 78L, 11, 500000L);
+        Assert.True(view.startQuay);
+        Assert.Equal(19000, Mine.Zen);
+        Engine.Run(6f);
+        Assert.False(view.startQuay);
+        Assert.Equal("1_bich", view.listCardView1.Single(s => s.bottomAnchor.absolute == 0).spriteName);
+
+        game.ChangeTypeMoney();
+        Assert.Equal(TypeMoney.Gold, Server.LastMini(MiniPokerTag.M_TYPE_MONEY)[(byte)ParameterCode.MONEY_TYPE]);
+        Server.ReplyMini(GameCode.MINI_POKER, MiniPokerTag.S_CHANGE_TYPE_MONEY, 1, 90000L, 2, 501000L, 3, 50000L, 4, 519000L, 5, (int)TypeMoney.Gold);
+        Assert.Equal(TypeMoney.Gold, game.curentTypeMoney);
+        Assert.Equal("90.000", view.txTongQuy.text);
+
+        game.history.onHistoryButtonClick(TypeMoney.Gold);
+        Assert.Equal(Mine.Id, Server.LastMini(MiniPokerTag.M_HISTORY)[(byte)ParameterCode.USER_ID]);
+        view.btCloseMiniPoker();
+        Assert.False(game.gameObject.activeInHierarchy);
+    }
+}
