@@ -95,6 +95,14 @@ public static class Scene
     static void Arrange(MiniGameManager mgm)
     {
         mgm.SlotMachinePrefab.AddComponent<SlotMachineController>();
+        // The slot machine's view and its five reels.
+        var slots = mgm.SlotMachinePrefab.AddComponent<SlotMachineManager>();
+        for (int i = 0; i < 5; i++)
+        {
+            var column = Child(mgm.SlotMachinePrefab, "Column" + i).AddComponent<Slot_Column>();
+            column.speed = 1300f;
+            slots.columns.Add(column);
+        }
         mgm.TomCuaCaPrefabs.AddComponent<TccBoardController>();
         mgm.TaiXiuPrefab.AddComponent<TaiXiuBoardController>();
         mgm.MiniPokerPrefab.AddComponent<MiniPokerController>();

@@ -136,7 +136,7 @@ public class SlotMachineController : MonoBehaviour, IGame {
         SlotMachineConfig.itemsName = (string[])response[(byte)12];
 
         long systemRecord = Convert.ToInt64(response[(byte)13]);
-        SlotMachineManager.instance.InitBoard(chip, userJpReward, systemRecord);
+        SlotMachineManager.instance.InitBoard(systemRecord, userJpReward, chip);
     }
 
     public bool RequestSpin() {

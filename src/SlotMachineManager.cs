@@ -450,7 +450,7 @@ public class SlotMachineManager : MonoBehaviour
 
         SlotMachineController.instance.timesPlayMiniGame = timesPlayMiniGame;
         
-        PanelMiniGame.OnSpinSuccess(category, totalRemainMoney, rewardMoney);
+        PanelMiniGame.OnSpinSuccess(category, rewardMoney, totalRemainMoney);
     }
 
     IEnumerator NextAction(float afterTime, System.Action action)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
+using Assets.Kp.BaseMiniGame.Games.SlotMachineCommon;
 using Xunit;
 
 public class MiniGameTests
@@ -42,5 +43,32 @@ public class MiniGameTests
         Assert.Equal(Mine.Id, Server.LastMini(MiniPokerTag.M_HISTORY)[(byte)ParameterCode.USER_ID]);
         view.btCloseMiniPoker();
         Assert.False(game.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void SlotMachineOpenAndSpin()
+    {
+        Server.LogIn(zen: 20000);
+        MiniGameManager.JoinGameRequest(GameCode.SLOT_MACHINE);
+        Assert.Equal((int)GameCode.SLOT_MACHINE, Server.LastMini(301)[102]);
+        Server.ReplyMini(GameCode.SLOT_MACHINE, SlotMachineTag.S_OPEN_GAME_SUCCESS, 1, 100, 2, 6, 3, "[]", 4, new[] { 1f, 2f }, 5, 1f,
+            6, 100, 7, new[] { 0, 1, 2 }, 8, 0, 9, 0, 10, 20000L, 11, 5000L, 12, new[] { "a", "b", "c", "d", "e", "f" }, 13, 99L);
+        SlotMachineManager view = SlotMachineManager.instance;
+        Assert.Equal("Phiên #99", view.PhienIdText.text);
+        Assert.Equal("5.000", view.JackportValueText.text);
+        Assert.Equal("300", view.TotalBetText.text.Replace(".", ""));
+
+        Assert.True(SlotMachineController.instance.RequestSpin());
+        Assert.Equal(19700, Mine.Zen);
+        OperationRequest spin = Server.LastMini(SlotMachineTag.M_SPIN);
+        Assert.Equal(new[] { 0, 1, 2 }, spin[2]);
+        Assert.Equal(100, spin[3]);
+        int[] column = { 1, 2, 3 };
+        Server.ReplyMini(GameCode.SLOT_MACHINE, SlotMachineTag.S_ROLL_SUCCESS, 1, column, 2, column, 3, column, 4, column, 5, column,
+            6, new int[0], 7, new int[0], 8, 0L, 9, 19700L, 10, 0, 11, 0, 12, false, 13, 100L, 14, 5200L);
+        Engine.Run(6f);
+        Assert.Equal("Phiên #100", view.PhienIdText.text);
+        Assert.Equal(19700, Mine.Zen);
+        Assert.Equal("5.200", view.JackportValueText.text);
     }
 }
