@@ -2,12 +2,14 @@ using Photon.LoadBalancing.KpServer.BaseMiniGame.Games;
 using UnityEngine;
 
 /// <summary>
-/// A game tile of the lobby or a mini game icon; a click runs what it was given.
+/// A game tile of the lobby or a mini game icon; a click runs what it was given. Tai Xiu's shows
+/// the round's short info.
 /// </summary>
 public class GameItem : MonoBehaviour
 {
     public UISprite Background;
     public UILabel lblName;
+    public TaixiuShortInfoItem TaixiuShortInfo;
     public GameCode GameId { get; private set; }
     private EndCallback onClick;
 
@@ -38,6 +40,7 @@ public class GameItem : MonoBehaviour
     {
         GameId = game_id;
         onClick = callback;
+        TaixiuShortInfo.gameObject.SetActive(game_id == GameCode.TAI_XIU);
         lblName.text = name;
         string sprite;
         if (sprites.TryGetValue(game_id, out sprite))

@@ -164,7 +164,13 @@ namespace UnityEngine
         }
 
         /// <summary>Fills the null serialized fields of a script with placeholders.</summary>
+        static readonly List<Component> filled = new List<Component>();
         static void Fill(Component c)
+        {
+            filled.Add(c);
+            try { FillFields(c); } finally { filled.Remove(c); }
+        }
+        static void FillFields(Component c)
         {
             for (Type t = c.GetType(); t != null && t.Assembly == typeof(Engine).Assembly && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -187,17 +193,23 @@ namespace UnityEngine
                         if (IsProjectScript(ft))
                             // one elsewhere in the scene, not the script's own parts (two fields of a type are two parts)
                             value = AllComponents().FirstOrDefault(x => ft.IsInstanceOfType(x) && !x.transform.IsChildOf(c.transform));
+                        // A script being filled that holds a script of its own kind refers to the nearest one.
+                        if (value == null) value = filled.LastOrDefault(x => ft.IsInstanceOfType(x));
                         if (value == null) value = Child(c, f.Name).AddComponent(ft);
                     }
                     if (value != null) f.SetValue(c, value);
                 }
             }
         }
-        /// <summary>A script of the project's own, not the engine's nor an NGUI widget or tween (UI*, Tween*).</summary>
+        /// <summary>
+        /// A script of the project's own (not the engine's nor an NGUI widget or tween) that the
+        /// code reaches through a static field of its own type, as the scene's one instance.
+        /// </summary>
         static bool IsProjectScript(Type t)
         {
             return typeof(MonoBehaviour).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("UnityEngine"))
-                && !t.Name.StartsWith("UI") && !t.Name.StartsWith("Tween");
+                && !t.Name.StartsWith("UI") && !t.Name.StartsWith("Tween")
+                && t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == t);
         }
         static GameObject Child(Component c, string name)
         {

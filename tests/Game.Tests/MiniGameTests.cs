@@ -71,4 +71,56 @@ public class MiniGameTests
         Assert.Equal(19700, Mine.Zen);
         Assert.Equal("5.200", view.JackportValueText.text);
     }
+
+    [Fact]
+    public void TaiXiuShortInfoOpenBetDiceHistoriesAndClose()
+    {
+        Server.LogIn();
+        Server.Reply(425, 1, (int)GameCode.TAI_XIU, 2, 1L, 3, (int)StatusWait.WaitToBet, 4, 30, 5, true);
+        TaixiuShortInfoItem shortInfo = GameController.Instance.PanelGeneral.Grid.GetComponentsInChildren<GameItem>()
+            .Single(g => g.GameId == GameCode.TAI_XIU).TaixiuShortInfo;
+        Assert.Equal("30", shortInfo.timeText.text);
+        Engine.Run(2.1f);
+        Assert.Equal("28", shortInfo.timeText.text);
+
+        MiniGameManager.JoinGameRequest(GameCode.TAI_XIU);
+        Assert.Equal((int)GameCode.TAI_XIU, Server.LastMini(301)[102]);
+        Server.ReplyMini(GameCode.TAI_XIU, 400, 1, 55L, 2, (int)StatusWait.WaitToBet, 3, 40, 4, (int)TypeMoney.Zen, 5, 3, 6, 30000L, 7, 2, 8, 20000L,
+            9, 1, 10, 2, 11, 3, 12, 20000L, 13, 0L, 14, 0L, 15, new[] { (int)TypeMoney.Zen, (int)TypeMoney.Gold },
+            16, new[] { new object[] { 53L, 6, 6, 5 }, new object[] { 54L, 1, 2, 3 } });
+        TaiXiuManager view = TaiXiuManager.Instance;
+        Assert.Equal("Phiên #55", view.txPhien.text);
+        Assert.Equal("(3)", view.txNumUserTai.text);
+
+        view.inputBetTai.value = "5000";
+        view.Bet();
+        OperationRequest bet = Server.LastMini(445);
+        Assert.Equal(5000L, bet[2]);
+        Assert.Equal(BetType.TAI, bet[3]);
+        Server.ReplyMini(GameCode.TAI_XIU, 402, 1, 15000L, 2, 5000L, 3, 0L);
+        Assert.Equal(15000, Mine.Zen);
+        Assert.Equal(AppUtils.FormatMoney(5000, true), view.txValueBetTai.text);
+
+        Server.ReplyMini(GameCode.TAI_XIU, 401, 1, 55L, 2, (int)StatusWait.WaitToOpen, 3, 10, 4, (int)TypeMoney.Zen, 5, 3, 6, 35000L, 7, 2, 8, 20000L,
+            9, 6, 10, 5, 11, 4, 12, 15000L, 13, 5000L, 14, 0L);
+        Engine.Run(2.5f);
+        Assert.Equal("15", view.txTongDiemXX.text);
+
+        view.OnPlayerHistoryBtnClick();
+        Assert.NotNull(Server.LastMini(448));
+        Server.ReplyMini(GameCode.TAI_XIU, 405, 1, new[] { new object[] { 54L, "12:00", (int)BetType.TAI, 5000L, 0L, 9800L } });
+        Assert.True(view.historyPlayerGrp.gameObject.activeSelf);
+        Assert.Single(view.historyPlayerGrp.lstHistory.lines);
+
+        PhiensManager.Instance.listResultPhien[1].clickItem();
+        Assert.Contains(Server.Sent, o => o.OperationCode == 101 && (int)o[103] == 447 && (long)o[2] == 54L);
+        Server.ReplyMini(GameCode.TAI_XIU, 406, 1, new object[] { 54L, 1, 2, 3, "2026-12-13", (int)TypeMoney.Zen, 10000L, 8000L, 0L, 0L,
+            new object[] { new object[] { "12:00", "player1", 0L, 5000L } }, new object[0] }, 2, 1);
+        Assert.Equal("Phiên #54", view.chiTietPhien.PhienIdText.text);
+        Assert.Equal("6", view.chiTietPhien.tongxucxac.text);
+
+        TaiXiuBoardController.Instance.OnCloseGame();
+        Assert.NotNull(Server.LastMini(446));
+        Assert.False(TaiXiuBoardController.Instance.gameObject.activeInHierarchy);
+    }
 }
