@@ -123,4 +123,58 @@ public class MiniGameTests
         Assert.NotNull(Server.LastMini(446));
         Assert.False(TaiXiuBoardController.Instance.gameObject.activeInHierarchy);
     }
+
+    static void UpDown(string json)
+    {
+        Server.ReplyMini(GameCode.UP_DOWN, UpDownNetwork.UP_DOWN_DATA_TAG, 1, System.Text.Encoding.UTF8.GetBytes(json));
+    }
+
+    static SimpleJSON.JSONNode LastUpDown()
+    {
+        return SimpleJSON.JSON.Parse(System.Text.Encoding.UTF8.GetString((byte[])Server.LastMini(UpDownNetwork.UP_DOWN_DATA_TAG)[1]));
+    }
+
+    [Fact]
+    public void UpDownStartGuessCollectAndClose()
+    {
+        Server.LogIn(gold: 50000);
+        MiniGameManager.JoinGameRequest(GameCode.UP_DOWN);
+        Assert.Equal(13, Server.LastMini(301)[102]);
+        UpDown("{\"codeRun\":\"joinGame\",\"ok\":true,\"moneyType\":1,\"prize\":\"0\",\"card\":{\"cardNumber\":5,\"cardType\":0},"
+            + "\"playing\":false,\"session\":\"12\",\"balance\":\"50000\"}");
+        var board = (UpDownBoard)MiniGameManager.GetGame((int)GameCode.UP_DOWN);
+        Engine.Run(1f);
+        Assert.True(board.gameObject.activeInHierarchy);
+        Assert.Equal("Phiên: 12", board.SessionLb.text);
+        Assert.Equal("_0004_xu", board.MoneyIcon.spriteName);
+
+        board.NewRound();
+        Engine.Run(0.2f);
+        Assert.Equal("start", (string)LastUpDown()["codeRun"]);
+        Assert.Equal("1000", (string)LastUpDown()["startBet"]);
+        UpDown("{\"codeRun\":\"start\",\"ok\":true,\"card\":{\"cardNumber\":7,\"cardType\":1},\"playing\":true,\"session\":\"13\",\"balance\":\"49000\","
+            + "\"prize\":\"1000\",\"ACount\":0,\"winUp\":\"1500\",\"winDown\":\"1800\",\"time\":30,\"currentBet\":\"1000\",\"history\":[{\"cardNumber\":7,\"cardType\":1}]}");
+        Engine.Run(3f);
+        Assert.Equal(7, board.CardController.GetNumber());
+        Assert.Equal(AppUtils.FormatMoney(1500, true), board.BetUpInfo.text);
+
+        board.BetUp();
+        Engine.Run(0.2f);
+        Assert.True(LastUpDown()["up"].AsBool);
+        UpDown("{\"codeRun\":\"bet\",\"ok\":true,\"result\":1,\"currentBet\":\"1500\",\"ACount\":0,\"card\":{\"cardNumber\":9,\"cardType\":2},"
+            + "\"winUp\":\"2500\",\"winDown\":\"1700\",\"prize\":\"1500\",\"time\":30,\"history\":[{\"cardNumber\":7,\"cardType\":1},{\"cardNumber\":9,\"cardType\":2}]}");
+        Engine.Run(3f);
+        Assert.Equal(9, board.CardController.GetNumber());
+        Assert.Equal(AppUtils.FormatMoney(1500, true), board.CurrentBetInfo.text);
+
+        board.NewRound();
+        Engine.Run(0.2f);
+        Assert.Equal("endRound", (string)LastUpDown()["codeRun"]);
+        UpDown("{\"codeRun\":\"endRound\",\"ok\":true,\"amount\":\"1500\",\"balance\":\"50500\"}");
+        Assert.Equal(AppUtils.FormatMoney(50500, true), board.MoneyLb.text);
+        Assert.Equal("0", board.CurrentBetInfo.text);
+
+        board.Close();
+        Assert.False(board.gameObject.activeInHierarchy);
+    }
 }
