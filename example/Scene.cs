@@ -103,7 +103,15 @@ public static class Scene
             column.speed = 1300f;
             slots.columns.Add(column);
         }
-        mgm.TomCuaCaPrefabs.AddComponent<TccBoardController>();
+        // Tom Cua Ca: six cells, four chips and three boards on their radio buttons, two currency marks.
+        var tcc = mgm.TomCuaCaPrefabs.AddComponent<TccBoardController>();
+        for (int i = 0; i < 6; i++)
+            tcc.Cells.Add(Child(mgm.TomCuaCaPrefabs, "Cell" + i).AddComponent<TccCell>());
+        for (int i = 0; i < 4; i++)
+            tcc.rbAmountBet.GameObjects.Add(Child(tcc.rbAmountBet.gameObject, i.ToString()));
+        for (int i = 0; i < 3; i++)
+            tcc.rbBoards.GameObjects.Add(Child(tcc.rbBoards.gameObject, i.ToString()));
+        tcc.sprStateMoney = new[] { Child(mgm.TomCuaCaPrefabs, "Gold"), Child(mgm.TomCuaCaPrefabs, "Zen") };
         mgm.TaiXiuPrefab.AddComponent<TaiXiuBoardController>();
         mgm.MiniPokerPrefab.AddComponent<MiniPokerController>();
         // Mini Poker's view: three bet buttons with their labels, five reels of three cards.

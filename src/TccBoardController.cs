@@ -218,7 +218,7 @@ public class TccBoardController : MonoBehaviour, IGame
 			startCount (TimeCount);
 		}
 		
-		if (subOperationCode < OperationCode.END_SESSION || subOperationCode != OperationCode.GET_RANKING ||
+		if (subOperationCode < OperationCode.END_SESSION && subOperationCode != OperationCode.GET_RANKING &&
 		    subOperationCode != OperationCode.GET_HISTORY) {
 			# region disableNewImg
 			foreach (TccCell c in Cells)
@@ -377,13 +377,13 @@ public class TccBoardController : MonoBehaviour, IGame
 			// that board is cleared so the same chips are not sent again.
 			for (int i = 0; i < Cells.Count; i++) {
 				if(MoneyType2 == TypeMoney.Zen){
-					Cells[i].UserBetZen[BoardNumber] = userBetValues2[i];
+					Cells[i].UserBetZen[boardNumber2] = userBetValues2[i];
 					Cells[i].TempUserBetZen[boardNumber2] = 0;
 
 					player.ZenBet = player.TempBetZen;
 					player.TempBetZen = 0;
 				}else if(MoneyType2 == TypeMoney.Gold){
-					Cells[i].UserBetGold[BoardNumber] = userBetValues2[i];
+					Cells[i].UserBetGold[boardNumber2] = userBetValues2[i];
 					Cells[i].TempUserBetGold[boardNumber2] = 0;
 
 					player.GoldBet = player.TempBetGold;
@@ -990,7 +990,7 @@ public class TccBoardController : MonoBehaviour, IGame
 		// previous total of 500 with a balance of 400 refuses a rebet.
 		long temp3 = MoneyType == TypeMoney.Zen ? player.BalanceZen : player.BalanceGold;
 		if(tempValue > 0){
-			if((is_rebet == true && temp3 >= tempValue) || (is_rebet == false && temp3 * 2 >= tempValue))
+			if((is_rebet == true && temp3 >= tempValue) || (is_rebet == false && temp3 >= tempValue * 2))
 				return true;
 			else
 				return false;

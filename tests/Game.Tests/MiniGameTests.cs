@@ -177,4 +177,49 @@ public class MiniGameTests
         board.Close();
         Assert.False(board.gameObject.activeInHierarchy);
     }
+
+    [Fact]
+    public void TomCuaCaBetConfirmDiceRankingAndClose()
+    {
+        Server.LogIn();
+        MiniGameManager.JoinGameRequest(GameCode.TOM_CUA_CA);
+        Assert.Equal(11, Server.LastMini(301)[102]);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.IN, 20, SATE_GAME.STARTED, 27, 0, 21, (int)TypeMoney.Zen, 25, new long[6], 22, 20000L, 36, 50000L,
+            26, new long[6], 34, 41, 24, new[] { "0/1/2" }, 23, 30);
+        var board = (TccBoardController)MiniGameManager.GetGame((int)GameCode.TOM_CUA_CA);
+        Assert.True(board.gameObject.activeInHierarchy);
+        Assert.Equal("41", board.lbTurn.text);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.BTN_CONTINUE, 34, 42, 24, new[] { "0/1/2", "3/3/5" });
+
+        board.rbAmountBet.GameObjects[1].SendMessage("OnClick");
+        board.Cells[2].SendMessage("OnClick");
+        board.Cells[2].SendMessage("OnClick");
+        Assert.Equal("1.000", board.Cells[2].lbUserBet.text);
+        Assert.Equal("19.000", board.player.lbBalance.text);
+        board.onConfirmClick();
+        PopupConfirm.instance.onAcceptClick();
+        OperationRequest bet = Server.LastMini(OperationCode.BOARD_BET);
+        Assert.Equal(new long[] { 0, 0, 1000, 0, 0, 0 }, bet[29]);
+        Assert.Equal(1000L, bet[28]);
+        Assert.Equal(TypeMoney.Zen, bet[PropertyCode.ParamMoneyType]);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.BOARD_BET, 26, new long[] { 0, 0, 1000, 0, 0, 0 }, 27, 0, 21, (int)TypeMoney.Zen);
+        Assert.Equal(1000, board.Cells[2].UserBetZen[0]);
+
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.OPEN_DICE, 25, new long[] { 0, 0, 3000, 0, 0, 0 }, 27, 0, 33, new[] { -1, 0 });
+        Assert.True(board.IsTimeOut);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.END_SESSION, 30, new[] { 2, 2, 4 }, 31, 2000L, 22, 21000L, 36, 50000L,
+            32, new long[] { 0, 0, 2000, 0, 0, 0 });
+        Engine.Run(2.5f);
+        Assert.True(board.BowlDisk.IsOpen);
+        Assert.Equal("+2.000", board.Cells[2].lbWin.text);
+
+        board.onRanking();
+        Assert.Equal(TypeMoney.Zen, Server.LastMini(OperationCode.GET_RANKING)[PropertyCode.ParamMoneyType]);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.GET_RANKING, 2, new[] { new object[] { 1, "Lan", 90000L } });
+        Assert.Equal("Lan", board.Ranking.Grid.GetComponentInChildren<RankingItem>().lblName.text);
+
+        board.onBackClick();
+        Assert.NotNull(Server.LastMini(OperationCode.OUT_TABLE));
+        Assert.False(board.gameObject.activeInHierarchy);
+    }
 }
