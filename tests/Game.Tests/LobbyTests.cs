@@ -169,4 +169,27 @@ public class LobbyTests
         tutorial.previous();
         Assert.Equal("XocDia", pages.centeredObject.name);
     }
+
+    [Fact]
+    public void InBoardReadyLeaveAndAnotherPlayerLeaving()
+    {
+        Server.JoinBoard(GameCode.TIEN_LEN_MIEN_NAM, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        GeneralBoardController general = GameController.Instance.GeneralBoardController;
+        BaseBoardController board = GameController.CurrentBoard;
+        general.onReadyClick();
+        Assert.Equal(true, Server.Last(108)[1]);
+        Server.Reply(208, 1, 7, 2, true);
+        Assert.True(board.getPlayerById(7).Ready);
+
+        general.onBackClick();
+        Assert.Equal(false, Server.Last(108)[1]);
+        Assert.Null(Server.Last(111));
+        PopupConfirm.instance.onAcceptClick();
+        Assert.Equal(false, Server.Last(111)[1]);
+        Server.Reply(221, 1, true);
+        Assert.True(general.waitToQuit);
+
+        Server.Reply(223, 1, 8);
+        Assert.Null(board.getPlayerById(8));
+    }
 }
