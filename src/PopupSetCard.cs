@@ -377,8 +377,9 @@ public class PopupSetCard : MonoBehaviour
     {
         if(game_id == GameCode.BA_CAY)
         {
-            // Rank r gives s*9 + r.
-            return ((int)suit) * 9 + (int)value;
+            // Rank r gives block*9 + r, the blocks in Ba Cay's order: spade, club, heart, diamond.
+            int block = suit == CardSuit.DIAMOND ? 3 : suit == CardSuit.HEART ? 2 : (int)suit;
+            return block * 9 + (int)value;
         }
         if (game_id == GameCode.TIEN_LEN_MIEN_NAM)
         {

@@ -247,4 +247,25 @@ public class CardGameTests
         Server.ReplyJson(210, "{\"codeRun\":\"registerDealer\",\"ok\":true}");
         Assert.Equal(Localization.Get("register_dealer_success"), PopupToast.instance.lblContent.text);
     }
+
+    [Fact]
+    public void TestDealSendsTheCardsChosenForAPlayer()
+    {
+        Server.JoinBoard(GameCode.BA_CAY, Server.BoardInfo(11, 7, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
+        GeneralBoardController general = GameController.Instance.GeneralBoardController;
+        general.showTestDealCardPanel();
+        Engine.Frame();
+        PopupSetCard popup = general.PopupSetCard;
+        popup.PopupListUser.value = "Người 8";
+        popup.PopupListCard.value = "1";
+        popup.PopupListSuit.value = "Ro";
+        popup.OnClickOk();
+        popup.sendData();
+        var detail = LitJson.JsonMapper.ToObject((string)Server.Last(413)[1])[0];
+        Assert.Equal("Người 8", (string)detail["UserName"]);
+        var card = new CCard(GameCode.BA_CAY, (int)detail["ListCard"][0]);
+        Assert.Equal(CardRank.ACE, card.Rank);
+        Assert.Equal(CardSuit.DIAMOND, card.Suit);
+        Assert.Equal(GameCode.BA_CAY, Server.Last(413)[2]);
+    }
 }
