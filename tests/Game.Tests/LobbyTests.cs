@@ -42,6 +42,12 @@ public class LobbyTests
         Server.Reply(225, 1, 7);
         Assert.Equal(7, board.getOwner().Id);
         Assert.True(board.getPlayerById(7).iconOwner.activeSelf);
+
+        Server.Reply(207, 1, 9, 2, "player9", 15, "Người 9", 3, 70000L, 4, 2, 5, (int)PlayerStatus.PLAYING, 6, 0, 7, 0, 8, "2026-01-01",
+            9, "", 10, "android", 11, "HN", 12, 1, 13, 0L, 40, 70000L, 41, 0L, 42, new[] { 7, 8, 9 });
+        Assert.Equal("player9", board.getPlayerById(9).Name);
+        Server.Reply(230, 1, (int)BoardSettingCode.BET, 2, 5000L);
+        Assert.Equal(5000, board.Bet);
     }
 
     [Fact]
