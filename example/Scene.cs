@@ -9,14 +9,11 @@ public static class Scene
 {
     public const string Name = "Main";
 
-    /// <summary>
-    /// The root scripts of the scene, in the order the scene holds them. A script that the build
-    /// does not hold yet is left out, with a line in the log.
-    /// </summary>
-    public static readonly string[] RootScripts =
+    /// <summary>The root scripts of the scene, in the order the scene holds them.</summary>
+    public static readonly System.Type[] RootScripts =
     {
-        "PopupManager", "SoundController", "MainApplication", "NetworkManager", "NetworkController",
-        "MiniGameManager", "GameController", "KeyBackAndroid", "CotuongBoardController",
+        typeof(PopupManager), typeof(SoundController), typeof(MainApplication), typeof(NetworkManager), typeof(NetworkController),
+        typeof(MiniGameManager), typeof(GameController), typeof(KeyBackAndroid), typeof(CotuongBoardController),
     };
 
     /// <summary>Registers the scene with the engine; loading it builds the root objects.</summary>
@@ -34,13 +31,12 @@ public static class Scene
     static void Build()
     {
         ArrangePrefabs();
-        var game = typeof(GameController).Assembly;
-        foreach (string script in RootScripts)
+        foreach (System.Type script in RootScripts)
         {
-            GameObject root = Engine.Placeholder(script);
+            GameObject root = Engine.Placeholder(script.Name);
             // The root starts inactive so that the scene's layout is in place before its Awake.
             root.SetActive(false);
-            Component c = root.AddComponent(game.GetType(script));
+            Component c = root.AddComponent(script);
             if (c is GameController gc)
                 Arrange(gc);
             if (c is MiniGameManager mgm)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The player's Tom Cua Ca rounds (GET_HISTORY) by currency: rows of [turn, bet, won], one line each.
+/// The player's Tom Cua Ca rounds in Gem (GET_HISTORY): rows of [turn, bet, won], one line each.
 /// </summary>
 public class TccHistory : MonoBehaviour
 {
@@ -10,17 +10,11 @@ public class TccHistory : MonoBehaviour
 
 	public void onTabZenClick()
 	{
-		request(TypeMoney.Zen);
-	}
-
-
-	void request(TypeMoney type)
-	{
 		PopupLoading.Show(false);
 		MiniGameManager.SendMessage(new Dictionary<byte, object>() {
 			{ PropertyCode.ParamGameCode, (int)GameCode.TOM_CUA_CA },
 			{ PropertyCode.ParamOperation, OperationCode.GET_HISTORY },
-			{ PropertyCode.ParamMoneyType, type }
+			{ PropertyCode.ParamMoneyType, TypeMoney.Zen }
 		});
 	}
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The Tom Cua Ca top winners (GET_RANKING) by currency: rows of [id, name, money].
+/// The Tom Cua Ca top winners in Gem (GET_RANKING): rows of [id, name, money].
 /// </summary>
 public class TccRanking : MonoBehaviour
 {
@@ -11,17 +11,11 @@ public class TccRanking : MonoBehaviour
 
 	public void onTabZenClick()
 	{
-		request(TypeMoney.Zen);
-	}
-
-
-	void request(TypeMoney type)
-	{
 		PopupLoading.Show(false);
 		MiniGameManager.SendMessage(new Dictionary<byte, object>() {
 			{ PropertyCode.ParamGameCode, (int)GameCode.TOM_CUA_CA },
 			{ PropertyCode.ParamOperation, OperationCode.GET_RANKING },
-			{ PropertyCode.ParamMoneyType, type }
+			{ PropertyCode.ParamMoneyType, TypeMoney.Zen }
 		});
 	}
 
