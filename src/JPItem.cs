@@ -1,18 +1,7 @@
-using UnityEngine;
-
 /// <summary>
-/// One row of the jackpot history: the order, the winner and the amount won.
+/// One row of the jackpot history: the order, the winner and the amount won, laid out as a
+/// ranking row.
 /// </summary>
-public class JPItem : MonoBehaviour
+public class JPItem : RankingItem
 {
-    public UILabel lblIndex;
-    public UILabel lblName;
-    public UILabel lblBalance;
-
-    public void SetContent(int index, string name, long balance)
-    {
-        lblIndex.text = index.ToString();
-        lblName.text = name;
-        lblBalance.text = AppUtils.FormatMoney(balance);
-    }
 }
