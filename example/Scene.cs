@@ -9,11 +9,14 @@ public static class Scene
 {
     public const string Name = "Main";
 
-    /// <summary>The root scripts of the scene, in the order the scene holds them.</summary>
+    /// <summary>
+    /// The root scripts of the scene, in the order the scene holds them (and updates them: the back
+    /// key's KeyBackAndroid reads Escape before the popups under GameController close themselves).
+    /// </summary>
     public static readonly System.Type[] RootScripts =
     {
         typeof(PopupManager), typeof(SoundController), typeof(MainApplication), typeof(NetworkManager), typeof(NetworkController),
-        typeof(MiniGameManager), typeof(GameController), typeof(KeyBackAndroid), typeof(CotuongBoardController),
+        typeof(MiniGameManager), typeof(KeyBackAndroid), typeof(GameController), typeof(CotuongBoardController),
     };
 
     /// <summary>Registers the scene with the engine; loading it builds the root objects.</summary>

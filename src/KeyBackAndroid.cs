@@ -3,7 +3,7 @@ using UnityEngine;
 public class KeyBackAndroid : MonoBehaviour
 {
 	/// <summary>
-	/// Escape closes the open popups first. Only when the popup check fails does it act on the
+	/// Escape closes the open popups first. Only when all popups are closed does it act on the
 	/// screen instead.
 	/// </summary>
 	void Update ()

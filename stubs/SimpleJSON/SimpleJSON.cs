@@ -26,8 +26,9 @@ namespace SimpleJSON
         public float AsFloat { get { float v; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f; } }
         public double AsDouble { get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; } }
         public bool AsBool { get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value) && Value != "0"; } }
-        public JSONArray AsArray { get { return this as JSONArray; } }
-        public JSONClass AsObject { get { return this as JSONClass; } }
+        // A missing key gives a new empty node, which the caller assigns to attach it.
+        public JSONArray AsArray { get { return this is JSONLazyCreator ? new JSONArray() : this as JSONArray; } }
+        public JSONClass AsObject { get { return this is JSONLazyCreator ? new JSONClass() : this as JSONClass; } }
 
         public static implicit operator JSONNode(string s) { return new JSONData(s); }
         public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }

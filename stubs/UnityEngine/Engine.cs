@@ -40,7 +40,8 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Call(b, "Update");
             foreach (MonoBehaviour b in Behaviours())
             {
-                foreach (Coroutine co in b.coroutines.ToList()) if (!co.atEndOfFrame) co.Resume();
+                // A coroutine that ran this frame (started in Start or Update) resumes in the next one.
+                foreach (Coroutine co in b.coroutines.ToList()) if (!co.atEndOfFrame && co.steppedFrame < Time.frameCount) co.Resume();
                 if (!b.gameObject.activeInHierarchy) continue;
                 foreach (Invocation inv in b.invocations.ToList())
                 {
@@ -58,6 +59,13 @@ namespace UnityEngine
                 destroyQueue.Remove(due);
                 Object.DestroyImmediate(due.Value);
             }
+            Input.keysDown.Clear();
+        }
+
+        /// <summary>The host presses a key: it is down during the next frame only.</summary>
+        public static void Press(KeyCode key)
+        {
+            Input.keysDown.Add(key);
         }
 
         /// <summary>Runs frames until that much game time has passed.</summary>
@@ -78,6 +86,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Time.timeScale = 1f;
             PlayerPrefs.DeleteAll();
+            Input.keysDown.Clear();
             Application.quitting = false;
             foreach (Action reset in resets.ToList()) reset();
         }
@@ -295,6 +304,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly string method;
         internal bool done, atEndOfFrame;
+        internal int steppedFrame;
         float waitUntil;
         Coroutine waitFor;
         WWW waitWWW;
@@ -320,6 +330,7 @@ namespace UnityEngine
         internal void Step()
         {
             waitFor = null; waitWWW = null; waitUntil = 0f;
+            steppedFrame = Time.frameCount;
             while (!done && stack.Count > 0)
             {
                 IEnumerator top = stack.Peek();

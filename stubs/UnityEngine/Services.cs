@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine services: PlayerPrefs (in memory), Resources (src/Resources/ files
 // as TextAsset, any other path as a placeholder), Debug (standard output), Application, Input
-// (no key pressed), SystemInfo, Handheld, TouchScreenKeyboard, WWW (file:// only, no network),
+// (a key is down for the frame after the host's Engine.Press), SystemInfo, Handheld, TouchScreenKeyboard, WWW (file:// only, no network),
 // AndroidJavaClass (throws, as off Android), assets and components with no behaviour here
 // (AudioClip, AudioSource, Texture2D, LineRenderer, BoxCollider), and SceneManager.
 using System;
@@ -134,11 +134,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
     }
 
     public static class SystemInfo

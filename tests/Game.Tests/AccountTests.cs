@@ -99,6 +99,21 @@ public class AccountTests
     }
 
     [Fact]
+    public void EscapeClosesTheOpenPopupsThenAsksToLogOut()
+    {
+        Server.LogIn();
+        PopupConfirm.Show("?");
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.False(PopupConfirm.isActiveSelf);
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.Equal(Config.GetText("TXT_QUEST_LOGOUT"), PopupConfirm.instance.lblContent.text);
+        PopupConfirm.instance.onAcceptClick();
+        Assert.NotNull(Server.Last(116));
+    }
+
+    [Fact]
     public void LogOutAfterConfirmReturnsToTheLoginScreen()
     {
         Server.LogIn();

@@ -140,12 +140,13 @@ public class MiniGameTests
         Server.LogIn(gold: 50000);
         MiniGameManager.JoinGameRequest(GameCode.UP_DOWN);
         Assert.Equal(13, Server.LastMini(301)[102]);
-        UpDown("{\"codeRun\":\"joinGame\",\"ok\":true,\"moneyType\":1,\"prize\":\"0\",\"card\":{\"cardNumber\":5,\"cardType\":0},"
+        UpDown("{\"codeRun\":\"joinGame\",\"ok\":true,\"moneyType\":1,\"prize\":\"2000\",\"card\":{\"cardNumber\":5,\"cardType\":0},"
             + "\"playing\":false,\"session\":\"12\",\"balance\":\"50000\"}");
         var board = (UpDownBoard)MiniGameManager.GetGame((int)GameCode.UP_DOWN);
         Engine.Run(1f);
         Assert.True(board.gameObject.activeInHierarchy);
         Assert.Equal("Phiên: 12", board.SessionLb.text);
+        Assert.Equal(AppUtils.FormatMoney(2000, true, string.Empty, string.Empty), board.PrizeSum.text);
         Assert.Equal("_0004_xu", board.MoneyIcon.spriteName);
 
         board.NewRound();

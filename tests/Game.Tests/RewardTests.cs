@@ -54,6 +54,7 @@ public class RewardTests
 
         popup.HistoryClick();
         Server.ReplyJson(406, "{\"codeRun\":\"getHistory\",\"data\":[{\"giftCount\":1,\"dateTime\":\"2026-12-13\",\"moneyType\":1,\"value\":300}]}");
+        Engine.Frame();
         Assert.Single(popup.HistoryGrid.GetComponentsInChildren<GiftEventHistoryItem>());
     }
 
