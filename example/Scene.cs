@@ -41,7 +41,14 @@ public static class Scene
             root.SetActive(false);
             Component c = root.AddComponent(script);
             if (c is GameController gc)
+            {
                 Arrange(gc);
+                // The in-board screen wakes with the scene (its instance also serves the lobby's mini
+                // games) before GameController's Awake hides the in-board container's screens.
+                Transform board = gc.GeneralBoardController.transform, container = board.parent;
+                board.SetParent(null, false);
+                board.SetParent(container, false);
+            }
             if (c is MiniGameManager mgm)
                 Arrange(mgm);
             root.SetActive(true);
@@ -51,7 +58,7 @@ public static class Scene
 
     /// <summary>
     /// The scene's layout under GameController: the screens in the out-of-board container, the
-    /// boards (hidden until a board is joined) in the in-board container.
+    /// boards (hidden until a board is joined) and the board screen in the in-board container.
     /// </summary>
     static void Arrange(GameController gc)
     {
@@ -63,11 +70,13 @@ public static class Scene
             if (c is BaseBoardController || c is GeneralBoardController)
             {
                 c.transform.SetParent(gc.inBoardContainer.transform, false);
-                c.gameObject.SetActive(false);
+                c.gameObject.SetActive(c is GeneralBoardController);
             }
             else if (c.GetType().Name.StartsWith("Panel"))
                 c.transform.SetParent(gc.outBoardContainer.transform, false);
         }
+        // The test deal's popup starts hidden, as popups do.
+        gc.GeneralBoardController.PopupSetCard.gameObject.SetActive(false);
         // The labels of Mau Binh's three rows.
         for (int i = 0; i < 3; i++)
             gc.MauBinhBoardController.ListCurrentType.Add(Child(gc.MauBinhBoardController.gameObject, "Row" + i).AddComponent<UILabel>());
@@ -85,6 +94,7 @@ public static class Scene
             xocDia.CoinBtn[i] = Child(xocDia.gameObject, "Coin" + i).AddComponent<CoinController>();
             xocDia.CoinBtn[i].Index = i;
             xocDia.CoinBtn[i].SetValue(xocDia.CoinValue[i]);
+            xocDia.CoinBtn[i].Selected.SetActive(false);
         }
         // The five places of Poker's board cards.
         for (int i = 0; i < 5; i++)
@@ -102,6 +112,12 @@ public static class Scene
             column.speed = 1300f;
             slots.columns.Add(column);
         }
+        // The bonus wheel's items, and the pay table row's three lines (five, four and three stars).
+        for (int i = 0; i < 8; i++)
+            Child(slots.PanelMiniGame.gameObject, "Item" + i).AddComponent<Slot_MiniItem>();
+        var payRow = slots.PanelGameRole.RoleRewardItemPref.AddComponent<Slot_RoleRewardItem>();
+        for (int i = 0; i < 3; i++)
+            payRow.InfosList.Add(Child(payRow.gameObject, "Info" + i).AddComponent<Slot_RoleRewardItemInfo>());
         // Tom Cua Ca: six cells, four chips and three boards on their radio buttons, two currency marks.
         var tcc = mgm.TomCuaCaPrefabs.AddComponent<TccBoardController>();
         for (int i = 0; i < 6; i++)
@@ -110,9 +126,13 @@ public static class Scene
             tcc.rbAmountBet.GameObjects.Add(Child(tcc.rbAmountBet.gameObject, i.ToString()));
         for (int i = 0; i < 3; i++)
             tcc.rbBoards.GameObjects.Add(Child(tcc.rbBoards.gameObject, i.ToString()));
+        tcc.BowlDisk.Dices = Enumerable.Range(0, 3).Select(i => Child(tcc.BowlDisk.gameObject, "Dice" + i).AddComponent<UISprite>()).ToArray();
         tcc.sprStateMoney = new[] { Child(mgm.TomCuaCaPrefabs, "Gold"), Child(mgm.TomCuaCaPrefabs, "Zen") };
         mgm.TaiXiuPrefab.AddComponent<TaiXiuBoardController>();
-        mgm.MiniPokerPrefab.AddComponent<MiniPokerController>();
+        // Mini Poker's history row holds its five result cards.
+        var historyRow = mgm.MiniPokerPrefab.AddComponent<MiniPokerController>().history.itemHistory.AddComponent<itemHistoryMiniPoker>();
+        for (int i = 0; i < 5; i++)
+            historyRow.listSprResult.Add(Child(historyRow.gameObject, "Result" + i).AddComponent<UISprite>());
         // Mini Poker's view: three bet buttons with their labels, five reels of three cards.
         var miniPoker = mgm.MiniPokerPrefab.AddComponent<MiniPokerManager>();
         miniPoker.listBtSelectMoney = new UIButton[3];
@@ -158,6 +178,13 @@ public static class Scene
             invite.ListTabContents.Add(Child(invite.gameObject, "Content" + i));
             invite.ListTabContents[i].AddComponent<UIGrid>();
         }
+
+        // The top-up popup's three carrier buttons.
+        var charge = ((GameObject)Resources.Load("Popups/PopupChargeCard")).AddComponent<PopupChargeCard>();
+        for (int i = 0; i < 3; i++)
+            charge.PhoneCardList.Add(Child(charge.gameObject, "Card" + i).AddComponent<PhoneCardItem>());
+        // The jackpot history popup is saved hidden, as popups are; its opening sets the game first.
+        ((GameObject)Resources.Load("Popups/PopupJPHistory")).SetActive(false);
 
         // The tutorial popup's pages, one per game, in its grid.
         var tutorial = ((GameObject)Resources.Load("Popups/PopupTutorial")).AddComponent<PopupTutorial>();

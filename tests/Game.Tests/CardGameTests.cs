@@ -221,6 +221,7 @@ public class CardGameTests
         Server.ReplyJson(210, "{\"codeRun\":\"gameState\",\"gameState\":" + (int)XocDiaState.Bet + ",\"time\":15}");
         Assert.Equal(XocDiaState.Bet, board.gameState);
         board.CoinBtn[1].SendMessage("OnClick");
+        Assert.Single(board.CoinBtn, c => c.Selected.activeSelf);
         board.BetSlots[0].SendMessage("OnClick");
         var bet = Server.LastJson(110);
         Assert.Equal("bet", (string)bet["codeRun"]);
@@ -253,6 +254,7 @@ public class CardGameTests
     {
         Server.JoinBoard(GameCode.BA_CAY, Server.BoardInfo(11, 7, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
         GeneralBoardController general = GameController.Instance.GeneralBoardController;
+        Assert.False(general.PopupSetCard.gameObject.activeSelf);
         general.showTestDealCardPanel();
         Engine.Frame();
         PopupSetCard popup = general.PopupSetCard;

@@ -41,6 +41,10 @@ public class MiniGameTests
 
         game.history.onHistoryButtonClick(TypeMoney.Gold);
         Assert.Equal(Mine.Id, Server.LastMini(MiniPokerTag.M_HISTORY)[(byte)ParameterCode.USER_ID]);
+        Server.ReplyMini(GameCode.MINI_POKER, MiniPokerTag.S_HISTORY, 2, new[] { new object[] { 78L, "12:00", 1000L, new[] { 0, 36, 40, 44, 48 }, 0L } });
+        Assert.Equal("k_bich", game.history.listItemHistory[0].listSprResult[4].spriteName);
+        game.ShowJpHistory();
+        Assert.Equal(GameCode.MINI_POKER, Server.Last(418)[2]);
         view.btCloseMiniPoker();
         Assert.False(game.gameObject.activeInHierarchy);
     }
@@ -65,11 +69,25 @@ public class MiniGameTests
         Assert.Equal(100, spin[3]);
         int[] column = { 1, 2, 3 };
         Server.ReplyMini(GameCode.SLOT_MACHINE, SlotMachineTag.S_ROLL_SUCCESS, 1, column, 2, column, 3, column, 4, column, 5, column,
-            6, new int[0], 7, new int[0], 8, 0L, 9, 19700L, 10, 0, 11, 0, 12, false, 13, 100L, 14, 5200L);
+            6, new int[0], 7, new int[0], 8, 0L, 9, 19700L, 10, 0, 11, 1, 12, false, 13, 100L, 14, 5200L);
         Engine.Run(6f);
         Assert.Equal("Phiên #100", view.PhienIdText.text);
         Assert.Equal(19700, Mine.Zen);
         Assert.Equal("5.200", view.JackportValueText.text);
+
+        // One bonus wheel turn: the wheel stops on the server's item and pays its balance.
+        Assert.True(view.PanelMiniGame.gameObject.activeSelf);
+        view.PanelMiniGame.OnSpinBtnClick();
+        Assert.NotNull(Server.LastMini(SlotMachineTag.M_SPIN_MINIGAME));
+        Server.ReplyMini(GameCode.SLOT_MACHINE, SlotMachineTag.S_SPIN_MINIGAME_SUCCESS, 1, 0, 2, 1, 3, 19900L, 4, 200L);
+        Engine.Run(10f);
+        Assert.Equal(19900, Mine.Zen);
+        Assert.False(view.PanelMiniGame.gameObject.activeSelf);
+
+        SlotMachineController.instance.RequestGameRole();
+        Server.ReplyMini(GameCode.SLOT_MACHINE, SlotMachineTag.S_GAME_ROLE, 1, new object[] { new[] { 0 }, new[] { 50 } },
+            2, new object[] { new[] { 1 }, new[] { 5 } }, 3, new object[] { new[] { 2 }, new[] { 2 } });
+        Assert.Equal("5x", view.PanelGameRole.Grid.GetComponentInChildren<Slot_RoleRewardItemInfo>().TimesLabel.text);
     }
 
     [Fact]
@@ -211,7 +229,8 @@ public class MiniGameTests
         Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.END_SESSION, 30, new[] { 2, 2, 4 }, 31, 2000L, 22, 21000L, 36, 50000L,
             32, new long[] { 0, 0, 2000, 0, 0, 0 });
         Engine.Run(2.5f);
-        Assert.True(board.BowlDisk.IsOpen);
+        Assert.False(board.BowlDisk.Bowl.activeSelf);
+        Assert.Equal(TccConst.CellSprites[4], board.BowlDisk.Dices[2].spriteName);
         Assert.Equal("+2.000", board.Cells[2].lbWin.text);
 
         board.onRanking();

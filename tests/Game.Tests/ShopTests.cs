@@ -63,7 +63,7 @@ public class ShopTests
         popup.ICardCode.value = "";
         popup.OnSubmit();
         Assert.Equal("Mã thẻ không được để trống!!!", PopupToast.instance.lblContent.text);
-        popup.ChangeCard(VippayCard_CardInfo.CardType.Vinaphone);
+        popup.PhoneCardList[1].OnClick();
         popup.ICardCode.value = "123456789";
         popup.ICardSerial.value = "987654321";
         popup.OnSubmit();
