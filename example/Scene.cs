@@ -96,6 +96,17 @@ public static class Scene
             xocDia.CoinBtn[i].SetValue(xocDia.CoinValue[i]);
             xocDia.CoinBtn[i].Selected.SetActive(false);
         }
+        // The in-board tutorials' steps and tips, hidden until they play; Ba Cay's sixth step is about the bet slider.
+        GameObject[] Steps(Component tutorial, int count) { return Enumerable.Range(0, count).Select(i => Child(tutorial.gameObject, "Step" + i)).ToArray(); }
+        BaCayTutorial baCayTutorial = gc.BaCayBoardController.tutorial;
+        PokerTutorial pokerTutorial = gc.PokerBoardController.tutorial;
+        baCayTutorial.Tutorials = Steps(baCayTutorial, 6);
+        baCayTutorial.Slider = gc.GeneralBoardController.popupSlider.GetComponent<UISprite>();
+        pokerTutorial.Tutorials = Steps(pokerTutorial, 3);
+        foreach (GameObject tip in baCayTutorial.Tutorials.Concat(pokerTutorial.Tutorials).Concat(new[] { baCayTutorial.InviteTutorial, baCayTutorial.CancelTut,
+            pokerTutorial.TutorialBtAutoPlayCard, pokerTutorial.TutorialBtPlayCard, pokerTutorial.TutorialPlayerCard, pokerTutorial.TutorialBoardCard,
+            pokerTutorial.TutorialInvitePlayer, pokerTutorial.CancelTut }))
+            tip.SetActive(false);
         // The five places of Poker's board cards.
         for (int i = 0; i < 5; i++)
             gc.PokerBoardController.BoardCardItems.Add(Child(gc.PokerBoardController.gameObject, "BoardCard" + i).AddComponent<CardItemController>());

@@ -38,6 +38,7 @@ public class BaCayBoardController : BaseBoardController
     string KEY_AUTO_PLAY = "AutoPlayBacay";
 
     public UIToggle AutoPlay;
+    public BaCayTutorial tutorial;
 
     BaCayStatus SubStatus { get; set; }
 
@@ -56,6 +57,7 @@ public class BaCayBoardController : BaseBoardController
     public override void onBoardInfosResponse(OperationResponse operation_response)
     {
         base.onBoardInfosResponse(operation_response);
+        tutorial.StartInviteTutorial(ListPlayers);
 
         // This runs before any phase block, so IsAutoPlay is already set when the buttons below
         // are decided.
@@ -210,6 +212,7 @@ public class BaCayBoardController : BaseBoardController
     {
         base.onStartGame(operation_response);
         CanPooled = true;
+        tutorial.IsStart = true;
     }
 
     // Turn Response
@@ -372,6 +375,7 @@ public class BaCayBoardController : BaseBoardController
         else if (subStatus == BaCayStatus.FINISHED)
         {
             SubStatus = subStatus;
+            tutorial.IsStart = false;
             int[][] cards = (int[][])operation_response[2];
             BacayType[] types = (BacayType[])operation_response[3];
 

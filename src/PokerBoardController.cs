@@ -75,6 +75,7 @@ public class PokerBoardController : BaseBoardController
 	public override void onBoardInfosResponse(OperationResponse operation_response){
 		base.onBoardInfosResponse(operation_response);
 		SubStatus = (PokerStatus)operation_response[Const.Data21];
+		tutorial.StartTutorial();
 		tutorial.RunTutorial(tutorial.TutorialInvitePlayer, tutorial.statusInvitePlayer,status_run.InvitePlayer);
 
 		foreach(CardItemController card in this.BoardCardItems){

@@ -177,6 +177,29 @@ public class LobbyTests
     }
 
     [Fact]
+    public void BaCayTutorialFollowsTheRoundUntilCancelled()
+    {
+        object[] info = Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0);
+        Server.JoinBoard(GameCode.BA_CAY, info);
+        BaCayTutorial tutorial = ((BaCayBoardController)GameController.CurrentBoard).tutorial;
+        Engine.Run(3f);
+        Assert.True(tutorial.InviteTutorial.activeSelf);
+        Engine.Run(2f);
+        Assert.True(tutorial.Tutorials[0].activeSelf);
+        Engine.Run(6f);
+        Assert.False(tutorial.Tutorials[1].activeSelf);
+        Server.Reply(215);
+        Engine.Frame();
+        Assert.True(tutorial.Tutorials[1].activeSelf);
+
+        tutorial.Cancel();
+        Assert.False(tutorial.Tutorials[1].activeSelf);
+        Server.Reply(206, info);
+        Engine.Run(6f);
+        Assert.False(tutorial.CancelTut.activeSelf);
+    }
+
+    [Fact]
     public void InBoardReadyLeaveAndAnotherPlayerLeaving()
     {
         Server.JoinBoard(GameCode.TIEN_LEN_MIEN_NAM, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
