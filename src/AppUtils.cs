@@ -19,6 +19,9 @@ public class AppUtils
     /// </summary>
     public static string FormatMoney(long money, bool isShortForm = false, string unit = "", string prefix = "")
     {
+        // A prefix given carries the sign, so the amount is shown without its own.
+        if (!string.IsNullOrEmpty(prefix))
+            money = System.Math.Abs(money);
         string text = isShortForm ? FormatMoneyCompress(money) : Format(money);
         return prefix + text + (string.IsNullOrEmpty(unit) ? string.Empty : " " + unit);
     }

@@ -538,6 +538,7 @@ public class BaseBoardController : MonoBehaviour
         {
             var bet = (long) operation_response[2];
             Bet = bet;
+            GeneralBoardController.setBoardInfos(Game, GameController.CurrentRoomId, Id, Bet);
         }
         else if (setting_op == BoardSettingCode.MAX_PLAYER)
         {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A bet slider from min to max: Value is the amount chosen; each change is called back, and
-/// setCallBack's action runs when the slider is closed.
+/// A bet slider from min to max: Value is the amount shown; the amount chosen is called back once
+/// when the user accepts it, and setCallBack's action runs when the slider is closed without choosing.
 /// </summary>
 public class CSlider : MonoBehaviour
 {
@@ -10,16 +10,16 @@ public class CSlider : MonoBehaviour
     public UILabel lblValue;
     private long min;
     private long max;
-    private SlderCallBack onChange;
+    private SlderCallBack onAccept;
     private EndCallback onClose;
 
     public long Value { get; private set; }
 
-    public void show(long min_value, long max_value, long value, SlderCallBack on_change)
+    public void show(long min_value, long max_value, long value, SlderCallBack on_accept)
     {
         min = min_value;
         max = max_value;
-        onChange = on_change;
+        onAccept = on_accept;
         gameObject.SetActive(true);
         EventDelegate.Set(Slider.onChange, onSliderChange);
         Slider.value = max > min ? (float)(value - min) / (max - min) : 0f;
@@ -40,8 +40,13 @@ public class CSlider : MonoBehaviour
     {
         Value = value;
         lblValue.text = AppUtils.FormatMoney(value);
-        if (onChange != null)
-            onChange(value);
+    }
+
+    public void onAcceptClick()
+    {
+        gameObject.SetActive(false);
+        if (onAccept != null)
+            onAccept(Value);
     }
 
     public void onCloseClick()

@@ -173,6 +173,7 @@ public class PanelLogin : MonoBehaviour
 	{
 		if(result == null || result.AccessToken == null) {
 			FB.LogOut();
+			PopupLoading.Hide();
 			PopupToast.Show("Đăng nhập facebook thất bại");
 			return;
 		}

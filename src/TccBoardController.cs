@@ -379,16 +379,17 @@ public class TccBoardController : MonoBehaviour, IGame
 				if(MoneyType2 == TypeMoney.Zen){
 					Cells[i].UserBetZen[boardNumber2] = userBetValues2[i];
 					Cells[i].TempUserBetZen[boardNumber2] = 0;
-
-					player.ZenBet = player.TempBetZen;
-					player.TempBetZen = 0;
 				}else if(MoneyType2 == TypeMoney.Gold){
 					Cells[i].UserBetGold[boardNumber2] = userBetValues2[i];
 					Cells[i].TempUserBetGold[boardNumber2] = 0;
-
-					player.GoldBet = player.TempBetGold;
-					player.TempBetGold = 0;
 				}
+			}
+			if(MoneyType2 == TypeMoney.Zen){
+				player.ZenBet += player.TempBetZen;
+				player.TempBetZen = 0;
+			}else if(MoneyType2 == TypeMoney.Gold){
+				player.GoldBet += player.TempBetGold;
+				player.TempBetGold = 0;
 			}
 			loadDataCell(listUserBet : userBetValues2);
 			#endregion

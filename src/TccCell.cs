@@ -27,6 +27,7 @@ public class TccCell : MonoBehaviour
 		UserBetGold = new long[3];
 		TempUserBetZen = new long[3];
 		TempUserBetGold = new long[3];
+		IsClick = true;
 		sprCell.color = Color.white;
 		lbWin.text = "";
 	}
@@ -47,13 +48,13 @@ public class TccCell : MonoBehaviour
 			addUserBet(amount);
 	}
 
-	/// <summary>Places a chip of the given value, if the balance left covers it.</summary>
+	/// <summary>Places a chip of the given value, if the balance less the confirmed and pending bets covers it.</summary>
 	public void addUserBet(long value)
 	{
 		if (value <= 0)
 			return;
 		bool zen = CellMoneyType == TypeMoney.Zen;
-		long left = zen ? player.BalanceZen - player.TempBetZen : player.BalanceGold - player.TempBetGold;
+		long left = zen ? player.BalanceZen - player.ZenBet - player.TempBetZen : player.BalanceGold - player.GoldBet - player.TempBetGold;
 		if (left < value) {
 			PopupToast.Show(Localization.Get("not_enough_money"));
 			return;

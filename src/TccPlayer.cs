@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The Tom Cua Ca player: the balance in each currency, the bets confirmed this round and the chips
-/// placed but not yet confirmed (temp), and the balance shown for the currency in play.
+/// The Tom Cua Ca player: the balance in each currency (Mine's), the bets confirmed this round and
+/// the chips placed but not yet confirmed (temp), and what is left of the balance in play.
 /// </summary>
 public class TccPlayer : MonoBehaviour
 {
 	public UILabel lbBalance;
 	public UISprite sprMoney;
-	public long BalanceZen;
-	public long BalanceGold;
+	public long BalanceZen { get { return Mine.Zen; } set { Mine.Zen = value; } }
+	public long BalanceGold { get { return Mine.Gold; } set { Mine.Gold = value; } }
 	public long ZenBet;
 	public long GoldBet;
 	public long TempBetZen;
@@ -37,6 +37,6 @@ public class TccPlayer : MonoBehaviour
 	public void refresh()
 	{
 		sprMoney.spriteName = showingZen ? "zen" : "gold";
-		lbBalance.text = AppUtils.FormatMoney(showingZen ? BalanceZen - TempBetZen : BalanceGold - TempBetGold);
+		lbBalance.text = AppUtils.FormatMoney(showingZen ? BalanceZen - ZenBet - TempBetZen : BalanceGold - GoldBet - TempBetGold);
 	}
 }

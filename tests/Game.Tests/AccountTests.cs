@@ -56,6 +56,7 @@ public class AccountTests
         Engine.Frame();
         Assert.Null(Server.Last(101));
         Assert.Equal("Đăng nhập facebook thất bại", PopupToast.instance.lblContent.text);
+        Assert.False(PopupLoading.instance.gameObject.activeSelf);
 
         FB.NextAccessToken = new AccessToken { TokenString = "tok-1", UserId = "fb1", Permissions = new List<string>() };
         GameController.Instance.PanelLogin.onLoginFacebookClick();

@@ -22,6 +22,8 @@ public class CardGameTests
         board.onBetClick();
         CSlider slider = GeneralBoardController.instance.popupSlider;
         slider.Slider.value = 1f;
+        Assert.Null(Server.Last(110));
+        slider.onAcceptClick();
         OperationRequest bet = Server.Last(110);
         Assert.Equal(BaCayStatus.CHANGE_BET, bet[21]);
         Assert.Equal(7000L, bet[1]);
@@ -42,6 +44,7 @@ public class CardGameTests
         Server.Reply(216, 1, new[] { 1, 0 }, 2, new[] { 92000L, 108000L }, 3, new[] { -8000L, 8000L }, 4, new long[2]);
         Assert.Equal(92000, me.Balance);
         Assert.Equal(92000, Mine.Zen);
+        Assert.Equal("-8K", me.lblLoseBalance.text);
     }
 
     static readonly int[] TlmnHand = { 0, 1, 4, 8, 12, 16, 20, 24, 28, 32, 36, 40, 44 };
@@ -177,6 +180,10 @@ public class CardGameTests
         Assert.Equal(PokerBetType.CALL, Server.Last(110)[1]);
         board.onFoldClick();
         Assert.Equal(PokerBetType.FOLD, Server.Last(110)[1]);
+        Server.Reply(210, 1, (int)PokerStatus.SET_BET, 2, PokerBetType.FOLD, 3, 0L, 4, 19000L, 5, 7);
+        Server.Reply(210, 1, (int)PokerStatus.END_ROUND, 3, new[] { 1500L });
+        Engine.Run(0.5f);
+        Assert.Equal("Bỏ Bài", me.lblStatusPlayer.text);
 
         Server.Reply(210, 1, (int)PokerStatus.DEAL_BOARD_CARDS, 2, new[] { 0, 4, 8 });
         Engine.Run(2f);

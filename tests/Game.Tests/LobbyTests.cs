@@ -48,6 +48,7 @@ public class LobbyTests
         Assert.Equal("player9", board.getPlayerById(9).Name);
         Server.Reply(230, 1, (int)BoardSettingCode.BET, 2, 5000L);
         Assert.Equal(5000, board.Bet);
+        Assert.StartsWith(Localization.Get("bet") + " 5K", GameController.Instance.GeneralBoardController.lblInfor2.text);
     }
 
     [Fact]

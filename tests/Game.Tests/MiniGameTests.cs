@@ -208,7 +208,6 @@ public class MiniGameTests
         var board = (TccBoardController)MiniGameManager.GetGame((int)GameCode.TOM_CUA_CA);
         Assert.True(board.gameObject.activeInHierarchy);
         Assert.Equal("41", board.lbTurn.text);
-        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.BTN_CONTINUE, 34, 42, 24, new[] { "0/1/2", "3/3/5" });
 
         board.rbAmountBet.GameObjects[1].SendMessage("OnClick");
         board.Cells[2].SendMessage("OnClick");
@@ -223,6 +222,8 @@ public class MiniGameTests
         Assert.Equal(TypeMoney.Zen, bet[PropertyCode.ParamMoneyType]);
         Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.BOARD_BET, 26, new long[] { 0, 0, 1000, 0, 0, 0 }, 27, 0, 21, (int)TypeMoney.Zen);
         Assert.Equal(1000, board.Cells[2].UserBetZen[0]);
+        board.Cells[2].SendMessage("OnClick");
+        Assert.Equal("18.500", board.player.lbBalance.text);
 
         Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.OPEN_DICE, 25, new long[] { 0, 0, 3000, 0, 0, 0 }, 27, 0, 33, new[] { -1, 0 });
         Assert.True(board.IsTimeOut);
@@ -232,6 +233,8 @@ public class MiniGameTests
         Assert.False(board.BowlDisk.Bowl.activeSelf);
         Assert.Equal(TccConst.CellSprites[4], board.BowlDisk.Dices[2].spriteName);
         Assert.Equal("+2.000", board.Cells[2].lbWin.text);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.BTN_CONTINUE, 34, 42, 24, new[] { "0/1/2", "2/2/4" });
+        Assert.Equal("21.000", board.player.lbBalance.text);
 
         board.onRanking();
         Assert.Equal(TypeMoney.Zen, Server.LastMini(OperationCode.GET_RANKING)[PropertyCode.ParamMoneyType]);
