@@ -9,7 +9,7 @@ namespace Facebook.Unity
     public delegate void InitDelegate();
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result);
-    public enum ShareDialogMode { AUTOMATIC = 0, NATIVE = 1, WEB = 2, FEED = 3 }
+    public enum ShareDialogMode { NATIVE = 1 }
 
     public class AccessToken
     {
@@ -23,13 +23,11 @@ namespace Facebook.Unity
     public interface ILoginResult
     {
         AccessToken AccessToken { get; }
-        bool Cancelled { get; }
     }
 
     class LoginResult : ILoginResult
     {
         public AccessToken AccessToken { get; set; }
-        public bool Cancelled { get { return AccessToken == null; } }
     }
 
     public static class FB

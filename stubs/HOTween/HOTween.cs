@@ -24,7 +24,6 @@ namespace Holoville.HOTween
             relative = isRelative;
             return this;
         }
-        public TweenParms Prop(string propertyName, Vector3 endValue) { return Prop(propertyName, endValue, false); }
         public TweenParms OnComplete(TweenDelegate callback) { onComplete = callback; return this; }
     }
 

@@ -14,8 +14,6 @@ namespace MiniJSON
             catch (JsonException) { return null; }
         }
 
-        public static string Serialize(object obj) { return JsonMapper.ToJson(obj); }
-
         static object Convert(JsonData data)
         {
             if (data == null) return null;

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's tweens, layout helpers and utilities: tweens move to their end value over
-// simulated time and then run onFinished; grids, tables and scroll views only keep children in
+// simulated time and then run onFinished; grids and scroll views only keep children in
 // order; EventDelegate runs the callbacks that code sets; Localization reads the text table
 // src/Resources/Localization.txt (KEY,text lines).
 using System;
@@ -49,7 +49,6 @@ public abstract class UITweener : MonoBehaviour
     float factor, elapsed;
     int direction = 1;
 
-    public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); Sample(factor, false); } }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
@@ -78,9 +77,7 @@ public abstract class UITweener : MonoBehaviour
     }
 
     public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
     public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
     public void Play(bool forward)
     {
         direction = forward ? 1 : -1;
@@ -133,13 +130,6 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one, to = Vector3.one;
     public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
     protected override void OnUpdate(float f, bool isFinished) { value = Vector3.LerpUnclamped(from, to, f); }
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale tween = Begin<TweenScale>(go, duration);
-        tween.from = tween.value;
-        tween.to = scale;
-        return tween;
-    }
 }
 
 public class TweenRotation : UITweener
@@ -178,8 +168,6 @@ public class TweenHeight : UITweener
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-    public Arrangement arrangement;
     public float cellWidth = 200f, cellHeight = 200f;
     public int maxPerLine;
     public bool hideInactive, repositionNow;
@@ -207,30 +195,16 @@ public class UIGrid : MonoBehaviour
         foreach (Transform child in GetChildList())
         {
             int line = maxPerLine > 0 ? i / maxPerLine : 0, pos = maxPerLine > 0 ? i % maxPerLine : i;
-            child.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(pos * cellWidth, -line * cellHeight, child.localPosition.z)
-                : new Vector3(line * cellWidth, -pos * cellHeight, child.localPosition.z);
+            child.localPosition = new Vector3(pos * cellWidth, -line * cellHeight, child.localPosition.z);
             i++;
         }
     }
-}
-
-public class UITable : MonoBehaviour
-{
-    public bool repositionNow;
-    public void Reposition() { repositionNow = false; }
 }
 
 public class UIScrollView : MonoBehaviour
 {
     public UIPanel panel { get { return GetComponent<UIPanel>(); } }
     public void ResetPosition() { }
-    public void UpdatePosition() { }
-    public void UpdateScrollbars() { }
-    public void InvalidateBounds() { }
-    public void RestrictWithinBounds(bool instant) { }
-    public void SetDragAmount(float x, float y, bool updateScrollbars) { }
-    public void MoveRelative(Vector3 relative) { transform.localPosition += relative; }
 }
 
 public class UICenterOnChild : MonoBehaviour
@@ -244,7 +218,7 @@ public class UIWrapContent : MonoBehaviour
 {
     public delegate void OnInitializeItem(GameObject go, int wrapIndex, int realIndex);
     public OnInitializeItem onInitializeItem;
-    public int itemSize = 100, minIndex, maxIndex;
+    public int itemSize = 100;
 
     /// <summary>Gives each child its index in order, as the list is laid out from the top.</summary>
     public void SortBasedOnScrollMovement()
@@ -257,7 +231,6 @@ public class UIWrapContent : MonoBehaviour
             i++;
         }
     }
-    public void WrapContent() { }
 }
 
 public class UITextList : MonoBehaviour
@@ -284,7 +257,6 @@ public static class NGUITools
 {
     public static float soundVolume = 1f;
 
-    public static GameObject AddChild(GameObject parent) { return AddChild(parent, (GameObject)null); }
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = prefab != null ? (GameObject)UnityEngine.Object.Instantiate(prefab) : new GameObject("GameObject");
@@ -297,12 +269,6 @@ public static class NGUITools
             go.layer = parent.layer;
         }
         return go;
-    }
-    public static T AddChild<T>(GameObject parent) where T : Component
-    {
-        GameObject go = AddChild(parent);
-        go.name = typeof(T).Name;
-        return go.AddComponent<T>();
     }
     public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }

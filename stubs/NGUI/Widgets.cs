@@ -16,29 +16,16 @@ public class UIWidget : UIRect
     public AnchorPoint bottomAnchor = new AnchorPoint(), topAnchor = new AnchorPoint();
     public void UpdateAnchors() { }
     public void MakePixelPerfect() { }
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
     public Color color = Color.white;
     public int width = 100, height = 100, depth;
-    public Pivot pivot = Pivot.Center;
     public override float alpha { get { return color.a; } set { color.a = value; } }
-    public Vector2 localSize { get { return new Vector2(width, height); } }
-    public void MarkAsChanged() { }
-    public void SetDimensions(int w, int h) { width = w; height = h; }
-    public void ResizeCollider() { }
 }
 
 public class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline, Outline8 }
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Effect { None, Outline }
     public string text = "";
-    public int fontSize = 20;
     public Effect effectStyle;
-    public Color effectColor = Color.black;
-    public Overflow overflowMethod;
-    public bool supportEncoding = true;
-    public int maxLineCount;
-    public Vector2 printedSize { get { return new Vector2(text.Length * fontSize * 0.5f, fontSize); } }
 }
 
 public class UISprite : UIWidget
@@ -54,18 +41,16 @@ public class UITexture : UIWidget
 
 public class UIButtonColor : MonoBehaviour
 {
-    public enum State { Normal, Hover, Pressed, Disabled }
-    public GameObject tweenTarget;
+    public enum State { Normal, Hover, Disabled }
     public Color defaultColor = Color.white;
     public State state { get; set; }
-    public virtual void SetState(State state, bool instant) { this.state = state; }
 }
 
 public class UIButton : UIButtonColor
 {
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string normalSprite, hoverSprite, pressedSprite, disabledSprite;
+    public string normalSprite;
     bool enabledState = true;
 
     public bool isEnabled
@@ -93,7 +78,6 @@ public class UIToggle : MonoBehaviour
     bool state;
 
     public bool value { get { return state; } set { Set(value); } }
-    public bool isChecked { get { return state; } set { Set(value); } }
 
     void Awake() { all.Add(this); }
     void OnDestroy() { all.Remove(this); }
@@ -116,14 +100,10 @@ public class UIToggle : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public enum InputType { Standard, AutoCorrect, Password }
     public static UIInput current;
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public UILabel label;
     public int characterLimit;
-    public InputType inputType;
-    public string defaultText = "";
     public Color activeTextColor = Color.white;
     public bool isSelected;
     string text = "";
@@ -143,9 +123,6 @@ public class UIInput : MonoBehaviour
     }
 
     public void RemoveFocus() { isSelected = false; }
-
-    /// <summary>The Return key: runs the submit callbacks.</summary>
-    public void Submit() { Run(onSubmit); }
 
     void Run(List<EventDelegate> list)
     {
@@ -202,7 +179,6 @@ public class UIProgressBar : UIWidgetContainer
             current = previous;
         }
     }
-    public float sliderValue { get { return value; } set { this.value = value; } }
     public void ForceUpdate() { }
 }
 
@@ -214,5 +190,4 @@ public class UIPanel : UIRect
 {
     public int depth, sortingOrder;
     public Vector2 clipOffset;
-    public void Refresh() { }
 }

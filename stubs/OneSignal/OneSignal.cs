@@ -1,6 +1,6 @@
-// Stand-in for the OneSignal push-notification SDK: only the log levels that
+// Stand-in for the OneSignal push-notification SDK: only the log level type that
 // src/OneSignalPlatform.cs names.
 public class OneSignal
 {
-    public enum LOG_LEVEL { NONE, FATAL, ERROR, WARN, INFO, DEBUG, VERBOSE }
+    public enum LOG_LEVEL { }
 }

@@ -9,9 +9,9 @@ using UnityEngine;
 
 namespace ExitGames.Client.Photon
 {
-    public enum ConnectionProtocol : byte { Udp = 0, Tcp = 1 }
-    public enum DebugLevel : byte { OFF = 0, ERROR = 1, WARNING = 2, INFO = 3, ALL = 5 }
-    public enum StatusCode { Connect = 1024, Disconnect = 1025, Exception = 1026, TimeoutDisconnect = 1040, DisconnectByServer = 2041 }
+    public enum ConnectionProtocol : byte { Udp = 0 }
+    public enum DebugLevel : byte { }
+    public enum StatusCode { Connect = 1024, Disconnect = 1025 }
 
     public class Hashtable : Dictionary<object, object> { }
 
@@ -25,8 +25,6 @@ namespace ExitGames.Client.Photon
     public class OperationResponse
     {
         public byte OperationCode;
-        public short ReturnCode;
-        public string DebugMessage;
         public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
         public object this[byte parameterCode]
         {
@@ -35,16 +33,7 @@ namespace ExitGames.Client.Photon
         }
     }
 
-    public class EventData
-    {
-        public byte Code;
-        public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
-        public object this[byte key]
-        {
-            get { object v; Parameters.TryGetValue(key, out v); return v; }
-            set { Parameters[key] = value; }
-        }
-    }
+    public class EventData { }
 
     public interface IPhotonPeerListener
     {
@@ -55,7 +44,7 @@ namespace ExitGames.Client.Photon
     }
 }
 
-public enum CustomAuthenticationType : byte { Custom = 0, Steam = 1, Facebook = 2, None = byte.MaxValue }
+public enum CustomAuthenticationType : byte { None = byte.MaxValue }
 
 public class AuthenticationValues
 {
@@ -64,8 +53,6 @@ public class AuthenticationValues
 
 public class PhotonPlayer
 {
-    public int ID;
-    public string NickName;
 }
 
 public class NetworkingPeer

@@ -24,7 +24,6 @@ namespace SimpleJSON
         public int AsInt { get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? (int)v : 0; } }
         public long AsLong { get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? (long)v : 0; } }
         public float AsFloat { get { float v; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f; } }
-        public double AsDouble { get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; } }
         public bool AsBool { get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value) && Value != "0"; } }
         // A missing key gives a new empty node, which the caller assigns to attach it.
         public JSONArray AsArray { get { return this is JSONLazyCreator ? new JSONArray() : this as JSONArray; } }
@@ -80,7 +79,6 @@ namespace SimpleJSON
             set { items[items.Keys.ElementAt(index)] = value; }
         }
         public override int Count { get { return items.Count; } }
-        public IEnumerable<string> Keys { get { return items.Keys; } }
         public override void Add(string key, JSONNode item) { items[key ?? Guid.NewGuid().ToString()] = item; }
         public override IEnumerable<JSONNode> Children { get { return items.Values; } }
         internal override void Write(StringBuilder sb)
@@ -129,9 +127,6 @@ namespace SimpleJSON
         readonly bool quoted;
         public JSONData(string value) { data = value; quoted = true; }
         public JSONData(int value) { data = value.ToString(CultureInfo.InvariantCulture); }
-        public JSONData(long value) { data = value.ToString(CultureInfo.InvariantCulture); }
-        public JSONData(float value) { data = value.ToString(CultureInfo.InvariantCulture); }
-        public JSONData(double value) { data = value.ToString(CultureInfo.InvariantCulture); }
         public JSONData(bool value) { data = value ? "true" : "false"; }
         internal JSONData(string raw, bool quoted) { data = raw; this.quoted = quoted; }
         public override string Value { get { return data; } set { data = value; } }

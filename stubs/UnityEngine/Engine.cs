@@ -315,7 +315,6 @@ namespace UnityEngine
             stack.Push(routine);
             method = routine.GetType().Name.Split('>')[0].TrimStart('<');
         }
-        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
 
         internal void Resume()
         {

@@ -17,10 +17,7 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { object v; return values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
@@ -30,7 +27,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     public class AudioClip : Object { }
@@ -41,30 +37,25 @@ namespace UnityEngine
     }
 
     public class Collider : Component { public bool enabled = true; }
-    public class BoxCollider : Collider { public Vector3 size, center; }
+    public class BoxCollider : Collider { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute;
+        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class LineRenderer : Component
     {
         readonly List<Vector3> points = new List<Vector3>();
-        public bool enabled = true;
         public Color startColor = Color.white, endColor = Color.white;
         public int sortingOrder;
         public void SetPositions(Vector3[] positions) { points.Clear(); points.AddRange(positions); }
         public int positionCount { get { return points.Count; } set { while (points.Count < value) points.Add(Vector3.zero); points.RemoveRange(value, points.Count - value); } }
-        public void SetVertexCount(int count) { positionCount = count; }
-        public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public static class Resources
@@ -73,7 +64,6 @@ namespace UnityEngine
         internal static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
             string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
@@ -100,7 +90,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Write("", message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
@@ -114,8 +103,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor, LinuxPlayer }
-
     public static class Application
     {
         internal static bool quitting;
@@ -123,14 +110,11 @@ namespace UnityEngine
         public static bool isQuitting { get { return quitting; } }
         public static int targetFrameRate { get; set; }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string persistentDataPath { get { return Path.GetTempPath(); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         public static void Quit() { quitting = true; Debug.Log("Application.Quit"); }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Return = 13, Escape = 27 }
 
     public static class Input
     {
@@ -153,12 +137,12 @@ namespace UnityEngine
     public class TouchScreenKeyboard
     {
         public string text = "";
-        public bool active, done;
+        public bool done;
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return new TouchScreenKeyboard { text = text }; }
     }
 
     /// <summary>Reads file:// addresses; anything else fails with an error, as there is no network.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         public readonly string url;
         public string text { get; private set; }
@@ -183,18 +167,15 @@ namespace UnityEngine
                 bytes = new byte[0];
             }
         }
-        public void Dispose() { }
     }
 
     /// <summary>Off Android there is no Java class to reach: throws, as Unity does.</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
         public T Call<T>(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
-        public void Call(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
         public T Get<T>(string fieldName) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
         public T GetStatic<T>(string fieldName) { throw new Exception("AndroidJavaObject: no Java VM off Android"); }
-        public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {
