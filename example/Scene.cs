@@ -80,8 +80,9 @@ public static class Scene
         // The labels of Mau Binh's three rows.
         for (int i = 0; i < 3; i++)
             gc.MauBinhBoardController.ListCurrentType.Add(Child(gc.MauBinhBoardController.gameObject, "Row" + i).AddComponent<UILabel>());
-        // Xoc Dia's six bet slots (even, odd, and the four face counts) and its five chip buttons.
+        // Xoc Dia's six bet slots (even, odd, and the four face counts), its five chip buttons and the dish's four chips.
         XocDiaController xocDia = gc.XocDiaController;
+        xocDia.BatDia.Chips = Enumerable.Range(0, 4).Select(i => Child(xocDia.BatDia.gameObject, "Chip" + i).AddComponent<UISprite>()).ToArray();
         xocDia.BetSlots = new BetSlot[6];
         for (int i = 0; i < 6; i++)
         {

@@ -7,11 +7,9 @@ public class AManager : MonoBehaviour
 {
 	public UILabel lblCount;
 	public GameObject WinLight;
-	public int Count { get; private set; }
 
 	public void TurnA(int count)
 	{
-		Count = count;
 		lblCount.text = count.ToString();
 	}
 

@@ -10,8 +10,6 @@ public class BatDiaController : MonoBehaviour
     public UILabel lblTime;
     public GameObject Bat;
     public UISprite[] Chips;
-    public bool IsOpen { get; private set; }
-    public int[] ChipFaces = new int[0];
     private float timeLeft;
 
     void Update()
@@ -32,13 +30,11 @@ public class BatDiaController : MonoBehaviour
     {
         timeLeft = 0;
         lblTime.text = "";
-        ChipFaces = new int[0];
         RestoreBat();
     }
 
     public void RestoreBat()
     {
-        IsOpen = false;
         Bat.SetActive(true);
         Bat.transform.localPosition = Vector3.zero;
     }
@@ -46,29 +42,21 @@ public class BatDiaController : MonoBehaviour
     public void ShakeBatProcedure()
     {
         RestoreBat();
-        ChipFaces = new int[0];
     }
 
     public void SetChip(JSONArray chips)
     {
-        ChipFaces = new int[chips.Count];
-        for (int i = 0; i < chips.Count; i++)
-        {
-            ChipFaces[i] = chips[i].AsInt;
-            if (i < Chips.Length)
-                Chips[i].spriteName = ChipFaces[i] == 1 ? "chip_red" : "chip_white";
-        }
+        for (int i = 0; i < chips.Count && i < Chips.Length; i++)
+            Chips[i].spriteName = chips[i].AsInt == 1 ? "chip_red" : "chip_white";
     }
 
     public void OpenBatProcedure()
     {
-        IsOpen = true;
         TweenPosition.Begin(Bat, 1f, new Vector3(0, 300, 0)).SetOnFinished(() => Bat.SetActive(false));
     }
 
     public void ForceOpenBat()
     {
-        IsOpen = true;
         Bat.SetActive(false);
     }
 }

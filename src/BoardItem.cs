@@ -8,12 +8,10 @@ public class BoardItem : MonoBehaviour
     public UILabel lblName;
     public UILabel lblBet;
     public UILabel lblPlayers;
-    public CBoard Board { get; private set; }
     private EndCallback onClick;
 
     public void init(CBoard board, EndCallback callback)
     {
-        Board = board;
         onClick = callback;
         lblName.text = board.Name;
         lblBet.text = AppUtils.FormatMoney(board.MoneyRequire, true, NameTypeMoney.Get(board.BetMoneyType));

@@ -10,7 +10,6 @@ public class GameItem : MonoBehaviour
     public UISprite Background;
     public UILabel lblName;
     public TaixiuShortInfoItem TaixiuShortInfo;
-    public GameCode GameId { get; private set; }
     private EndCallback onClick;
 
     public void init(CGame game, GameCode game_id, EndCallback callback)
@@ -38,7 +37,6 @@ public class GameItem : MonoBehaviour
 
     private void show(GameCode game_id, string name, System.Collections.Generic.Dictionary<GameCode, string> sprites, EndCallback callback)
     {
-        GameId = game_id;
         onClick = callback;
         TaixiuShortInfo.gameObject.SetActive(game_id == GameCode.TAI_XIU);
         lblName.text = name;

@@ -7,12 +7,9 @@ public class IapInfoItem : MonoBehaviour
 {
     public UILabel lblAmount;
     public UILabel lblZen;
-    public string ProductId { get; private set; }
-
     public void init(string amount, int zen, string product_id)
     {
         lblAmount.text = amount;
         lblZen.text = AppUtils.FormatMoney(zen);
-        ProductId = product_id;
     }
 }

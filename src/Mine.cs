@@ -13,7 +13,6 @@ public class Mine
     public static string FacebookName { get; set; }
     public static string PhoneNumber { get; set; }
     public static int Level { get; set; }
-    public static bool HadGift { get; set; }
     public static bool AlowInvitePlay { get; set; } = true;
     public static PlayerStatus Status { get; set; }
     public static bool IsBoardOwner { get; set; }
@@ -59,7 +58,6 @@ public class Mine
             Password = password;
         Gold = gold;
         Zen = zen;
-        HadGift = hadGift;
         FacebookId = facebookId;
         PhoneNumber = phoneNumber;
         Level = level;

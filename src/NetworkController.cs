@@ -76,7 +76,7 @@ public class NetworkController : MonoBehaviour {
 		if(!PhotonNetwork.connected){
 			NetworkManager.Instance.Connect ();
 			if (callback != null) {
-				// The callback runs only when a room is joined, and it replaces any earlier
+				// The callback runs once the connection is made, and it replaces any earlier
 				// onJoinedRoom handler.
 				NetworkManager.Instance.onJoinedRoom = callback;
 			}

@@ -8,7 +8,6 @@ public class PanelBoardControl : MonoBehaviour
 {
     public PanelListBoard PanelListBoard;
     public UILabel lblGameName;
-    public GameCode GameCode { get; private set; }
 
     public void ShowListBoard(List<CBoard> list_boards)
     {
@@ -18,7 +17,6 @@ public class PanelBoardControl : MonoBehaviour
 
     public void SetGameCode(GameCode game_code, string game_name)
     {
-        GameCode = game_code;
         lblGameName.text = game_name;
     }
 

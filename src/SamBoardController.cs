@@ -937,8 +937,8 @@ public class SamBoardController : BaseBoardController
             player.setResult(rank_in_boards[i], result_balances[i]);
 
             // A rank of 0 marks a winner and 1 a loser. With one winner every loser pays that
-            // winner; with several, each player other than the first loser shows a payment from
-            // that loser.
+            // winner; with several and a loser, each player other than the first loser shows a
+            // payment from that loser.
             if (rank_in_boards[i] == 0)
                 winners.Add(player);
             else if(rank_in_boards[i] == 1)

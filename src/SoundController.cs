@@ -25,7 +25,10 @@ public class SoundController : MonoBehaviour
     {
         AudioSource source = playSound(clip, false);
         if (source != null)
+        {
             source.volume = volume;
+            source.pitch = pitch;
+        }
     }
 
     /// <summary>

@@ -70,8 +70,6 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
         send(TaiXiuTag.M_PLAYER_OUT, new Dictionary<byte, object>());
     }
 
-    public void OnEvent(EventData photonEvent) { }
-
     public void OnOperationResponse(int subOperationCode, OperationResponse response)
     {
         switch (subOperationCode)

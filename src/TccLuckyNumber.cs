@@ -8,11 +8,9 @@ using UnityEngine;
 public class TccLuckyNumber : MonoBehaviour
 {
 	public UILabel lbNumber;
-	public int Number { get; private set; }
 
 	public void startDialing(int number, int color)
 	{
-		Number = number;
 		StopAllCoroutines();
 		StartCoroutine(dialing(number));
 	}

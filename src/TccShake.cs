@@ -11,12 +11,9 @@ public class TccShake : MonoBehaviour
 	public GameObject Bowl;
 	public UISprite[] Dices;
 	public Action callback;
-	public int[] DiceValues = new int[0];
-	public bool IsOpen { get; private set; }
 
 	public void showDices(int[] values)
 	{
-		DiceValues = values;
 		for (int i = 0; i < values.Length && i < Dices.Length; i++)
 			Dices[i].spriteName = TccConst.CellSprites[values[i]];
 	}
@@ -35,7 +32,6 @@ public class TccShake : MonoBehaviour
 
 	public void doOpenBowl()
 	{
-		IsOpen = true;
 		Bowl.SetActive(false);
 		if (callback != null)
 			callback();
@@ -43,7 +39,6 @@ public class TccShake : MonoBehaviour
 
 	public void doCloseBowl()
 	{
-		IsOpen = false;
 		Bowl.SetActive(true);
 	}
 }

@@ -245,7 +245,7 @@ public class CardGameTests
         Assert.Equal(90000, board.getPlayerById(7).Balance);
 
         Server.ReplyJson(210, "{\"codeRun\":\"gameState\",\"gameState\":" + (int)XocDiaState.OpenDish + ",\"time\":0,\"chips\":[1,1,0,0]}");
-        Assert.Equal(new[] { 1, 1, 0, 0 }, board.BatDia.ChipFaces);
+        Assert.Equal(new[] { "chip_red", "chip_red", "chip_white", "chip_white" }, board.BatDia.Chips.Select(c => c.spriteName));
         Server.ReplyJson(210, "{\"codeRun\":\"gameState\",\"gameState\":" + (int)XocDiaState.EndMatch + ",\"time\":0}");
         Assert.Equal("getHistory", (string)Server.LastJson(110)["codeRun"]);
         Server.ReplyJson(210, "{\"codeRun\":\"getHistory\",\"history\":[2,3,4]}");

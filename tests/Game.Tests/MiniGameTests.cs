@@ -96,7 +96,7 @@ public class MiniGameTests
         Server.LogIn();
         Server.Reply(425, 1, (int)GameCode.TAI_XIU, 2, 1L, 3, (int)StatusWait.WaitToBet, 4, 30, 5, true);
         TaixiuShortInfoItem shortInfo = GameController.Instance.PanelGeneral.Grid.GetComponentsInChildren<GameItem>()
-            .Single(g => g.GameId == GameCode.TAI_XIU).TaixiuShortInfo;
+            .Single(g => g.TaixiuShortInfo.gameObject.activeSelf).TaixiuShortInfo;
         Assert.Equal("30", shortInfo.timeText.text);
         Engine.Run(2.1f);
         Assert.Equal("28", shortInfo.timeText.text);

@@ -12,7 +12,6 @@ namespace Photon.LoadBalancing.KpServer.BaseMiniGame.Games
         string Name { get; set; }
         int Sort { get; set; }
         void OnCloseGame();
-        void OnEvent(EventData photonEvent);
         void OnOperationResponse(int subOperationCode, OperationResponse operationResponse);
     }
 }
