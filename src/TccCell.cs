@@ -21,8 +21,7 @@ public class TccCell : MonoBehaviour
 	private long amount;
 	private TccPlayer player;
 
-	public void init()
-	{
+	public void init() {
 		UserBetZen = new long[3];
 		UserBetGold = new long[3];
 		TempUserBetZen = new long[3];
@@ -32,25 +31,21 @@ public class TccCell : MonoBehaviour
 		lbWin.text = "";
 	}
 
-	public void setUser(TccPlayer p)
-	{
+	public void setUser(TccPlayer p) {
 		player = p;
 	}
 
-	public void setAmount(long value)
-	{
+	public void setAmount(long value) {
 		amount = value;
 	}
 
-	public void OnClick()
-	{
+	public void OnClick() {
 		if (IsClick)
 			addUserBet(amount);
 	}
 
 	/// <summary>Places a chip of the given value, if the balance less the confirmed and pending bets covers it.</summary>
-	public void addUserBet(long value)
-	{
+	public void addUserBet(long value) {
 		if (value <= 0)
 			return;
 		bool zen = CellMoneyType == TypeMoney.Zen;
@@ -71,8 +66,7 @@ public class TccCell : MonoBehaviour
 	}
 
 	/// <summary>Takes back the chips placed on this board that are not confirmed yet.</summary>
-	public void clearCurrentBet()
-	{
+	public void clearCurrentBet() {
 		if (CellMoneyType == TypeMoney.Zen) {
 			player.TempBetZen -= TempUserBetZen[BoardNumber];
 			TempUserBetZen[BoardNumber] = 0;
@@ -85,8 +79,7 @@ public class TccCell : MonoBehaviour
 	}
 
 	/// <summary>Drops the pending chips; a new round (keep_confirmed false) drops the confirmed bets too.</summary>
-	public void resetUserBet(bool keep_confirmed)
-	{
+	public void resetUserBet(bool keep_confirmed) {
 		for (int i = 0; i < 3; i++) {
 			TempUserBetZen[i] = TempUserBetGold[i] = 0;
 			if (!keep_confirmed)
@@ -99,35 +92,29 @@ public class TccCell : MonoBehaviour
 		showUserBet(Color.cyan);
 	}
 
-	public void resetTotalBet()
-	{
+	public void resetTotalBet() {
 		updateTotalBet(0);
 	}
 
-	public void updateTotalBet(long total)
-	{
+	public void updateTotalBet(long total) {
 		lbTotalBet.text = total > 0 ? AppUtils.FormatMoney(total) : "";
 	}
 
-	public void updateUserBet(long bet)
-	{
+	public void updateUserBet(long bet) {
 		lbUserBet.text = bet > 0 ? AppUtils.FormatMoney(bet) : "";
 	}
 
-	void showUserBet(Color color)
-	{
+	void showUserBet(Color color) {
 		bool zen = CellMoneyType == TypeMoney.Zen;
 		updateUserBet(zen ? UserBetZen[BoardNumber] + TempUserBetZen[BoardNumber] : UserBetGold[BoardNumber] + TempUserBetGold[BoardNumber]);
 		lbUserBet.color = color;
 	}
 
-	public void changeColorWin()
-	{
+	public void changeColorWin() {
 		sprCell.color = Color.yellow;
 	}
 
-	public void showEffectBalance(long money)
-	{
+	public void showEffectBalance(long money) {
 		lbWin.text = "+" + AppUtils.FormatMoney(money);
 	}
 }

@@ -8,8 +8,7 @@ public class TccHistory : MonoBehaviour
 {
 	public UITextList lstHistory;
 
-	public void onTabZenClick()
-	{
+	public void onTabZenClick() {
 		PopupLoading.Show(false);
 		MiniGameManager.SendMessage(new Dictionary<byte, object>() {
 			{ PropertyCode.ParamGameCode, (int)GameCode.TOM_CUA_CA },
@@ -18,8 +17,7 @@ public class TccHistory : MonoBehaviour
 		});
 	}
 
-	public void show(object[][] data)
-	{
+	public void show(object[][] data) {
 		lstHistory.Clear();
 		foreach (object[] row in data)
 			lstHistory.Add(string.Format("#{0}  {1}  {2}", row[0], AppUtils.FormatMoney((long)row[1]), AppUtils.FormatMoney((long)row[2])));

@@ -9,14 +9,12 @@ public class TccLuckyNumber : MonoBehaviour
 {
 	public UILabel lbNumber;
 
-	public void startDialing(int number, int color)
-	{
+	public void startDialing(int number, int color) {
 		StopAllCoroutines();
 		StartCoroutine(dialing(number));
 	}
 
-	IEnumerator dialing(int number)
-	{
+	IEnumerator dialing(int number) {
 		for (int i = 0; i < 10; i++) {
 			lbNumber.text = Random.Range(0, 10).ToString();
 			yield return new WaitForSeconds(0.1f);

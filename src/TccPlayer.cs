@@ -16,26 +16,22 @@ public class TccPlayer : MonoBehaviour
 	public long TempBetGold;
 	private bool showingZen = true;
 
-	public void Reset()
-	{
+	public void Reset() {
 		ZenBet = GoldBet = TempBetZen = TempBetGold = 0;
 		refresh();
 	}
 
-	public void showZen()
-	{
+	public void showZen() {
 		showingZen = true;
 		refresh();
 	}
 
-	public void showCoin()
-	{
+	public void showCoin() {
 		showingZen = false;
 		refresh();
 	}
 
-	public void refresh()
-	{
+	public void refresh() {
 		sprMoney.spriteName = showingZen ? "zen" : "gold";
 		lbBalance.text = AppUtils.FormatMoney(showingZen ? BalanceZen - ZenBet - TempBetZen : BalanceGold - GoldBet - TempBetGold);
 	}

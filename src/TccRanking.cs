@@ -9,8 +9,7 @@ public class TccRanking : MonoBehaviour
 	public GameObject RankingItemPrefab;
 	public UIGrid Grid;
 
-	public void onTabZenClick()
-	{
+	public void onTabZenClick() {
 		PopupLoading.Show(false);
 		MiniGameManager.SendMessage(new Dictionary<byte, object>() {
 			{ PropertyCode.ParamGameCode, (int)GameCode.TOM_CUA_CA },
@@ -19,8 +18,7 @@ public class TccRanking : MonoBehaviour
 		});
 	}
 
-	public void show(object[][] data)
-	{
+	public void show(object[][] data) {
 		Utils.cleanAllChildsImmediate(Grid.gameObject);
 		for (int i = 0; i < data.Length; i++) {
 			GameObject obj = NGUITools.AddChild(Grid.gameObject, RankingItemPrefab);

@@ -12,33 +12,28 @@ public class TccShake : MonoBehaviour
 	public UISprite[] Dices;
 	public Action callback;
 
-	public void showDices(int[] values)
-	{
+	public void showDices(int[] values) {
 		for (int i = 0; i < values.Length && i < Dices.Length; i++)
 			Dices[i].spriteName = TccConst.CellSprites[values[i]];
 	}
 
-	public void doShake()
-	{
+	public void doShake() {
 		doCloseBowl();
 		StartCoroutine(openAfterShake());
 	}
 
-	IEnumerator openAfterShake()
-	{
+	IEnumerator openAfterShake() {
 		yield return new WaitForSeconds(2f);
 		doOpenBowl();
 	}
 
-	public void doOpenBowl()
-	{
+	public void doOpenBowl() {
 		Bowl.SetActive(false);
 		if (callback != null)
 			callback();
 	}
 
-	public void doCloseBowl()
-	{
+	public void doCloseBowl() {
 		Bowl.SetActive(true);
 	}
 }
