@@ -167,6 +167,8 @@ public class CardGameTests
         Server.JoinBoard(GameCode.POKER, Server.BoardInfo(11, 8, BoardStatus.READY, 1000, new[] { 7, 8 }, 21, 0));
         var board = Board<PokerBoardController>();
         Assert.True(board.tutorial.CancelTut.activeSelf);
+        board.tutorial.Cancel();
+        Assert.False(board.tutorial.CancelTut.activeSelf);
         Server.Reply(215);
         Server.Reply(210, 1, (int)PokerStatus.DEAL_CARDS, 2, new[] { 48, 49 }, 3, 8, 4, 8, 5, 7, 6, new[] { 20000L, 20000L });
         Engine.Run(3f);
