@@ -197,6 +197,8 @@ public static class Scene
             charge.PhoneCardList.Add(Child(charge.gameObject, "Card" + i).AddComponent<PhoneCardItem>());
         // The jackpot history popup is saved hidden, as popups are; its opening sets the game first.
         ((GameObject)Resources.Load("Popups/PopupJPHistory")).SetActive(false);
+        // The event popup's open-gift sprite shows only during the opening effect.
+        ((GameObject)Resources.Load("Popups/PopupEvent")).AddComponent<PopupEvent>().GiftOpen.gameObject.SetActive(false);
 
         // The tutorial popup's pages, one per game, in its grid.
         var tutorial = ((GameObject)Resources.Load("Popups/PopupTutorial")).AddComponent<PopupTutorial>();

@@ -37,7 +37,7 @@ namespace UnityEngine
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
             // The services (the network's per-frame dispatch) run in the Update phase, after Start.
             foreach (Action service in services.ToList()) Guard(service);
-            foreach (MonoBehaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Call(b, "Update");
+            foreach (MonoBehaviour b in Behaviours().Where(b => b.started && b.isActiveAndEnabled).ToList()) if (b.isActiveAndEnabled) Call(b, "Update");
             foreach (MonoBehaviour b in Behaviours())
             {
                 // A coroutine that ran this frame (started in Start or Update) resumes in the next one.

@@ -109,9 +109,16 @@ public class AccountTests
         Assert.False(PopupConfirm.isActiveSelf);
         Engine.Press(KeyCode.Escape);
         Engine.Frame();
+        Assert.True(PopupConfirm.isActiveSelf);
         Assert.Equal(Config.GetText("TXT_QUEST_LOGOUT"), PopupConfirm.instance.lblContent.text);
         PopupConfirm.instance.onAcceptClick();
         Assert.NotNull(Server.Last(116));
+        Server.Reply(233);
+        Engine.Frame();
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.True(PopupConfirm.isActiveSelf);
+        Assert.Equal(Localization.Get("quit_game"), PopupConfirm.instance.lblContent.text);
     }
 
     [Fact]

@@ -41,6 +41,7 @@ public class RewardTests
         Assert.Equal("getGiftCount", (string)Server.LastJson(406)["codeRun"]);
         Server.ReplyJson(406, "{\"codeRun\":\"getGiftCount\",\"data\":{\"giftCount\":2}}");
         PopupEvent popup = PopupEvent.instance;
+        Assert.False(popup.GiftOpen.gameObject.activeSelf);
         Assert.Equal("Còn 2 hộp quà", popup.GiftCountLb.text);
         Assert.Equal("getGuide", (string)Server.LastJson(406)["codeRun"]);
         Server.ReplyJson(406, "{\"codeRun\":\"getGuide\",\"data\":{\"title\":\"Sự kiện Tết\",\"guide\":\"Chơi để nhận quà\"}}");
