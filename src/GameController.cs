@@ -75,7 +75,7 @@ public class GameController : MonoBehaviour
             int minutes = CurentTimePhien / 60;
             int segundos = CurentTimePhien % 60;
 
-            lbTimeCountMiniGame.text = minutes.ToString() + ":" + segundos.ToString();
+            lbTimeCountMiniGame.text = minutes.ToString() + ":" + segundos.ToString("00");
         }
     }
 
@@ -388,7 +388,7 @@ public class GameController : MonoBehaviour
     private void saveUserLoginInfos()
     {
         PlayerPrefs.SetString("Username", Mine.Name);
-        PlayerPrefs.SetString("Password", Mine.Password);
+        PlayerPrefs.SetString("Password", this.PanelLogin.CheckBoxSavePassword.value ? Mine.Password : string.Empty);
         PlayerPrefs.SetString("FacebookId", LoginType == global::LoginType.FACEBOOK ? Mine.FacebookId : string.Empty);
         PlayerPrefs.SetString("LastLogin", LoginType.ToString());
         PlayerPrefs.SetString("SavePassword", "true");
@@ -972,10 +972,7 @@ public class GameController : MonoBehaviour
         {
             ListMailbox.RemoveAt(0);
         }
-        else
-        {
-            UnRead += 1;
-        }
+        UnRead += 1;
 
         ListMailbox.Insert(0, mailbox);
         PopupBase popup = PopupManager.instance.activePopups.FirstOrDefault(x => x.gameObject.name.Contains("PopupMailbox"));

@@ -216,14 +216,14 @@ public class PanelLogin : MonoBehaviour
 		Application.OpenURL(string.Format("tel://{0}", GameController.Instance.Hotline));
 	}
 	void OnEnable() {
-		if(PlayerPrefs.HasKey("LastLogin") && !string.IsNullOrEmpty("LastLogin")) {
-			LoginType loginType = (LoginType)Enum.Parse(typeof (LoginType), PlayerPrefs.GetString("LastLogin"), true);
+		LoginType loginType;
+		if(PlayerPrefs.HasKey("LastLogin") && Enum.TryParse(PlayerPrefs.GetString("LastLogin"), true, out loginType)) {
 			inputUsername.value = PlayerPrefs.HasKey("Username") && loginType == LoginType.NORMAL
 				? PlayerPrefs.GetString("Username")
 				: string.Empty;
 			inputPassword.value = PlayerPrefs.HasKey("Password") && loginType == LoginType.NORMAL
 				? PlayerPrefs.GetString("Password")
-				: "Mật khẩu";		
+				: string.Empty;		
 		}
 		
 		Array list = Enum.GetValues (typeof(SRVADD));

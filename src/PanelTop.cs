@@ -94,7 +94,7 @@ public class PanelTop : MonoBehaviour
     {
         if (GameController.IsLogin)
         {
-            if (!GameController.CANT_OPEN_CASH_OUT)
+            if (GameController.CANT_OPEN_CASH_OUT)
             {
                 PopupToast.Show(Localization.Get("comming_soon"));
             }

@@ -120,6 +120,10 @@ public class PopupAds : PopupBase
             {
                 StartCoroutine("downloadImage", loadDatas);
             }
+            else if (--CountAds == 0)
+            {
+                LoadingAds.SetActive(false);
+            }
             adsItem.show();  
             ListAds.Add(adsItem);
         }

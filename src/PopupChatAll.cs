@@ -20,14 +20,14 @@ public class PopupChatAll : MonoBehaviour {
     public bool IsMinimize = true;
 
     /// <summary>
-    /// This builds the preview string only while the window is hidden, and only for messages from
+    /// This shows the preview line only while the window is hidden, and only for messages from
     /// other players.
     /// </summary>
     public void setTextChatWhenInvisible(string message) {
         if (!sprChatWindow.gameObject.activeSelf) {
             ChatContent chat = JsonMapper.ToObject<ChatContent>(message);
             if (!chat.UserId.Equals(Mine.Id.ToString())) {
-                var str = string.Format("{0}: {1}", chat.UserName, chat.Content);
+                lblContentWithoutOpen.text = string.Format("{0}: {1}", chat.UserName, chat.Content);
             }
         }
     }

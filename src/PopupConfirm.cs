@@ -40,11 +40,8 @@ public class PopupConfirm : PopupBase {
         this.okBtn.transform.localPosition = show_Cancel ? new Vector3(150, 0, 0) : Vector3.zero;
     }
 
-    /// <summary>
-    /// Returns IEnumerable, not IEnumerator, so it cannot be passed to StartCoroutine as it is.
-    /// </summary>
-    public IEnumerable WaitClose(float time) {
-        yield return time;
+    public IEnumerator WaitClose(float time) {
+        yield return new WaitForSeconds(time);
         onCancelClick();
     }
 

@@ -73,6 +73,7 @@ public class PopupGift : PopupBase {
                 Destroy(item);
                 GridTime.RemoveChild(item.transform);
             }
+            OnlineGiftItems = null;
         }
         GameController.OnResponseOnlineDayBonus = null;
         if (OnlineDayGiftItems != null && OnlineDayGiftItems.Length > 0)
@@ -82,6 +83,7 @@ public class PopupGift : PopupBase {
                 Destroy(item);
                 GridDay.RemoveChild(item.transform);
             }
+            OnlineDayGiftItems = null;
         }
     }
     #endregion
@@ -176,7 +178,7 @@ public class PopupGift : PopupBase {
         ButtonLabel.color = NGUIText.ParseColor("C9C9C9FF");
         gift.btnRequestBonus.defaultColor = NGUIText.ParseColor("878B8BFF");
         gift.btnRequestBonus.enabled = false;
-        gift.checkImage.SetActive(received);
+        gift.checkImage.SetActive(received || gift.checkImage.activeSelf);
         gift.allowReceive.SetActive(false);
     }
 

@@ -61,9 +61,9 @@ public class PopupInviteConfirm : MonoBehaviour
         }
 	}
 
-	public IEnumerable WaitClose (float time)
+	public IEnumerator WaitClose (float time)
 	{
-		yield return time;
+		yield return new WaitForSeconds (time);
 		onCancelClick ();
 	}
 

@@ -107,6 +107,8 @@ public class PopupInviteToPlay : PopupBase
         }
 
         ListTabHeaders[index].onSelect(true);
+        ListInviteIds = new List<int>();
+        btnCheckAll.SetActive(true);
         btnUncheckAll.SetActive(false);
         MessageSender.MGetPlayerToInvite((InviteToPlayType)index);
     }

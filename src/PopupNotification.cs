@@ -55,10 +55,12 @@ public class PopupNotification : MonoBehaviour
 			DateTime displayTime = Convert.ToDateTime ((string)result ["DisplayTime"]);
 			double delay = (displayTime - System.DateTime.Now).TotalSeconds;
 
-			// The parked message's repeat countdown starts at its RepeatTimes value, not at the
-			// delay, because the NotiMsg constructor seeds repeatCount from repeat.
+			// The parked message's repeat countdown is brought from its RepeatTimes value, which the
+			// NotiMsg constructor seeds it with, down to the delay.
 			if (delay > 0) {
-				RepeatMessages.Add (new NotiMsg ((string)result ["Message"], result ["DisplayDuration"].AsFloat, result ["RepeatTimes"].AsInt, result ["RepeatDuration"].AsInt));
+				NotiMsg parked = new NotiMsg ((string)result ["Message"], result ["DisplayDuration"].AsFloat, result ["RepeatTimes"].AsInt, result ["RepeatDuration"].AsInt);
+				parked.WaitForRepeat (parked.Repeat - (float)delay);
+				RepeatMessages.Add (parked);
 				return;
 			}
 		}

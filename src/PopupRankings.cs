@@ -30,7 +30,6 @@ public class PopupRankings : PopupBase {
     }
 
 	void Start() {
-		TabZenClick();
 		Ranking.GetInstance ().OnGotResponse = GotResponse;
 	}
 

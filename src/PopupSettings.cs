@@ -28,7 +28,7 @@ public class PopupSettings : PopupBase {
     /// </summary>
     public void onClickBtnDebug() {
         countClickBtnDebug++;
-		if (countClickBtnDebug == 7 && !PopupDebug.activeSelf && NetworkController.Instance !=null) {
+		if (countClickBtnDebug >= 7 && !PopupDebug.activeSelf && NetworkController.Instance !=null) {
 			string ip =PhotonNetwork.networkingPeer.ServerAddress;
             PopupDebug.SetActive (true);
             lbDebug.text = ip;

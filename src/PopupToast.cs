@@ -15,12 +15,12 @@ public class PopupToast : PopupBase {
     }
 
     /// <summary>
-    /// Each Show schedules another Hide after 3 seconds, and earlier pending Hides are not
-    /// cancelled.
+    /// Each Show cancels the pending Hide and schedules another after 3 seconds.
     /// </summary>
     private void Init(string message) {
         gameObject.SetActive(true);
 		lblContent.text = message;
+		CancelInvoke ("Hide");
 		Invoke ("Hide",3f);
     }
 

@@ -29,6 +29,7 @@ public class AccountTests
         Assert.Equal(7, Mine.Id);
         Assert.Equal(20000, Mine.Zen);
         Assert.Equal("NORMAL", PlayerPrefs.GetString("LastLogin"));
+        Assert.Equal(string.Empty, PlayerPrefs.GetString("Password"));
         Assert.Equal(ScreenCode.LIST_GAMES, GameController.CurrentScreen);
         Assert.True(GameController.Instance.PanelGeneral.gameObject.activeInHierarchy);
         Assert.False(GameController.Instance.PanelLogin.gameObject.activeInHierarchy);
@@ -51,9 +52,11 @@ public class AccountTests
     [Fact]
     public void FacebookLogInSendsTheTokenAndCancelLogsOut()
     {
-        Server.Start();
-        GameController.Instance.PanelLogin.onLoginFacebookClick();
+        Server.Reset();
+        PlayerPrefs.SetString("LastLogin", "FACEBOOK");
+        Scene.Load();
         Engine.Frame();
+        Assert.Equal(string.Empty, GameController.Instance.PanelLogin.inputPassword.value);
         Assert.Null(Server.Last(101));
         Assert.Equal("Đăng nhập facebook thất bại", PopupToast.instance.lblContent.text);
         Assert.False(PopupLoading.instance.gameObject.activeSelf);

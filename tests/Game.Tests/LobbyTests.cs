@@ -98,6 +98,14 @@ public class LobbyTests
         popup.onInviteClick();
         Assert.Equal(new[] { 30 }, Server.Last(121)[1]);
 
+        PopupInviteToPlay.show();
+        popup.onCheckAllClick();
+        popup.ListTabHeaders[1].SendMessage("OnClick");
+        Assert.True(popup.btnCheckAll.activeSelf);
+        Server.Reply(226, 1, 1, 2, new[] { new object[] { 30, "Lan", 5000L, 100L }, new object[] { 32, "Hoa", 7000L, 300L } });
+        popup.onInviteClick();
+        Assert.Equal(new[] { 30, 32 }, Server.Last(121)[1]);
+
         Server.Reply(227, 1, "Bàn 12", 2, (int)GameCode.PHOM, 3, (int)RoomType.BINH_DAN, 4, 12L);
         Assert.Equal("Bàn 12", PopupInviteConfirm.instance.lblContent.text);
         PopupInviteConfirm.instance.onAcceptClick();
@@ -120,6 +128,9 @@ public class LobbyTests
         Assert.Equal("chào ** cả nhà", Server.Last(112)[1]);
         Server.Reply(243, 2, "{\"UserId\":\"7\",\"UserName\":\"player1\",\"Content\":\"chào ** cả nhà\"}");
         Assert.Contains("[FFFF00]player1[-]: chào ** cả nhà", chat.areaTextList.lines);
+        chat.sprChatWindow.gameObject.SetActive(false);
+        Server.Reply(243, 2, "{\"UserId\":\"8\",\"UserName\":\"Lan\",\"Content\":\"xin chào\"}");
+        Assert.Equal("Lan: xin chào", chat.lblContentWithoutOpen.text);
     }
 
     [Fact]

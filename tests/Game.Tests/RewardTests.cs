@@ -19,6 +19,7 @@ public class RewardTests
         OnlineGiftItem[] items = PopupGift.instance.GridTime.GetComponentsInChildren<OnlineGiftItem>();
         Assert.Equal("2000 Xu", items[1].lblTitle.text);
         Assert.False(items[0].btnRequestBonus.enabled);
+        Assert.True(items[0].checkImage.activeSelf);
         items[1].btnRequestBonus.SendMessage("OnClick");
         Assert.Equal(12, Server.Last(415)[1]);
 
@@ -80,17 +81,19 @@ public class RewardTests
     public void RankingsFetchEachTabOnce()
     {
         Server.LogIn();
-        PopupRankings.Show(0);
+        PopupRankings.Show(1);
+        Engine.Frame();
+        Assert.Equal("topGold", (string)Server.LastJson(402)["codeRun"]);
+        Assert.False(PopupRankings.instance.TabGold.isEnabled);
+        PopupRankings.instance.TabZenClick();
         Assert.Equal("topZen", (string)Server.LastJson(402)["codeRun"]);
         Server.ReplyJson(402, "{\"codeRun\":\"topZen\",\"data\":[{\"displayName\":\"Lan\",\"balance\":\"900000\"},{\"displayName\":\"Minh\",\"balance\":\"500000\"}]}");
         RankingItem[] rows = PopupRankings.instance.Grid.GetComponentsInChildren<RankingItem>();
         Assert.Equal(2, rows.Length);
         Assert.Equal("Lan", rows[0].lblName.text);
         int sent = Server.Sent.Count;
-        PopupRankings.instance.TabGoldClick();
-        Assert.Equal("topGold", (string)Server.LastJson(402)["codeRun"]);
-        PopupRankings.instance.TabGoldClick();
-        Assert.Equal(sent + 1, Server.Sent.Count);
+        PopupRankings.instance.TabZenClick();
+        Assert.Equal(sent, Server.Sent.Count);
     }
 
     [Fact]

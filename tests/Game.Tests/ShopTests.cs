@@ -51,6 +51,13 @@ public class ShopTests
         Assert.True(content.isMoving);
         Engine.Run(6f);
         Assert.False(PopupNotification.instance.gameObject.activeSelf);
+
+        PopupNotification.instance.gameObject.SetActive(true);
+        Server.Reply(410, 1, "{\"Type\":1,\"Message\":\"Sự kiện mới\",\"DisplayTime\":\"" + DateTime.Now.AddSeconds(5).ToString("s") + "\",\"DisplayDuration\":2,\"RepeatTimes\":1,\"RepeatDuration\":1}");
+        Engine.Run(3f);
+        Assert.NotEqual("Sự kiện mới", content.GetComponent<UILabel>().text);
+        Engine.Run(3f);
+        Assert.Equal("Sự kiện mới", content.GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -87,7 +94,10 @@ public class ShopTests
     public void CashOutAfterConfirmAndCopyTheCard()
     {
         Server.LogIn();
-        Configs(8, 1, 6, "[{\"amount\":50000,\"zen\":60000}]", 13, "[{\"CardCode\":1,\"CardValue\":50000,\"NumberOfCard\":1}]", 14, "[]");
+        Configs(8, 1);
+        GameController.Instance.PanelTop.earnMoneyClick();
+        Assert.Equal(Localization.Get("comming_soon"), PopupToast.instance.lblContent.text);
+        Configs(8, 0, 6, "[{\"amount\":50000,\"zen\":60000}]", 13, "[{\"CardCode\":1,\"CardValue\":50000,\"NumberOfCard\":1}]", 14, "[]");
         GameController.Instance.PanelTop.earnMoneyClick();
         PopupCashOut popup = PopupCashOut.instance;
         Assert.True(popup.gameObject.activeSelf);
