@@ -84,9 +84,9 @@ public class BaCayBoardController : BaseBoardController
             CanPooled = true;
         }
 
-        // Every phase meets this test because POOLING is the lowest value. The pot display is
-        // rebuilt even after pooling has ended.
-        if (SubStatus >= BaCayStatus.POOLING)
+        // Every phase up to OPEN_CARD meets this test, so the pot display is rebuilt even after
+        // pooling has ended. From FINISHED on, key 25 holds the hand types or the pot results.
+        if (SubStatus >= BaCayStatus.POOLING && SubStatus < BaCayStatus.FINISHED)
         {
             sprNoti.gameObject.SetActive(true);
             List<int> ids = new List<int>((int[])operation_response[25]);
@@ -96,7 +96,7 @@ public class BaCayBoardController : BaseBoardController
             btnPooled.SetActive(true);
             if (Mine.Status != PlayerStatus.VIEWING)
             {
-                CanPooled = true;
+                CanPooled = !ids.Contains(Mine.Id);
                 // The pot total is only shown to players who put into it.
                 if (ids.Any(x => x == Mine.Id))
                 {
@@ -180,7 +180,10 @@ public class BaCayBoardController : BaseBoardController
 
         if (SubStatus == BaCayStatus.CALCULATE_POOLED)
         {
-            Dictionary<int, long> result_pooled = (Dictionary<int, long>)operation_response[2];
+            // Key 2 is the owner here, so the pot results come as ids (24) and payouts (25).
+            int[] list_ids = (int[])operation_response[24];
+            long[] values = (long[])operation_response[25];
+            Dictionary<int, long> result_pooled = list_ids.Select((id, i) => new { id, i }).ToDictionary(x => x.id, x => values[x.i]);
             if (result_pooled.Count <= 0)
             {
                 return;
@@ -190,8 +193,6 @@ public class BaCayBoardController : BaseBoardController
             // player wins depends on the dictionary's enumeration order.
             int winner_id = result_pooled.FirstOrDefault(x => x.Value == result_pooled.Values.Max()).Key;
 
-            int[] list_ids = (int[])operation_response[24];
-            long[] values = (long[])operation_response[25];
             Vector3 position = getPlayerById(winner_id).gameObject.transform.position;
             foreach (BasePlayerController player in ListPlayers)
             {   
@@ -247,9 +248,9 @@ public class BaCayBoardController : BaseBoardController
             });
             if (Mine.Status != PlayerStatus.VIEWING)
             {
-                // Only the player who just pooled loses the right to pool again. Any other
-                // player's pooled event re-enables it for this client.
-                CanPooled = target_id == Mine.Id ? false : true;
+                // Only the player who just pooled loses the right to pool again. Another
+                // player's pooled event leaves it as it is.
+                if (target_id == Mine.Id) CanPooled = false;
             }
         }
         if (subStatus == BaCayStatus.POOLING)

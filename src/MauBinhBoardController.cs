@@ -372,6 +372,7 @@ public class MauBinhBoardController : BaseBoardController
             MauBinhPlayerStatus mbStatus = (MauBinhPlayerStatus) operation_response[(byte) 2];
             int userId = (int) operation_response[(byte) 3];
             MauBinhPlayerController player = (MauBinhPlayerController) getPlayerById(userId);
+            player.MaubinhPlayerStatus = mbStatus;
             player.setState(true);
             onArrragementDisplay();
         }
@@ -549,13 +550,13 @@ public class MauBinhBoardController : BaseBoardController
         List<int[]> cardsOfCompareLung = new List<int[]>();
         // When the server sends more cards than this row holds, each array carries the rows
         // already revealed followed by the current one. For example, with line 1 and 10 cards, the
-        // first 5 x 1 = 5 cards are the earlier rows and Skip(10 - 5) keeps the last 5 as the
+        // first 10 - 5 = 5 cards are the earlier rows and Skip(10 - 5) keeps the last 5 as the
         // current row.
         if (userCards[0].Length > maxCardInLine)
         {
             for (int i = 0; i < userCards.Length; i++)
             {
-                int[] lungCards = userCards[i].Take(maxCardInLine*line).ToArray();
+                int[] lungCards = userCards[i].Take(userCards[i].Length - maxCardInLine).ToArray();
                 cardsOfCompareLung.Add(lungCards);
                 int skip = userCards[i].Length - maxCardInLine;
                 userCards[i] = userCards[i].Skip(skip).Take(maxCardInLine).ToArray();
@@ -563,9 +564,8 @@ public class MauBinhBoardController : BaseBoardController
             for (int i = 0; i < ids.Length; i++)
             {
                 MauBinhPlayerController player = (MauBinhPlayerController) getPlayerById(ids[i]);
-                // This indexes cardsOfCompareLung[i][j] for every card item, so each earlier-rows
-                // array must be at least as long as ListCardItems.
-                for (int j = 0; j < player.ListCardItems.Count; j++)
+                // The earlier rows' cards fill the first card items, five to a row.
+                for (int j = 0; j < cardsOfCompareLung[i].Length; j++)
                 {
                     CCard card = new CCard(GameCode.MAU_BINH, cardsOfCompareLung[i][j]);
                     CardItemController cardItem = player.ListCardItems[j];
@@ -847,9 +847,11 @@ public class MauBinhBoardController : BaseBoardController
                 }
             }
         }
-        // After a one-second wait the row types and the invalid-arrangement check are evaluated,
-        // then the optional callback runs (it enables dragging and state icons).
+        // After a one-second wait, outside the compare phase, the row types and the
+        // invalid-arrangement check are evaluated, then the optional callback runs (it enables
+        // dragging and state icons).
         yield return new WaitForSeconds(1f);
+        if (isCompare) yield break;
         CheckStateUser();
         lblStatus.gameObject.SetActive(true);
         lblStatus.text = MB_CHO_XEP_BAI;

@@ -103,9 +103,9 @@ public class MauBinhPlayerController : BasePlayerController
         lblTurnResult.gameObject.SetActive(true);
         lblChi.text = chi;
         lblTurnResult.text = name;
-        // Each call starts its own hide timer, so an earlier timer can hide a newer result before
-        // its 1.5 s are up.
-        StartCoroutine(doHideTurnResult());
+        // Each call restarts the hide timer, so every result stays its full 1.5 s.
+        StopCoroutine("doHideTurnResult");
+        StartCoroutine("doHideTurnResult");
 
     }
 
@@ -169,7 +169,8 @@ public class MauBinhPlayerController : BasePlayerController
     public void startAutoArrangement()
     {
         IsAutoArrangement = true;
-        StartCoroutine(doAutoArrangement());
+        StopCoroutine("doAutoArrangement");
+        StartCoroutine("doAutoArrangement");
     }
 
     public void stopAutoArrangement()
@@ -220,6 +221,7 @@ public class MauBinhPlayerController : BasePlayerController
 
         lblSapType.gameObject.SetActive(true);
         lblSapType.text = result;
+        lblChi.gameObject.SetActive(true);
 
         if (chi >= 0)
         {

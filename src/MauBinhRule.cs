@@ -37,16 +37,14 @@ public class MauBinhRule
         {
             List<CCard> cards = listLineCards[i];
             bool isSpecial = false;
-            // The 3-card row may only rank as flush or straight when both 5-card rows have the
-            // same type and that type is flush, straight or straight flush.
+            // The 3-card row may only rank as flush or straight when both 5-card rows are flushes
+            // or both are straights, a straight flush counting as either.
             if (i == 2)
             {
-                if (listLineTypes[0] == listLineTypes[1])
+                if (listLineTypes.All(x => x == MauBinhCardType.FLUSH || x == MauBinhCardType.STRAIGHT_FLUSH) ||
+                    listLineTypes.All(x => x == MauBinhCardType.STRAIGHT || x == MauBinhCardType.STRAIGHT_FLUSH))
                 {
-                    if (listLineTypes[0] == MauBinhCardType.FLUSH || listLineTypes[0] == MauBinhCardType.STRAIGHT || listLineTypes[0] == MauBinhCardType.STRAIGHT_FLUSH)
-                    {
-                        isSpecial = true;
-                    }
+                    isSpecial = true;
                 }
             }
             listLineTypes.Add(getLineType(cards, isSpecial));

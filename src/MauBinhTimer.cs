@@ -24,14 +24,14 @@ public class MauBinhTimer : MonoBehaviour {
     public void Begin(float time)
     {
         TotalTime = time;
+        countTime = 0;
         lblTime.text = time.ToString();
         gameObject.SetActive(true);
         tween.enabled = false;
     }
 
 	/// <summary>
-	/// Counts whole seconds. The fraction left over each tick is dropped when countTime resets to
-	/// 0.
+	/// Counts whole seconds. The fraction left over each tick is kept for the next second.
 	/// </summary>
 	void Update () {
         if (TotalTime <= 0)
@@ -50,7 +50,7 @@ public class MauBinhTimer : MonoBehaviour {
         countTime += Time.deltaTime;
         if (countTime >= 1f)
         {
-            countTime = 0;
+            countTime -= 1f;
             TotalTime -= 1;
             lblTime.text = TotalTime.ToString();
         }

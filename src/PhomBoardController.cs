@@ -922,6 +922,7 @@ public class PhomBoardController : BaseBoardController
         // Taken cards use slot 18 + the taker's discard count, the same rule as drawn cards and
         // restored taken cards.
         int card_index = 18 + this.TurnPlayer.CardsGambleCount;
+        int taken_index = card_index;
         card.Index = card_index;
 
         card_item = this.TurnPlayer.ListCardItems[card_index];
@@ -933,7 +934,7 @@ public class PhomBoardController : BaseBoardController
             card_item.show(card.SpriteName, true,
                            () =>
                            {
-                                onPlayerClickCard(this.TurnPlayer.Id, card_index);
+                                onPlayerClickCard(this.TurnPlayer.Id, taken_index);
                            },
                            this.TurnPlayer.CardsArea.transform.position);
             card_item.Background.color = GameConfigs.KilledCardColor;
@@ -1228,9 +1229,9 @@ public class PhomBoardController : BaseBoardController
                 position += GameConfigs.CardOnBoardOffsetY * (meld_card_values.Length / 2f);
             }
 
-            // On a first show, meld items for other players start after the discards. On a reshow,
-            // CardsUsedCount already moved past earlier melds.
-            if (!this.ReshowMeld)
+            // On a first show or a restore, meld items for other players start after the discards.
+            // On a reshow, CardsUsedCount already moved past earlier melds.
+            if (!this.ReshowMeld || !effect)
             {
                 turn_player.CardsUsedCount = turn_player.CardsGambleCount;
             }

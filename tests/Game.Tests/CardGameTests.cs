@@ -47,6 +47,27 @@ public class CardGameTests
         Assert.Equal("-8K", me.lblLoseBalance.text);
     }
 
+    [Fact]
+    public void BaCayPoolsOnceAndShowsThePotOnRejoin()
+    {
+        Server.JoinBoard(GameCode.BA_CAY, Server.BoardInfo(11, 8, BoardStatus.PLAYING, 1000, new[] { 7, 8 },
+            21, (int)BaCayStatus.POOLING, 25, new[] { 7 }, 26, 1000L));
+        var board = Board<BaCayBoardController>();
+        board.onPooledClick();
+        Assert.Null(Server.Last(110));
+
+        Server.Reply(210, 1, (int)BaCayStatus.POOLING, 2, 10);
+        board.onPooledClick();
+        Server.Reply(210, 1, (int)BaCayStatus.POOLED, 2, 7, 3, 1000L, 4, 1, 5, 99000L);
+        Server.Reply(210, 1, (int)BaCayStatus.POOLED, 2, 8, 3, 1000L, 4, 2, 5, 99000L);
+        board.onPooledClick();
+        Assert.Single(Server.Sent, o => o.OperationCode == 200 && (int)o[100] == 110);
+
+        Server.Reply(206, Server.BoardInfo(11, 8, BoardStatus.PLAYING, 1000, new[] { 7, 8 }, 21, (int)BaCayStatus.CALCULATE_POOLED,
+            22, new long[2], 23, new[] { 3, 13, 100 }, 24, new[] { 7, 8 }, 25, new[] { 2000L, 0L }));
+        Assert.True(((BaCayPlayerController)board.getPlayerById(7)).IconResultPooled.activeSelf);
+    }
+
     static readonly int[] TlmnHand = { 0, 1, 4, 8, 12, 16, 20, 24, 28, 32, 36, 40, 44 };
 
     [Fact]
@@ -119,9 +140,20 @@ public class CardGameTests
         Assert.Equal(101000, me.Balance);
         Engine.Run(1f);
         Assert.Contains(me.ListKilledCards, c => c.Value == 24);
+        Server.Reply(210, 1, (int)PhomStatus.SET_GAMBLE_CARD);
+        CCard taken = me.ListCards.Single(c => c.Value == 24);
+        me.ListCardItems[taken.Index].SendMessage("OnClick");
+        Assert.True(taken.Selected);
 
         Server.Reply(216, 1, new[] { 0, 1 }, 2, new[] { 110000L, 90000L }, 3, new[] { 10000L, -10000L }, 4, new long[2]);
         Assert.Equal(110000, me.Balance);
+
+        // A rejoin after a reshow: the other player's melds are laid after its discard.
+        Server.Reply(206, Server.BoardInfo(11, 8, BoardStatus.PLAYING, 1000, new[] { 7, 8 }, 21, (int)PhomStatus.GAMBLE_CARD,
+            22, 7, 23, (int)PhomStatus.GAMBLE_CARD, 24, new[] { 0, 1, 9, 13, 16, 20, 30, 35, 43 }, 25, new[] { new int[0], new[] { 49 } },
+            26, new[] { new int[0], new int[0] }, 27, new[] { new int[0][], new[] { new[] { 4, 5, 6 } } }, 28, new[] { -1, 1 }, 29, true, 31, 20));
+        var other = (PhomPlayerController)board.getPlayerById(8);
+        Assert.Equal(new CCard(GameCode.PHOM, 49, 0).SpriteName, other.ListGambleCardItems[0].Background.spriteName);
     }
 
     static byte Sam(Define.SAM_GAME_KEY key)
@@ -217,6 +249,26 @@ public class CardGameTests
         OperationRequest done = Server.Last(110);
         Assert.Equal(MauBinhPlayerStatus.ARRANGEMENT_DONE, done[2]);
         Assert.Equal(13, ((int[])done[3]).Length);
+
+        Server.Reply(210, 1, (int)MauBinhStatus.ARRANGEMENT_DONE, 2, (int)MauBinhPlayerStatus.ARRANGEMENT_DONE, 3, 7);
+        board.onArrangement();
+        Server.Reply(210, 1, (int)MauBinhStatus.ARRANGEMENT, 2, (int)MauBinhPlayerStatus.ARRANGEMENT, 3, 7);
+        Server.Reply(210, 1, (int)MauBinhStatus.END_ARRANGEMENT, 2, new[] { 7, 8 },
+            3, new[] { MauBinhPlayerStatus.ARRANGEMENT, MauBinhPlayerStatus.ARRANGEMENT_DONE });
+        Assert.Equal(MauBinhPlayerStatus.ARRANGEMENT_DONE, Server.Last(110)[2]);
+
+        // The last row comes with the rows already shown before it, 13 cards a hand.
+        int[] other = { 3, 7, 11, 15, 19, 23, 26, 30, 34, 38, 42, 46, 50 };
+        Server.Reply(210, 1, (int)MauBinhStatus.COMPARE, 2, (int)CompareState.COMPARE, 3, new[] { 7, 8 },
+            4, new[] { MauBinhCardType.HIGH_CARD, MauBinhCardType.PAIR }, 5, new[] { -1, 1 }, 6, new[] { hand, other }, 7, 2, 8, 0.5f);
+        Engine.Run(3.5f);
+        var seat = (MauBinhPlayerController)board.getPlayerById(8);
+        Assert.Equal("+1", seat.lblChi.text);
+        Engine.Run(2f);
+        Assert.False(seat.lblChi.gameObject.activeSelf);
+        Server.Reply(210, 1, (int)MauBinhStatus.COMPARE, 2, (int)CompareState.SPECIAL, 3, "{\"8\":3}", 4, "{\"8\":2}");
+        Assert.True(seat.lblChi.gameObject.activeSelf);
+        Assert.Equal("+3", seat.lblChi.text);
 
         Server.Reply(216, 1, new[] { 0, 1 }, 2, new[] { 106000L, 94000L }, 3, new[] { 6000L, -6000L }, 4, new long[2], 6, new[] { 7, 8 });
         Assert.Equal(106000, me.Balance);

@@ -81,6 +81,8 @@ public class RuleTests
         Assert.Equal(MauBinhCardType.STRAIGHT, MauBinhRule.getLineType(Mb(0, 5, 10, 15, 16)));
         Assert.Equal(MauBinhCardType.FLUSH, MauBinhRule.getLineType(Mb(0, 8, 16, 28, 40)));
         Assert.Equal(MauBinhCardType.THREE_OF_A_KIND, MauBinhRule.getLineType(Mb(0, 1, 2)));
+        // Three flushes where one five-card row is a straight flush.
+        Assert.True(MauBinhRule.CheckArrangementBinh(MauBinhKnockType.THREE_FLUSH, Mb(0, 4, 8, 12, 16, 1, 9, 21, 33, 45, 2, 10, 26)));
         // A three-card pair of fives with a king against a five-card pair of fives with a king.
         Assert.Equal(0, MauBinhRule.compareMaxCard(MauBinhCardType.PAIR, MauBinhCardType.PAIR, Mb(12, 13, 44), Mb(14, 15, 45, 1, 6)));
         Assert.Equal(1, MauBinhRule.compareLine(Mb(20, 21, 44), Mb(12, 13, 45)));
