@@ -317,6 +317,7 @@ public class MiniGameManager : MonoBehaviour
             if (game == null)
             {
                 Debug.LogErrorFormat("Invalid minigame with code {0}", gameCode);
+                PopupLoading.Hide();
                 return;
             }
             GameController.Instance.GeneralBoardController.onClosePnMG();

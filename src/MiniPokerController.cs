@@ -96,11 +96,10 @@ public class MiniPokerController : MonoBehaviour, IGame
         {
             if (Mine.Zen > 0)
             {
-                // A bet of 0 counts as "not chosen" here, although index 0 is the first bet option
-                // that gets selected automatically.
-                if (curentValueQuay > 0)
+                // The bet is an option index, -1 when none is chosen; option i costs 100 * 10^i Zen.
+                if (curentValueQuay >= 0)
                 {
-                    if (Mine.Zen >= curentValueQuay)
+                    if (Mine.Zen >= 100 * (long)Mathf.Pow(10f, curentValueQuay))
                     {
 
                         return true;
@@ -130,9 +129,9 @@ public class MiniPokerController : MonoBehaviour, IGame
         {
             if (Mine.Gold > 0)
             {
-                if (curentValueQuay > 0)
+                if (curentValueQuay >= 0)
                 {
-                    if (Mine.Gold >= curentValueQuay)
+                    if (Mine.Gold >= 1000 * (long)Mathf.Pow(10f, curentValueQuay))
                     {
                         return true;
                     }
@@ -530,7 +529,7 @@ public class MiniPokerController : MonoBehaviour, IGame
         MiniPokerManager.Instance.btQuay.enabled = true;
         setStatus(statusRoll.none);
         MiniPokerManager.Instance.objAuto.gameObject.GetComponent<UIToggle>().Set(false, true);
-        curentValueQuay = 0;
+        curentValueQuay = -1;
         for (int i = 0; i < MiniPokerManager.Instance.listBtSelectMoney.Length; i++)
         {
             MiniPokerManager.Instance.listBtSelectMoney[i].enabled = true;
@@ -544,8 +543,8 @@ public class MiniPokerController : MonoBehaviour, IGame
         if (!MiniPokerManager.Instance.startQuay)
         {
             drag.Instance.Roll();
-            // Always true, because curentValueQuay is never negative here, so the request is sent
-            // even when no bet is chosen; checkCanRoll is not called on this path.
+            // curentValueQuay is -1 after a reset until a bet is chosen; checkCanRoll is not called
+            // on this path.
             if (curentValueQuay >= 0)
             {
                 Dictionary<byte, object> parameters = new Dictionary<byte, object> { { (byte)ParameterCode.MONEY_TYPE, curentTypeMoney }, { (byte)ParameterCode.MONEY, curentValueQuay }, { (byte)ParameterCode.GAME_CODE, Code }, { (byte)ParameterCode.SUB_OPERATION_CODE, (int)MiniGameSubOperationCode.RollMoupan } };

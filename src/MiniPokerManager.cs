@@ -424,7 +424,7 @@ public class MiniPokerManager : MonoBehaviour
             Debug.Log(JsonMapper.ToJson(ranks));
         }
 
-        PopupLoading.Show(true);
+        PopupLoading.Hide();
     }
 
     /// <summary>

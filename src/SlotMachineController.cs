@@ -101,7 +101,8 @@ public class SlotMachineController : MonoBehaviour, IGame {
 
     public void RemoveLine(int line) {
         int index = linesBet.FindIndex((v) => { return v == line; });
-        if (index >= 0) {
+        // At least one line stays bet on.
+        if (index >= 0 && linesBet.Count > 1) {
             linesBet.RemoveAt(index);
         }
         SlotMachineManager.instance.OnBetSubmit();

@@ -323,7 +323,7 @@ public class SlotMachineManager : MonoBehaviour
         LineEffectPref.SetActive(false);
     }
 
-    public void SetTotalBetText(int totalBet)
+    public void SetTotalBetText(long totalBet)
     {
         TotalBetText.text = AppUtils.FormatMoney(totalBet);
     }
@@ -341,7 +341,7 @@ public class SlotMachineManager : MonoBehaviour
         }
 
         // Total bet is the selected line count times the per-line bet, e.g. 20 lines × 100 = 2000.
-        SetTotalBetText(SlotMachineController.instance.linesBet.Count * inputBet);
+        SetTotalBetText((long)SlotMachineController.instance.linesBet.Count * inputBet);
         SlotMachineController.instance.bet = inputBet;
     }
     

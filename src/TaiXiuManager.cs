@@ -419,7 +419,8 @@ public class TaiXiuManager : MonoBehaviour
 
                 break;
             case StatusWait.WaitToOpen:
-                StartCoroutine(QuayXucXac(xucXac1, xucXac2, xucXac3,2, 0.1f));
+                if (status != statusBoard)
+                    StartCoroutine(QuayXucXac(xucXac1, xucXac2, xucXac3,2, 0.1f));
 
                 statusText.text = string.Empty;
                 break;

@@ -140,8 +140,8 @@ public class TccBoardController : MonoBehaviour, IGame
 						ListValuesPre[TypeMoney.Gold][i][j] = ListValuesCurrent[TypeMoney.Gold][i][j];
 				}
 			}
-			Utils.PopulateTwoDimension<long>(0, ListValuesPre[TypeMoney.Zen], 0);
-			Utils.PopulateTwoDimension<long>(0, ListValuesPre[TypeMoney.Gold], 0);
+			Utils.PopulateTwoDimension<long>(0, ListValuesCurrent[TypeMoney.Zen], 0);
+			Utils.PopulateTwoDimension<long>(0, ListValuesCurrent[TypeMoney.Gold], 0);
 		}
 		CanX2Rebet = new Dictionary<TypeMoney, bool[]>();
 		// Colour components are read here as given (255 each).

@@ -201,7 +201,8 @@ public class UpDownBoard : MonoBehaviour, IGame
 			}
 			break;
 		case "gotPrize":
-			StartCoroutine(WinEffect(response));
+			// Run by the manager, which stays active, so a hidden board still shows the prize.
+			MiniGameManager.Instance.StartCoroutine(WinEffect(response));
 			break;
 		case "endRound":
 			if(response.Data["ok"].AsBool){
@@ -224,6 +225,7 @@ public class UpDownBoard : MonoBehaviour, IGame
 				restart();
 			} else {
 				PopupToast.Show(Localization.Get("match_end"));
+				restart();
 			}
 			break;
 		case "getRanking":

@@ -37,11 +37,11 @@ public class UpDownClock : MonoBehaviour
 			RemainTime--;
 			setTimeLb();
 		} 
+		coroutine = null;
 		if(OnTimeOut!=null)
 		{
 			OnTimeOut();
 		}
-		coroutine = null;
 	}
 
 	private void setTimeLb()

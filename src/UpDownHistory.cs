@@ -33,10 +33,10 @@ public class UpDownHistory : MonoBehaviour
 		TypeMoney moneyType = (TypeMoney)response.Data ["moneyType"].AsInt;
 		if (moneyType == TypeMoney.Zen) {
 			topZenCache = response.Data["data"].AsArray;
-			fetchData (topZenCache);
+			if (!TabZen.isEnabled) fetchData (topZenCache);
 		} else {
 			topGoldCache = response.Data["data"].AsArray;
-			fetchData (topGoldCache);
+			if (!TabGold.isEnabled) fetchData (topGoldCache);
 		}
 	}
 

@@ -11,6 +11,8 @@ public class MiniGameTests
     public void MiniPokerOpenBetSpinHistoryAndClose()
     {
         Server.LogIn();
+        MiniGameManager.JoinGameRequest(GameCode.BA_CAY);
+        Assert.False(PopupLoading.instance.gameObject.activeSelf);
         MiniGameManager.JoinGameRequest(GameCode.MINI_POKER);
         Assert.Equal((int)GameCode.MINI_POKER, Server.LastMini(301)[102]);
         Server.ReplyMini(GameCode.MINI_POKER, MiniPokerTag.S_PLAYER_JOIN_MINI_POKER, 1, 500000L, 2, 20000L, 3, 50000L, 4, (int)TypeMoney.Zen, 5, 77L);
@@ -192,9 +194,19 @@ public class MiniGameTests
         UpDown("{\"codeRun\":\"endRound\",\"ok\":true,\"amount\":\"1500\",\"balance\":\"50500\"}");
         Assert.Equal(AppUtils.FormatMoney(50500, true), board.MoneyLb.text);
         Assert.Equal("0", board.CurrentBetInfo.text);
+        Engine.Run(1f);
+
+        board.OpenInfo();
+        board.PopUpHistory.TabGoldClick();
+        UpDown("{\"codeRun\":\"getHistory\",\"moneyType\":" + (int)TypeMoney.Zen + ",\"data\":[{\"session\":12,\"time\":\"12:00\","
+            + "\"betValue\":\"1000\",\"results\":\"{\\\"cardNumber\\\":5,\\\"cardType\\\":0}\",\"note\":\"\",\"winValue\":\"0\"}]}");
+        Assert.Empty(board.PopUpHistory.Grid.GetComponentsInChildren<UpDownPopUpHistoryItem>());
 
         board.Close();
         Assert.False(board.gameObject.activeInHierarchy);
+        UpDown("{\"codeRun\":\"gotPrize\",\"amount\":\"5000\",\"balance\":\"55500\"}");
+        Engine.Run(1f);
+        Assert.Equal(string.Format(Localization.Get("get_jack_pot"), "5000 Gold"), PopupToast.instance.lblContent.text);
     }
 
     [Fact]
@@ -244,5 +256,21 @@ public class MiniGameTests
         board.onBackClick();
         Assert.NotNull(Server.LastMini(OperationCode.OUT_TABLE));
         Assert.False(board.gameObject.activeInHierarchy);
+
+        // A round left with a confirmed bet: on reopen that bet is the one to rebet.
+        MiniGameManager.JoinGameRequest(GameCode.TOM_CUA_CA);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.IN, 20, SATE_GAME.STARTED, 27, 0, 21, (int)TypeMoney.Zen, 25, new long[6], 22, 21000L, 36, 50000L,
+            26, new long[6], 34, 43, 24, new[] { "0/1/2" }, 23, 30);
+        board.rbAmountBet.GameObjects[1].SendMessage("OnClick");
+        board.Cells[3].SendMessage("OnClick");
+        board.onConfirmClick();
+        PopupConfirm.instance.onAcceptClick();
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.BOARD_BET, 26, new long[] { 0, 0, 0, 500, 0, 0 }, 27, 0, 21, (int)TypeMoney.Zen);
+        board.onBackClick();
+        MiniGameManager.JoinGameRequest(GameCode.TOM_CUA_CA);
+        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.IN, 20, SATE_GAME.STARTED, 27, 0, 21, (int)TypeMoney.Zen, 25, new long[6], 22, 20500L, 36, 50000L,
+            26, new long[6], 34, 44, 24, new[] { "0/1/2" }, 23, 30);
+        board.onRebetClick();
+        Assert.Equal("500", board.Cells[3].lbUserBet.text);
     }
 }
