@@ -140,13 +140,14 @@ public class PokerRule {
 
 				if (type == PokerCardType.FLUSH)
 				{
-					// Both straight tests run on the flush cards only, so either straight shape
-					// inside the flush makes a straight flush.
-					List<CCard> tmp_str = getCardsByType(PokerCardType.STRAIGHT, special_cards);
+					// Both straight tests run on every card of the flush suit, so either straight
+					// shape inside the flush makes a straight flush.
+					List<CCard> suit_cards = clone_cards.Where(c => c.Suit == special_cards[0].Suit).ToList();
+					List<CCard> tmp_str = getCardsByType(PokerCardType.STRAIGHT, suit_cards);
 					if (tmp_str != null && tmp_str.Count > 0)
 						value.Type = PokerCardType.STRAIGHT_FLUSH;
 					
-					tmp_str = getCardsByType(PokerCardType.STRAIGHT_2, special_cards);
+					tmp_str = getCardsByType(PokerCardType.STRAIGHT_2, suit_cards);
 					if (tmp_str != null && tmp_str.Count > 0)
 						value.Type = PokerCardType.STRAIGHT_FLUSH;
 				}
@@ -347,7 +348,8 @@ public class PokerRule {
 		}
 		else if (type == PokerCardType.HIGH_CARD)
 		{
-			// Assumes at least one card.
+			if (cards.Count < 1)
+				return null;
 			Utils.Sort<int, CCard>(ref cards, card => card.Value, Utils.Dir.DECENDING);
 			res.Add (cards [0]);
 			return res;

@@ -90,7 +90,7 @@ public class SamBoardController : BaseBoardController
             {
                 CanRaffle = false;
             }
-            var timeremaining = (float)operation_response[(byte)Define.SAM_GAME_KEY.TimeRemaining];
+            var timeremaining = Convert.ToSingle(operation_response[(byte)Define.SAM_GAME_KEY.TimeRemaining]);
             foreach(var id in this.ListPlayerIds)
             {
                 var player = (SamPlayerController)this.getPlayerById(id);
@@ -132,7 +132,8 @@ public class SamBoardController : BaseBoardController
             {
                 var player = (SamPlayerController)this.getPlayerByIndex(i);
                 var player_id = player.Id;
-                player.CardsUsedCount = 0;
+                // Cards already played count as used, so later plays keep RemainCard right.
+                player.CardsUsedCount = 10 - cards[i];
                 // ListNumCard, ListRegisterKnock and the players looked up by index share one
                 // order, so cards[i] and status_knock[i] belong to the player at index i.
                 player.RemainCard = cards[i];

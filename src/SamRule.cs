@@ -563,9 +563,8 @@ public class SamRule
 				}
 			}
 		}
-		// A hand with no repeated rank counts as a dragon straight. Ranks are not checked for
-		// being consecutive.
-		if (temp.Count == cards.Count) {
+		// A hand with no repeated rank counts as a dragon straight when its ranks also run.
+		if (temp.Count == cards.Count && getCardsType (cards) != SamCardType.NONE) {
 			return SamKnockType.DRAGON_STRAIGHT;
 		}
 		#endregion

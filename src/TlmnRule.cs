@@ -870,7 +870,7 @@ public class TlmnRule
                     {
                         if (!canGambleCards(board_cards, list_by_type))
                         {
-                            return null;
+                            can_gamble = false;
                         }
                         foreach (CCard selected_card in selected_cards)
                         {
@@ -979,6 +979,9 @@ public class TlmnRule
                                 }
                             }
                         }
+                        // On a board, only a window that beats it is played.
+                        if (board_cards != null && board_cards.Count > 0)
+                            can_gamble = false;
                     }
                     if (can_gamble)
                     {

@@ -191,6 +191,18 @@ public class CardGameTests
         // A drawn game: two winners and no loser still settles the balances.
         Server.Reply(216, 1, new[] { 0, 0 }, 2, new[] { 100500L, 99500L }, 3, new[] { 500L, -500L }, 4, new long[2]);
         Assert.Equal(100500, me.Balance);
+
+        // Rejoins: in the raffle with the time as an int, then mid-round with the other player holding 7 cards.
+        Server.Reply(206, Server.BoardInfo(11, 8, BoardStatus.PLAYING, 1000, new[] { 7, 8 }, Sam(Define.SAM_GAME_KEY.SubStatus), (int)SamStatus.START_RAFFLE,
+            Sam(Define.SAM_GAME_KEY.TimeRemaining), 10, Sam(Define.SAM_GAME_KEY.ListCardValue), new[] { 5 },
+            Sam(Define.SAM_GAME_KEY.ListChoosingNames), new[] { "player8" }, Sam(Define.SAM_GAME_KEY.ListCardIndexChoosen), new[] { 0 }));
+        Assert.NotEmpty(board.ListRaffleCardItems);
+        Server.Reply(206, Server.BoardInfo(11, 8, BoardStatus.PLAYING, 1000, new[] { 7, 8 }, Sam(Define.SAM_GAME_KEY.SubStatus), (int)SamStatus.GAMBLE_CARD,
+            Sam(Define.SAM_GAME_KEY.TimeRemaining), 10, Sam(Define.SAM_GAME_KEY.ListCardValue), new[] { 0, 1, 4, 8, 12, 16, 20, 24, 28, 32 },
+            Sam(Define.SAM_GAME_KEY.ListNumCard), new[] { 10, 7 }, Sam(Define.SAM_GAME_KEY.CurrentTurn), 8, Sam(Define.SAM_GAME_KEY.ListRegisterKnock), new bool[2]));
+        Server.Reply(210, Sam(Define.SAM_GAME_KEY.Status), (int)SamStatus.GAMBLE_CARD, Sam(Define.SAM_GAME_KEY.ListCardValueGamble), new[] { 37, 38 },
+            Sam(Define.SAM_GAME_KEY.WhoWinId), 0, Sam(Define.SAM_GAME_KEY.IsLocked), false);
+        Assert.Equal(5, ((SamPlayerController)board.getPlayerById(8)).RemainCard);
     }
 
     [Fact]

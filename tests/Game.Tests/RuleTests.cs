@@ -24,6 +24,12 @@ public class RuleTests
         Assert.False(TlmnRule.canGambleCards(Tlmn(0, 1), Tlmn(4)));
         // Three straight pairs cut a single two (48 is the two of spades).
         Assert.True(TlmnRule.canGambleCards(Tlmn(48), Tlmn(0, 1, 4, 5, 8, 9)));
+        // On a pair of fours, the selected pair of sixes is suggested past the lower pair of threes.
+        List<CCard> hand = Tlmn(0, 1, 12, 13, 30);
+        Assert.Equal(new[] { 12, 13 }, TlmnRule.getCardsCanGamble3(Tlmn(4, 5), hand, Tlmn(12), hand[2]).Select(c => c.Value));
+        // On 5-6-7, a 3-4-5-6 run around the selected 3 and 4 cannot be played.
+        hand = Tlmn(1, 5, 9, 13, 30);
+        Assert.Null(TlmnRule.getCardsCanGamble3(Tlmn(8, 12, 16), hand, Tlmn(1, 5), hand[1]));
     }
 
     [Fact]
@@ -60,6 +66,9 @@ public class RuleTests
         Assert.False(SamRule.canGambleCards(Sam(0, 1), Sam(4)));
         Assert.True(SamRule.canGambleCards(Sam(48), Sam(0, 1, 2, 3)));
         Assert.False(SamRule.canGambleCards(Sam(48), Sam(0, 1, 4, 5, 8, 9)));
+        // Ten different ranks win at once only as a run: 3 to Q, not 3 to K without the Q.
+        Assert.Equal(SamKnockType.DRAGON_STRAIGHT, SamRule.getKnockType(Sam(0, 5, 10, 12, 17, 22, 24, 29, 34, 38)));
+        Assert.Equal(SamKnockType.NONE, SamRule.getKnockType(Sam(0, 5, 10, 12, 17, 22, 24, 29, 34, 41)));
     }
 
     [Fact]
@@ -71,6 +80,9 @@ public class RuleTests
         Assert.Equal(PokerCardType.FLUSH, PokerRule.getBestCardsValue(Poker(0, 8), Poker(16, 28, 40, 5, 9)).Type);
         Assert.Equal(PokerCardType.FULL_HOUSE, PokerRule.getBestCardsValue(Poker(0, 1), Poker(2, 8, 9, 20)).Type);
         Assert.Equal(PokerCardType.STRAIGHT, PokerRule.getBestCardsValue(Poker(0, 5), Poker(10, 15, 16, 33)).Type);
+        // Seven spades: the straight flush 2 to 6 lies below the five highest spades.
+        Assert.Equal(PokerCardType.STRAIGHT_FLUSH, PokerRule.getBestCardsValue(Poker(40, 44), Poker(0, 4, 8, 12, 16)).Type);
+        Assert.Empty(PokerRule.getBestCardsValue(null, null).BestCards);
     }
 
     [Fact]
