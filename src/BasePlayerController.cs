@@ -375,12 +375,12 @@ public class BasePlayerController : MonoBehaviour
 	public virtual void setResult (int rank_in_board, long result_balance)
 	{
 		this.RankInBoard = rank_in_board;
+		setResultBalance (result_balance);
 
 		TweenAlpha tween_alpha = this.lblResultBalance.gameObject.GetComponent<TweenAlpha> ();
 		tween_alpha.ResetToBeginning ();
 		tween_alpha.PlayForward ();
 
-		setResultBalance (result_balance);
 		// Rank 0 counts a win and rank 1 a loss; other ranks change neither count.
 		if (rank_in_board == 0) { // win
 			this.WinTimes++;
@@ -419,12 +419,12 @@ public class BasePlayerController : MonoBehaviour
 			EndGameEffect.GetComponentInChildren<UILabel> ().text = Localization.Get ("PHOM_THUA");
 
 		}
+		setResultBalance (result_balance);
 
 		TweenAlpha tween_alpha = this.lblResultBalance.gameObject.GetComponent<TweenAlpha> ();
 		tween_alpha.ResetToBeginning ();
 		tween_alpha.PlayForward ();
 
-		setResultBalance (result_balance);
 		// Result and effect stay on screen for 2.5 seconds before being hidden.
 		yield return new WaitForSeconds (2.5f);
 		EndGameEffect.SetActive (false);
@@ -515,10 +515,10 @@ public class BasePlayerController : MonoBehaviour
 			lblChat [PanelChatIndex].width = (label_width > 170) ? 170 : label_width;
 			BackgroundChat [PanelChatIndex].width = (lblChat [PanelChatIndex].width) + 30;
 
-			// A text bubble stays for 8 seconds; a later message showing the same panel can be
-			// hidden early when this ends.
+			// A text bubble stays for 8 seconds, unless a later message has taken the panel.
 			yield return new WaitForSeconds (8);
-			PanelChat [PanelChatIndex].SetActive (false);
+			if (lblChat [PanelChatIndex].text == msg.msg)
+				PanelChat [PanelChatIndex].SetActive (false);
 		} else {
 			// emotion
 			HideChatPanels ();

@@ -145,8 +145,8 @@ public class GameConfigs
             {
                 new Vector3(100f, 100f),
                 new Vector3(-120f, -5f),
-                new Vector3(120f, -100f),
                 new Vector3(-100f, -100f),
+                new Vector3(120f, -100f),
                 new Vector3(125f, -5f),
             }
         },
@@ -709,14 +709,13 @@ public class GameConfigs
     public static Color32 KilledCardColor = new Color32((byte)255, (byte)215, (byte)82, (byte)255);
 
     /// <summary>
-    /// Chat bubble side per seat: 0 and 1 select one of two bubble panels. The POKER list has only
-    /// five entries while POKER has nine seats, so seats 5 to 8 would throw
-    /// ArgumentOutOfRangeException. MAU_BINH has no entry at all.
+    /// Chat bubble side per seat: 0 and 1 select one of two bubble panels. MAU_BINH has no entry at
+    /// all.
     /// </summary>
     public static Dictionary<GameCode, List<int>> PanelChatIndexs = new Dictionary<GameCode, List<int>>
     {
         { GameCode.BA_CAY, new List<int>{ 0, 1, 1, 1, 0, 0} },
-        { GameCode.POKER, new List<int>{ 0, 1, 1, 0, 0} },
+        { GameCode.POKER, new List<int>{ 0, 1, 1, 0, 0, 0, 0, 0, 0} },
         { GameCode.TIEN_LEN_MIEN_NAM, new List<int>{ 0, 1, 1, 0} },
         { GameCode.SAM, new List<int>{ 0, 1, 1, 0, 1} },
         { GameCode.PHOM, new List<int>{ 0, 1, 1, 0} },

@@ -92,8 +92,9 @@ public class GeneralBoardController : MonoBehaviour
                     msg = textSubmit
                 };
 				// Typed text goes out as a Text-type QuickChatData serialized to JSON on the lobby
-				// chat channel.
-				MessageSender.MChatLobby (CurrentStateChat.LOBBY, JsonMapper.ToJson(chatData));
+				// chat channel; a cancelled or empty keyboard sends nothing.
+				if (!keyboard.wasCanceled && !string.IsNullOrEmpty(textSubmit))
+					MessageSender.MChatLobby (CurrentStateChat.LOBBY, JsonMapper.ToJson(chatData));
                 keyboard = null;
             }
         }

@@ -94,6 +94,12 @@ public class PokerBoardController : BaseBoardController
 		if(operation_response.Parameters.ContainsKey(Const.Data22)){
 			for(int i = 0; i < this.ListPlayerIds.Count; ++i){
 				PokerPlayerController player = (PokerPlayerController)this.getPlayerByIndex(i);
+				if(player == null){
+					continue;
+				}
+				// Bet is reset before it is drawn from the bets array, so the bet display and the
+				// stored Bet agree on reconnect.
+				player.Bet = 0;
 				if(bets != null && i < bets.Length){
 					player.Bet = bets[i];
 					if(player.Bet > 0){
@@ -117,16 +123,8 @@ public class PokerBoardController : BaseBoardController
 						}
 					}
 				}
-				// This null check comes after player has already been written to above, so a null
-				// player fails before reaching it.
-				if(player == null){
-					continue;
-				}
 				int player_id = player.Id;
-				// Bets were already drawn from the bets array above. Bet is reset here after that,
-				// so the bet display and the stored Bet can differ on reconnect.
 				player.ListCards = null;
-				player.Bet = 0;
 				if(player.Id == Mine.Id){
 					int[] card_values = (int[])operation_response[Const.Data22];
 					// An empty array means this client holds no hole cards, for example while
@@ -748,9 +746,8 @@ public class PokerBoardController : BaseBoardController
 				pl.Bet = 0;
 			}
 			player.ChipEffect.gameObject.SetActive (false);
-			// Fold and all-in labels are kept for the rest of the hand. The comparison uses fixed
-			// display text, so it depends on the current localization.
-			if(player.lblStatusPlayer.text != "Bỏ Bài" && player.lblStatusPlayer.text != "Tất Tay")
+			// Fold and all-in labels are kept for the rest of the hand.
+			if(player.lblStatusPlayer.text != Localization.Get("fold") && player.lblStatusPlayer.text != Localization.Get("all_in"))
 				player.lblStatusPlayer.text = string.Empty;
 		}
 
@@ -876,15 +873,13 @@ public class PokerBoardController : BaseBoardController
 		doStartTurnTimer (null, 0);
 		ListButtonController.hideButtons ();
 		ListButtonController.hideBtAuto ();
-		int [][]listIdPlayerWin=null;
-		// If the winners array is null, listIdPlayerWin stays null and the loop below would fail
-		// when it reads its length.
+		int [][]listIdPlayerWin=new int[0][];
+		// If the winners array is null, listIdPlayerWin stays empty and no chips move to winners.
 		if (operation_response [Const.Data20] == null) {
 			Debug.Log ("operation_response[Const.Data20] = null");
 		} else {
 			listIdPlayerWin = (int[][])(operation_response [Const.Data20]);
 		}
-		listIdPlayerWin = (int[][])operation_response[Const.Data20];
 		foreach (BasePlayerController p in this.ListPlayers) {
 			PokerPlayerController player = (PokerPlayerController)p;
 			if (player.ListCards != null) {

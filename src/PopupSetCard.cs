@@ -181,6 +181,7 @@ public class PopupSetCard : MonoBehaviour
     public void OnClickDeleteAll()
     {
         ListDetail.Clear();
+        ScheduleAddedCard.Clear();
         foreach (DetailItem item in ListItems)
         {
             item.deleteAllCard();
@@ -241,10 +242,10 @@ public class PopupSetCard : MonoBehaviour
             }
 
             DetailCard found_detail = ListDetail.FirstOrDefault(x => x.UserName.Equals(user_name));
-            // found_detail being null means this is the user's first card, so both the data entry
-            // and the row are created.
+            // found_detail being null means this is the user's first card, so the data entry is
+            // created; the row is created when none is shown for the user.
             SaveChooseCard(user_name, data, found_detail == null);
-            showListChoose(user_name, rank, suit, found_detail == null);
+            showListChoose(user_name, rank, suit, ListItems.FirstOrDefault(x => x.UserName.Equals(user_name)) == null);
             ScheduleAddedCard.Add(user_name);
         }
     }

@@ -64,7 +64,7 @@ public class TlmnBoardController : BaseBoardController {
             for (int i = 0; i < ListPlayerIds.Count; i++) {
                 var player = (TlmnPlayerController)getPlayerByIndex(i);
                 int player_id = player.Id;
-                player.CardsUsedCount = 0;
+                player.CardsUsedCount = DEFAULT_NUMBER_CARD - remain_cards[i];
                 player.RemainCard = remain_cards[i];
                 player.showNumberCard(player.Id, remain_cards[i]);
                 player.StraightSorted = false;

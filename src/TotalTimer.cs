@@ -24,17 +24,13 @@ public class TotalTimer : MonoBehaviour
             }
             else
             {
-                // Count is reset to 0 rather than reduced by 1, so each tick drops the overshoot
-                // and lasts slightly more than a second. Count is never cleared by StartTimer, so
-                // a partial second carries over a restart.
+                // The overshoot past each second is kept for the next one. Count is never cleared
+                // by StartTimer, so a partial second carries over a restart.
+                Count += Time.deltaTime;
                 if (Count >= 1f)
                 {
-                    Count = 0;
+                    Count -= 1f;
                     Total--;
-                }
-                else
-                {
-                    Count += Time.deltaTime;
                 }
             }
         }

@@ -138,6 +138,7 @@ namespace UnityEngine
     {
         public string text = "";
         public bool done;
+        public bool wasCanceled;
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return new TouchScreenKeyboard { text = text }; }
     }
 

@@ -235,9 +235,20 @@ public class CardGameTests
         Engine.Run(2f);
         Assert.Equal(3, board.BoardCardItems.Count(c => c.Opened));
 
+        // A finish with no winners sent still ends the hand.
+        Assert.True(board.getPlayerById(8).iconDealer.activeSelf);
+        Server.Reply(210, 1, (int)PokerStatus.FINISHED);
+        Engine.Run(1f);
+        Assert.False(board.getPlayerById(8).iconDealer.activeSelf);
+
         Server.Reply(216, 2, new[] { 100000L, 100000L }, 4, new[] { 21000L, 19000L });
         Engine.Run(1f);
         Assert.Equal(21000, me.Chip);
+
+        // A rejoin mid-round keeps the bets that are out.
+        Server.Reply(206, Server.BoardInfo(11, 8, BoardStatus.PLAYING, 1000, new[] { 7, 8 }, 21, (int)PokerStatus.NEW_ROUND,
+            22, new int[0], 25, new[] { 2000L, 1000L }));
+        Assert.Equal(2000, me.Bet);
     }
 
     [Fact]
@@ -335,6 +346,11 @@ public class CardGameTests
         popup.PopupListUser.value = "Người 8";
         popup.PopupListCard.value = "1";
         popup.PopupListSuit.value = "Ro";
+        popup.OnClickOk();
+        popup.OnClickDeleteAll();
+        popup.OnClickOk();
+        popup.OnClickDelete();
+        popup.OnClickDelete();
         popup.OnClickOk();
         popup.sendData();
         var detail = LitJson.JsonMapper.ToObject((string)Server.Last(413)[1])[0];
