@@ -507,9 +507,9 @@ public class PhomBoardController : BaseBoardController
                     {
                         int card_index = player.ListCardItems.IndexOf(card_item);
                         card_item.setDepth(card_index);
-                        // Every pooled item of other players is shown face down, not just the
-                        // first NumCard. The second call inside the check only repeats the first.
-                        card_item.show(string.Empty, false);
+                        // Only the first NumCard pooled items of other players are shown face
+                        // down; the rest stay hidden until they are used.
+                        card_item.gameObject.SetActive(false);
                         if (card_index < player.NumCard)
                         {
                             card_item.show(string.Empty, false);
