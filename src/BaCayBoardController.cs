@@ -183,7 +183,7 @@ public class BaCayBoardController : BaseBoardController
             // Key 2 is the owner here, so the pot results come as ids (24) and payouts (25).
             int[] list_ids = (int[])operation_response[24];
             long[] values = (long[])operation_response[25];
-            Dictionary<int, long> result_pooled = list_ids.Select((id, i) => new { id, i }).ToDictionary(x => x.id, x => values[x.i]);
+            Dictionary<int, long> result_pooled = Enumerable.Range(0, list_ids.Length).ToDictionary(i => list_ids[i], i => values[i]);
             if (result_pooled.Count <= 0)
             {
                 return;
