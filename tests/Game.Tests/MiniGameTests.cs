@@ -212,11 +212,17 @@ public class MiniGameTests
     [Fact]
     public void TomCuaCaBetConfirmDiceRankingAndClose()
     {
+        // Opens the game; the server's IN reply seats the player with the Zen balance and turn given.
+        void Open(long zen, int turn)
+        {
+            MiniGameManager.JoinGameRequest(GameCode.TOM_CUA_CA);
+            Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.IN, 20, SATE_GAME.STARTED, 27, 0, 21, (int)TypeMoney.Zen, 25, new long[6], 22, zen, 36, 50000L,
+                26, new long[6], 34, turn, 24, new[] { "0/1/2" }, 23, 30);
+        }
+
         Server.LogIn();
-        MiniGameManager.JoinGameRequest(GameCode.TOM_CUA_CA);
+        Open(20000L, 41);
         Assert.Equal(11, Server.LastMini(301)[102]);
-        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.IN, 20, SATE_GAME.STARTED, 27, 0, 21, (int)TypeMoney.Zen, 25, new long[6], 22, 20000L, 36, 50000L,
-            26, new long[6], 34, 41, 24, new[] { "0/1/2" }, 23, 30);
         var board = (TccBoardController)MiniGameManager.GetGame((int)GameCode.TOM_CUA_CA);
         Assert.True(board.gameObject.activeInHierarchy);
         Assert.Equal("41", board.lbTurn.text);
@@ -258,18 +264,14 @@ public class MiniGameTests
         Assert.False(board.gameObject.activeInHierarchy);
 
         // A round left with a confirmed bet: on reopen that bet is the one to rebet.
-        MiniGameManager.JoinGameRequest(GameCode.TOM_CUA_CA);
-        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.IN, 20, SATE_GAME.STARTED, 27, 0, 21, (int)TypeMoney.Zen, 25, new long[6], 22, 21000L, 36, 50000L,
-            26, new long[6], 34, 43, 24, new[] { "0/1/2" }, 23, 30);
+        Open(21000L, 43);
         board.rbAmountBet.GameObjects[1].SendMessage("OnClick");
         board.Cells[3].SendMessage("OnClick");
         board.onConfirmClick();
         PopupConfirm.instance.onAcceptClick();
         Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.BOARD_BET, 26, new long[] { 0, 0, 0, 500, 0, 0 }, 27, 0, 21, (int)TypeMoney.Zen);
         board.onBackClick();
-        MiniGameManager.JoinGameRequest(GameCode.TOM_CUA_CA);
-        Server.ReplyMini(GameCode.TOM_CUA_CA, OperationCode.IN, 20, SATE_GAME.STARTED, 27, 0, 21, (int)TypeMoney.Zen, 25, new long[6], 22, 20500L, 36, 50000L,
-            26, new long[6], 34, 44, 24, new[] { "0/1/2" }, 23, 30);
+        Open(20500L, 44);
         board.onRebetClick();
         Assert.Equal("500", board.Cells[3].lbUserBet.text);
     }
