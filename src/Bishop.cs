@@ -30,17 +30,12 @@ public class Bishop : Piece
 			return false;
 		}
 
-		int i;
-		int num;
-		int x;
-		int y;
-		num = dx.Length;
-		for (i = 0; i < num; i = i + 1)
+		for (int i = 0; i < dx.Length; i++)
 		{
 			if (mSquarePos + dx[i] == sq)
 			{
-				x = Position.POS_X(sq);
-				y = Position.POS_Y(sq);
+				int x = Position.POS_X(sq);
+				int y = Position.POS_Y(sq);
 				if (x >= 3 && x <= 5)
 				{
 					if (mSide == CtConst.FIELD_BOTTOM)
@@ -58,31 +53,22 @@ public class Bishop : Piece
 		return false;
 	}
 
-	public override int[] getAvailableMove(CotuongBoardController _board)
+	public override int[] getAvailableMove(CotuongBoardController board)
 	{
-		int[] ret;
-		int i;
-		int num;
-		int i_1;
-		int num1;
-
 		// There are at most four diagonal moves. Unused slots stay -1, and the valid moves are
 		// packed at the front.
-		ret = new int[4];
-		num = ret.Length;
-		for (i = 0; i < num; i = i + 1)
+		int[] ret = new int[4];
+		for (int i = 0; i < ret.Length; i++)
 		{
 			ret[i] = -1;
 		}
-		i_1 = 0;
-		
-		num1 = dx.Length;
-		for (i = 0; i < num1; i = i + 1)
+		int count = 0;
+		for (int i = 0; i < dx.Length; i++)
 		{
-			if (canMoveTo(_board, mSquarePos + dx[i]))
+			if (canMoveTo(board, mSquarePos + dx[i]))
 			{
-				ret[i_1] = mSquarePos + dx[i];
-				i_1++;
+				ret[count] = mSquarePos + dx[i];
+				count++;
 			}
 		}
 		return ret;

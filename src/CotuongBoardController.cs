@@ -49,7 +49,7 @@ public class CotuongBoardController : MonoBehaviour
         Pieces.Add(p);
     }
 
-    public Piece getPieceAt2(int sq)
+    public Piece getPieceAt(int sq)
     {
         foreach (Piece p in Pieces)
             if (!p.isDead && p.getLocation() == sq)

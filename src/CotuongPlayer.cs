@@ -68,8 +68,4 @@ public class CotuongPlayer : BasePlayerController
     {
 
     }
-
-    public CotuongPlayer()
-    {
-    }
 }

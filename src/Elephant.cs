@@ -33,7 +33,7 @@ public class Elephant : Piece
             // that must be empty.
             if (mSquarePos + 2 * dx[i] == sq)
             {
-                if (board.getPieceAt2(mSquarePos + dx[i]) != null)
+                if (board.getPieceAt(mSquarePos + dx[i]) != null)
                     return false;
                 // The bottom side keeps to rows 5..9 and the top side to rows 0..4.
                 if (mSide == CtConst.FIELD_BOTTOM)

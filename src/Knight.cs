@@ -32,7 +32,7 @@ public class Knight : Piece
             {
                 // cdx[i] is the leg for dx[i]. For example -33 (two rows up, one column left)
                 // checks -16, the square straight up.
-                if (board.getPieceAt2(mSquarePos + cdx[i]) != null)
+                if (board.getPieceAt(mSquarePos + cdx[i]) != null)
                     return false;
                 return true;
             }

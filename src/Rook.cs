@@ -24,11 +24,11 @@ public class Rook : Piece
         return CtConst.PIECE_ROOK;
     }
 
-    public override bool canMoveTo(CotuongBoardController _board, int sq)
+    public override bool canMoveTo(CotuongBoardController board, int sq)
     {
         if (!inBoard(sq))
             return false;
-        Piece p = _board.getPieceAt2(sq);
+        Piece p = board.getPieceAt(sq);
         if (p != null && p.mColor == mColor)
             return false;
         // Same column: the squares strictly between are 16 apart. From 51 to 99 it checks 67 and
@@ -37,9 +37,9 @@ public class Rook : Piece
         {
             int min = Math.Min(mSquarePos, sq) + 16;
             int max = Math.Max(mSquarePos, sq);
-            for (int i = min; i < max; i = i + 16)
+            for (int i = min; i < max; i += 16)
             {
-                if (_board.getPieceAt2(i) != null)
+                if (board.getPieceAt(i) != null)
                     return false;
             }
             return true;
@@ -50,7 +50,7 @@ public class Rook : Piece
             int max = Math.Max(mSquarePos, sq);
             for (int i = min; i < max; i++)
             {
-                if (_board.getPieceAt2(i) != null)
+                if (board.getPieceAt(i) != null)
                     return false;
             }
             return true;

@@ -113,16 +113,15 @@ public class XocDiaController : BaseBoardController {
         }
         // Left true when the local player is not among ListPlayers; it only affects the tutorial
         // flag below.
-        bool isPlaying = true;
+        bool isWatching = true;
         for (int i = 0, imax = ListPlayers.Count; i < imax; i++) {
             var p = ListPlayers[i];
             if (p != null) {
-                BasePlayerController o = p;
-                o.setOwner(false);
-                ((XocDiaPlayerController)o).SetDealer(false);
+                p.setOwner(false);
+                ((XocDiaPlayerController)p).SetDealer(false);
 
-                if (Mine.Id == o.Id) {
-                    isPlaying = false;
+                if (Mine.Id == p.Id) {
+                    isWatching = false;
                 }
             }
         }
@@ -132,7 +131,7 @@ public class XocDiaController : BaseBoardController {
         HuyCuocBtn.isEnabled = false;
         DatX2Btn.isEnabled = false;
         DatLaiBtn.isEnabled = false;
-        if (!isPlaying && checkTutorial) {
+        if (!isWatching && checkTutorial) {
             checkTutorial = false;
         }
     }

@@ -12,7 +12,7 @@ public class CotuongTests
 
     static Piece At(CotuongBoardController board, int x, int y)
     {
-        return board.getPieceAt2(Position.SQUARE(x, y));
+        return board.getPieceAt(Position.SQUARE(x, y));
     }
 
     static void Put(Piece piece, int x, int y)
