@@ -71,9 +71,4 @@ public class BaCayPlayerController : BasePlayerController
         tween.ResetToBeginning();
         tween.PlayForward();
     }
-
-    public override void onExit()
-    {
-        base.onExit();
-    }
 }

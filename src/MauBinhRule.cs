@@ -466,29 +466,29 @@ public class MauBinhRule
         // Removes each pair it finds in turn. Cards left without a partner go to removedCards. Six
         // pairs leave 12 cards, and a triple counts as a pair plus a spare.
         copyCards = cloneCards(cards);
-        int i1 = 0;
+        int index = 0;
         List<CCard> removedCards = new List<CCard>();
-        while (i1 < copyCards.Count)
+        while (index < copyCards.Count)
         {
-            int j = i1 + 1;
-            bool han = false;
+            int j = index + 1;
+            bool paired = false;
             for (; j < copyCards.Count; j++)
             {
-                if (copyCards[j].Rank == copyCards[i1].Rank)
+                if (copyCards[j].Rank == copyCards[index].Rank)
                 {
                     copyCards.RemoveAt(j);
-                    han = true;
+                    paired = true;
                     break;
                 }
             }
-            if (han)
+            if (paired)
             {
-                i1 = i1 + 1;
+                index++;
             }
             else
             {
-                removedCards.Add(copyCards[i1]);
-                copyCards.RemoveAt(i1);
+                removedCards.Add(copyCards[index]);
+                copyCards.RemoveAt(index);
             }
         }
 

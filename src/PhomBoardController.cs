@@ -585,10 +585,10 @@ public class PhomBoardController : BaseBoardController
             // payer.
             this.PrevTurnPlayer.setBalance(val_prev_player_balance);
 
-            long ctn_price = (long)operation_response[(byte)4];
-            long nba_price = (long)operation_response[(byte)5];
+            long win_balance = (long)operation_response[(byte)4];
+            long lose_balance = (long)operation_response[(byte)5];
             bool killed_last_round_card = (bool)operation_response[(byte)6];
-            this.StartCoroutine(this.onPlayerKillCard(ctn_price, nba_price, killed_last_round_card));
+            this.StartCoroutine(this.onPlayerKillCard(win_balance, lose_balance, killed_last_round_card));
 
             if (this.TurnPlayer.Id == Mine.Id)
             {
@@ -1127,13 +1127,13 @@ public class PhomBoardController : BaseBoardController
 
         for (int i = 0; i < melds.Count; i++)
         {
-            List<int> cards_per_meat = new List<int>();
+            List<int> cards_per_meld = new List<int>();
 
             foreach (CCard card in melds[i])
             {
-                cards_per_meat.Add(card.Value);
+                cards_per_meld.Add(card.Value);
             }
-            meld_card_values.Add(cards_per_meat.ToArray());
+            meld_card_values.Add(cards_per_meld.ToArray());
         }
 
         MessageSender.MTurn(new Dictionary<byte, object>
