@@ -1060,26 +1060,26 @@ public class PokerBoardController : BaseBoardController
 	}
 
 	private void onBetPlusPoker(){
-		Dictionary<byte, System.Object> si_mtur_param = new Dictionary<byte, System.Object>();
+		Dictionary<byte, System.Object> mtur_param = new Dictionary<byte, System.Object>();
 		// Any slider value below 1 sends a raise. A full slider, value 1, sends all in. The amount
 		// sent is valueBetPlus in both cases.
 		if ((ListButtonController.slider_them_cuoc.value >= 0) && (ListButtonController.slider_them_cuoc.value < 1)) {
-			si_mtur_param[Const.Data1] = PokerBetType.RAISE;
+			mtur_param[Const.Data1] = PokerBetType.RAISE;
 		} else if (ListButtonController.slider_them_cuoc.value == 1){
-			si_mtur_param[Const.Data1] = PokerBetType.ALLIN;
+			mtur_param[Const.Data1] = PokerBetType.ALLIN;
 		}
 
-		si_mtur_param[Const.Data2] = valueBetPlus ;
-		MessageSender.MTurn(si_mtur_param);
+		mtur_param[Const.Data2] = valueBetPlus ;
+		MessageSender.MTurn(mtur_param);
 	}
 
 	private void onBetPoker(){
-		Dictionary<byte, System.Object> betmtur_param = new Dictionary<byte, System.Object>();
-		betmtur_param[Const.Data1] = PokerBetType.CALL;
+		Dictionary<byte, System.Object> mtur_param = new Dictionary<byte, System.Object>();
+		mtur_param[Const.Data1] = PokerBetType.CALL;
 		// The server receives the total bet for the round, which is what is already in front of
 		// the player plus the call amount.
-		betmtur_param[Const.Data2] = this.valueBet + this.TurnPlayer.Bet;
-		MessageSender.MTurn(betmtur_param);
+		mtur_param[Const.Data2] = this.valueBet + this.TurnPlayer.Bet;
+		MessageSender.MTurn(mtur_param);
 	}
 
 
@@ -1087,11 +1087,11 @@ public class PokerBoardController : BaseBoardController
 		if(bet_value == 0){
 			this.onCheckClick();
 		} else {
-			Dictionary<byte, System.Object> correct_mtur_param = new Dictionary<byte, System.Object>();
-			correct_mtur_param[Const.Data1] = PokerBetType.RAISE;
+			Dictionary<byte, System.Object> mtur_param = new Dictionary<byte, System.Object>();
+			mtur_param[Const.Data1] = PokerBetType.RAISE;
 			// As in onBetPoker, the raise is sent as a total including the player's current bet.
-			correct_mtur_param[Const.Data2] = bet_value + this.TurnPlayer.Bet;
-			MessageSender.MTurn(correct_mtur_param);
+			mtur_param[Const.Data2] = bet_value + this.TurnPlayer.Bet;
+			MessageSender.MTurn(mtur_param);
 		}
 	}
 

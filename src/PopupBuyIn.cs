@@ -36,10 +36,10 @@ public class PopupBuyIn : PopupBase
         instance.gameObject.SetActive(true);
     }
 
-    public void onAcceptBuyIn(long vaule, long boardId, GameCode gameCode, RoomType roomType)
+    public void onAcceptBuyIn(long value, long boardId, GameCode gameCode, RoomType roomType)
     {
         var data = new Dictionary<byte, object>();
-        data[(byte)1] = vaule;
+        data[(byte)1] = value;
         data[(byte)2] = boardId;
         data[(byte)3] = gameCode;
         data[(byte)4] = roomType;

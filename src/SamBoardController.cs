@@ -192,7 +192,7 @@ public class SamBoardController : BaseBoardController
                     this.BoardCards.Add(card);
                 }
                 SamRule.sortCards(ref this.BoardCards);
-                var turnPleyerCard = (SamPlayerController)this.getPlayerById(turn_player_id_last);
+                var last_turn_player = (SamPlayerController)this.getPlayerById(turn_player_id_last);
                 //set random point
                 int x = Utils.getRandom(-5, 5);
                 int y = Utils.getRandom(-5, 5);
@@ -205,7 +205,7 @@ public class SamBoardController : BaseBoardController
                     // items: slots 0..RemainCard-1 hold the hand, so board card i uses slot
                     // RemainCard + i. With 10 items, RemainCard 7 and three board cards, slots 7,
                     // 8 and 9 are used.
-                    var card_item = turnPleyerCard.ListCardItems[turnPleyerCard.RemainCard + i];
+                    var card_item = last_turn_player.ListCardItems[last_turn_player.RemainCard + i];
                     card_item.show(this.BoardCards[i].SpriteName, true);
                     card_item.gameObject.transform.position = position_rnd;
                     card_item.Opened = true;
@@ -446,8 +446,8 @@ public class SamBoardController : BaseBoardController
         {
             
             this.doStartTurnTimer(null, 0);
-            var playeridRKnock = (bool)operation_response[(byte)Define.SAM_GAME_KEY.RegisterKnock];
-            if (playeridRKnock)
+            var has_register_knock = (bool)operation_response[(byte)Define.SAM_GAME_KEY.RegisterKnock];
+            if (has_register_knock)
             {
                 var player_id_register_knock = (int)operation_response[(byte)Define.SAM_GAME_KEY.PlayerRegKnock];
                 var reg_knock_player = (SamPlayerController)this.getPlayerById(player_id_register_knock);

@@ -81,9 +81,9 @@ public class SamPlayerController : BasePlayerController
 
 		SoundController.play (SoundController.Instance.ClickCard);
 		CCard card = ListCards.FirstOrDefault (c => c.Index == card_index);
-		SamBoardController SBC = (SamBoardController)GameController.CurrentBoard;
+		SamBoardController game_board = (SamBoardController)GameController.CurrentBoard;
 		if (guide && !card.Selected) {
-			if (SBC.BoardCards == null || SBC.BoardCards.Count == 0) {
+			if (game_board.BoardCards == null || game_board.BoardCards.Count == 0) {
 				card.Selected = !card.Selected;
 				cic.onSelectCard (card.Selected);
 				List<CCard> selected_cards = new List<CCard> ();
@@ -110,7 +110,7 @@ public class SamPlayerController : BasePlayerController
 					}
 				}
 			} else {
-				List<CCard> can_gambles = SamRule.getCardsCanGamble (SBC.BoardCards, ListCards, card);
+				List<CCard> can_gambles = SamRule.getCardsCanGamble (game_board.BoardCards, ListCards, card);
 				if (can_gambles != null) {
 					doSelectGambleCards (can_gambles);
 					return;

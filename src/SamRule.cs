@@ -72,12 +72,12 @@ public class SamRule
 				type_cards.Add (cards [i]);
 				CardRank index_rank = cards [i].Rank;
 				// Only a run that starts at ACE may take a TWO. Any other run skips twos.
-				bool true_st = (index_rank == CardRank.ACE);
+				bool from_ace = (index_rank == CardRank.ACE);
 				for (int j = i + 1; j < cards.Count; j++) {
 					CCard card = cards [j];
 					// KING may be followed by ACE, so a run can end Q-K-A.
 					if (card.Rank == index_rank + 1 || (index_rank == CardRank.KING && card.Rank == CardRank.ACE)) {
-						if (!true_st && card.Rank == CardRank.TWO) {
+						if (!from_ace && card.Rank == CardRank.TWO) {
 							continue;
 						} else {
 							type_cards.Add (card);

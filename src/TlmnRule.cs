@@ -15,25 +15,24 @@ public class TlmnRule
     /// </summary>
     public static List<int> dealCard()
     {
-        List<int> lo_card = new List<int>();
+        List<int> remaining_cards = new List<int>();
         for (int i = 0; i < 52; i++)
         {
-            lo_card.Add(i);
+            remaining_cards.Add(i);
         }
 
-        List<int> lo_return = new List<int>();
-        while (lo_card.Count > 0)
+        List<int> dealt_cards = new List<int>();
+        while (remaining_cards.Count > 0)
         {
             // The index is used directly into the remaining list, so the random value must stay
             // below its current count.
-            int j = Utils.getRandom(0, lo_card.Count);
-            int tmp = lo_card[j];
-            lo_return.Add(tmp);
+            int j = Utils.getRandom(0, remaining_cards.Count);
+            dealt_cards.Add(remaining_cards[j]);
             // Removing the drawn value is what stops it being drawn twice and ends the loop after
             // 52 draws.
-            lo_card.RemoveAt(j);
+            remaining_cards.RemoveAt(j);
         }
-        return lo_return;
+        return dealt_cards;
     }
 
     /// <summary>
@@ -110,7 +109,7 @@ public class TlmnRule
         List<CCard> colected_cards = new List<CCard>();
         if (type == TlmnCardType.DOUBLE_FOUR_OF_KIND)
         {
-            int z = 0;
+            int quad_count = 0;
             // Two four of a kinds need eight cards.
             if (cards.Count < 8)
                 return null;
@@ -124,8 +123,8 @@ public class TlmnRule
                     colected_cards.Add(cards[i + 1]);
                     colected_cards.Add(cards[i + 2]);
                     colected_cards.Add(cards[i + 3]);
-                    z++;
-                    if (z == 2)
+                    quad_count++;
+                    if (quad_count == 2)
                         return colected_cards;
                 }
             }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Countdown in whole seconds. It runs only while Check is true and stops itself once Total reaches
+/// Countdown in whole seconds. It runs only while Running is true and stops itself once Total reaches
 /// 0 or below.
 /// </summary>
 public class TotalTimer : MonoBehaviour
@@ -9,13 +9,13 @@ public class TotalTimer : MonoBehaviour
 
 
     public int Total { get; set; }
-    public bool Check { get; set; }
+    public bool Running { get; set; }
 
-    private float Count;
+    private float Elapsed;
 
     void Update()
     {
-        if (Check)
+        if (Running)
         {
             if (Total <= 0)
             {
@@ -24,12 +24,12 @@ public class TotalTimer : MonoBehaviour
             }
             else
             {
-                // The overshoot past each second is kept for the next one. Count is never cleared
+                // The overshoot past each second is kept for the next one. Elapsed is never cleared
                 // by StartTimer, so a partial second carries over a restart.
-                Count += Time.deltaTime;
-                if (Count >= 1f)
+                Elapsed += Time.deltaTime;
+                if (Elapsed >= 1f)
                 {
-                    Count -= 1f;
+                    Elapsed -= 1f;
                     Total--;
                 }
             }
@@ -39,11 +39,11 @@ public class TotalTimer : MonoBehaviour
 
     public void StartTimer()
     {
-        Check = true;
+        Running = true;
     }
 
     public void StopTimer()
     {
-        Check = false;
+        Running = false;
     }
 }
