@@ -8,14 +8,14 @@ public class CardMiniPoker
         // Value encodes rank and suit as value = rank*4 + suit; e.g. 22 gives rank 5 and suit 2
         // (DIAMOND). The modulo 13 wraps values of 52 and above back onto a rank.
         this.Rank = (CardRankMiniPoker) ((value / 4) % 13); //get the card number(card's rank)
-        // Suit is value mod 4; for negative values z is negative, no branch matches and Suit keeps
+        // Suit is value mod 4; for negative values suit is negative, no branch matches and Suit keeps
         // its default.
-        int z = value % 4;
+        int suit = value % 4;
 
-        if (z == 0) this.Suit = CardSuitMiniPoker.SPADE;
-        else if (z == 1) this.Suit = CardSuitMiniPoker.CLUB;
-        else if (z == 2) this.Suit = CardSuitMiniPoker.DIAMOND;
-        else if (z == 3) this.Suit = CardSuitMiniPoker.HEART;
+        if (suit == 0) this.Suit = CardSuitMiniPoker.SPADE;
+        else if (suit == 1) this.Suit = CardSuitMiniPoker.CLUB;
+        else if (suit == 2) this.Suit = CardSuitMiniPoker.DIAMOND;
+        else if (suit == 3) this.Suit = CardSuitMiniPoker.HEART;
     }
 
     public int Value { get; set; }

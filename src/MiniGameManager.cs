@@ -262,9 +262,9 @@ public class MiniGameManager : MonoBehaviour
         if (!gamesPanel.ContainsKey(code))
             return;
         var panel = gamesPanel[code];
-        var rootP = panel.GetComponent<UIPanel>();
-        int rootDepth = rootP.depth;
-        foreach (var p in rootP.GetComponentsInChildren<UIPanel>(true))
+        var rootPanel = panel.GetComponent<UIPanel>();
+        int rootDepth = rootPanel.depth;
+        foreach (var p in rootPanel.GetComponentsInChildren<UIPanel>(true))
         {
             // Keeps the panels' relative order but moves them just above the mask; with mask 10,
             // root 3 and child 5, the child becomes 13.

@@ -266,9 +266,9 @@ public class TccBoardController : MonoBehaviour, IGame
 			PopupLoading.Hide();
 			
 			Int32 timeRemain = (Int32)operationResponse [(byte)20];
-			BoardNumber = (Int32)operationResponse [(byte)27];
+			BoardNumber = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
 			MoneyType = (TypeMoney)operationResponse [(byte)(PropertyCode.ParamMoneyType)];
-			long[] totalBetValues = (long[])operationResponse [(byte)(int)25];
+			long[] totalBetValues = (long[])operationResponse [(byte)25];
 
 			player.BalanceZen = (long)operationResponse[(byte)22];
 			player.BalanceGold = (long)operationResponse[(byte)36];
@@ -338,10 +338,10 @@ public class TccBoardController : MonoBehaviour, IGame
 
 			/// <notes> TetraCC uses BoardNumber instead of AssetValue as the others do. </notes>
 
-			totalBetValues = (long[])operationResponse [(byte)(int)25];
-			Int32 boardNumber = (Int32)operationResponse [(byte)(int)27];
+			totalBetValues = (long[])operationResponse [(byte)25];
+			Int32 boardNumber = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
 			 
-			TypeMoney betMoneyType = (TypeMoney) (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
+			TypeMoney betMoneyType = (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
 
 			// Total-bet broadcasts arrive for every board. Only the board being viewed is redrawn,
 			// otherwise another table's totals would show here.
@@ -371,8 +371,8 @@ public class TccBoardController : MonoBehaviour, IGame
 			
 			/// <notes> TetraCC uses BoardNumber instead of AssetValue as the others do. </notes>
 			long[] userBetValues2 = (long[])operationResponse [(byte)26];
-			Int32 boardNumber2 = (Int32)operationResponse [(byte)27];
-			TypeMoney MoneyType2 = (TypeMoney) (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
+			Int32 boardNumber2 = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
+			TypeMoney MoneyType2 = (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
 			// The server's confirmed amounts replace the local ones. The pending (temp) amount for
 			// that board is cleared so the same chips are not sent again.
 			for (int i = 0; i < Cells.Count; i++) {
@@ -408,8 +408,8 @@ public class TccBoardController : MonoBehaviour, IGame
 			/// ( 7) MoneyType </summary>
 			
 			totalBetValues = (long[])operationResponse [(byte)25];
-			BoardNumber = (Int32)operationResponse [(byte)27];
-			MoneyType = (TypeMoney) (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
+			BoardNumber = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
+			MoneyType = (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
 			userBetValues = (long[])operationResponse [(byte)26];
 			loadDataCell(totalBetValues, userBetValues);
 			
@@ -511,7 +511,7 @@ public class TccBoardController : MonoBehaviour, IGame
 			}
 
 			totalBetValues = (long[])operationResponse [(byte)25];
-			boardNumber = (Int32)operationResponse [(byte)27];
+			boardNumber = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
 			if(BoardNumber == boardNumber){
 				for (int i = 0; i < Cells.Count; i++) {
 					Cells[i].updateTotalBet( totalBetValues[i]);
@@ -655,14 +655,14 @@ public class TccBoardController : MonoBehaviour, IGame
 	/// </summary>
 	public void onClickTypeMoney(){
 		if(CanChangeSetting){
-			TypeMoney tempTypeMoney = MoneyType;
-			if(MoneyType == TypeMoney.Zen) tempTypeMoney = TypeMoney.Gold;
-			else tempTypeMoney = TypeMoney.Zen;
+			TypeMoney otherTypeMoney = MoneyType;
+			if(MoneyType == TypeMoney.Zen) otherTypeMoney = TypeMoney.Gold;
+			else otherTypeMoney = TypeMoney.Zen;
 			MiniGameManager.SendMessage (new Dictionary<byte, object>(){
 				{(byte)PropertyCode.ParamGameCode, this.Code},
 				{(byte)PropertyCode.ParamOperation, OperationCode.SET_BOARD},
 				{(byte)PropertyCode.ParamBoardNumber, BoardNumber},
-				{(byte)PropertyCode.ParamMoneyType, tempTypeMoney}
+				{(byte)PropertyCode.ParamMoneyType, otherTypeMoney}
 			});
 		}else{
 			PopupToast.Show(Localization.Get("end_time_to_change"));
@@ -981,17 +981,17 @@ public class TccBoardController : MonoBehaviour, IGame
 			if(Cells[i].TempUserBetGold[BoardNumber] != 0 || Cells[i].TempUserBetZen[BoardNumber] != 0)
 				return false;
 		}
-		long tempValue = 0;
-		long[][] temValue1 = ListValuesPre[MoneyType];
-		for(int i = 0 ; i < temValue1[BoardNumber].Length; ++i){
-			if(temValue1[BoardNumber][i] != 0)
-				tempValue += temValue1[BoardNumber][i];
+		long previousTotal = 0;
+		long[][] previousValues = ListValuesPre[MoneyType];
+		for(int i = 0 ; i < previousValues[BoardNumber].Length; ++i){
+			if(previousValues[BoardNumber][i] != 0)
+				previousTotal += previousValues[BoardNumber][i];
 		}
 		// The balance of the current currency is compared with the previous total. Example: a
 		// previous total of 500 with a balance of 400 refuses a rebet.
-		long temp3 = MoneyType == TypeMoney.Zen ? player.BalanceZen : player.BalanceGold;
-		if(tempValue > 0){
-			if((is_rebet == true && temp3 >= tempValue) || (is_rebet == false && temp3 >= tempValue * 2))
+		long balance = MoneyType == TypeMoney.Zen ? player.BalanceZen : player.BalanceGold;
+		if(previousTotal > 0){
+			if((is_rebet == true && balance >= previousTotal) || (is_rebet == false && balance >= previousTotal * 2))
 				return true;
 			else
 				return false;

@@ -18,7 +18,7 @@ public class UpDownClock : MonoBehaviour
 		// StartCountDown with 0 fires OnTimeOut after one frame without waiting a second.
 		RemainTime = MaxTime = timeSecond;
 		setTimeLb();
-		coroutine = StartCoroutine (_1sElapse());
+		coroutine = StartCoroutine (tickEachSecond());
 	}
 
 	public void Stop()
@@ -29,7 +29,7 @@ public class UpDownClock : MonoBehaviour
 		}
 	}
 
-	IEnumerator _1sElapse()
+	IEnumerator tickEachSecond()
 	{
 		while(RemainTime>0)
 		{

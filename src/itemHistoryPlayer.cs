@@ -26,13 +26,13 @@ public class itemHistoryPlayer : MonoBehaviour {
                 DoorText.text = Localization.Get("tai");
             else if(bType == BetType.XIU)
                 DoorText.text = Localization.Get("xiu");
-            var xx1 = (int)data[3];
-            var xx2 = (int)data[4];
-            var xx3 = (int)data[5];
+            var dice1 = (int)data[3];
+            var dice2 = (int)data[4];
+            var dice3 = (int)data[5];
             // A total above 10 is coloured green and 10 or below red, matching the high/low split
             // used for the dice result elsewhere; e.g. 4+3+5=12 is green.
-            var color = (xx1 + xx2 + xx3) > 10 ? "[38FF1EFF]" : "[FF1E1EFF]";
-            var result = xx1.ToString() + " "+ xx2.ToString() + " "+ xx3.ToString() + color+ " " +(xx1 + xx2 + xx3).ToString()+"[-]";
+            var color = (dice1 + dice2 + dice3) > 10 ? "[38FF1EFF]" : "[FF1E1EFF]";
+            var result = dice1.ToString() + " "+ dice2.ToString() + " "+ dice3.ToString() + color+ " " +(dice1 + dice2 + dice3).ToString()+"[-]";
             ResultText.text = result;
             BetText.text = AppUtils.FormatMoney((long)data[6],true);
             RefundText.text = AppUtils.FormatMoney((long)data[7], true);
