@@ -9,15 +9,15 @@ public class DisableTestObjec : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        Flag ins = FindObjectOfType<Flag>() as Flag;
-        if (ins == null)
+        Flag flag = FindObjectOfType<Flag>();
+        if (flag == null)
         {
             this.gameObject.SetActive(false);
         }
         else
         {
-            Debug.Log("Is Test " + ins.IsTest);
-            this.gameObject.SetActive(ins.IsTest);
+            Debug.Log("Is Test " + flag.IsTest);
+            this.gameObject.SetActive(flag.IsTest);
         }
     }
 

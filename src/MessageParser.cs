@@ -10,25 +10,25 @@ public class MessageParser
 	/// </summary>
 	public static int getTag(OperationResponse opRespond)
 	{
-		return (int)opRespond[100];
+		return (int)opRespond[MessageTag.DORROTEC_OPERATION_TAG];
 	}
 
 	public static void parse(OperationResponse operation_response)
 	{
 		// Only operation code 200 carries tagged replies; everything else is ignored here.
-		if (operation_response.OperationCode != 200)
+		if (operation_response.OperationCode != MessageTag.DORROTEC_OPERATION_CODE)
 		{
 			return;
 		}
 		int tag = MessageParser.getTag(operation_response);
 		Debug.Log("tag:   " + tag);
 		// This drops back to the login screen with no disconnect.
-		if (tag == 427)
+		if (tag == MessageTag.S_OPEN_POPUP_LOGIN)
 		{
 			PopupLoading.Hide();
 			GameController.Instance.setScreen(ScreenCode.LOGIN, null);
 		}
-		else if (tag == 209)
+		else if (tag == MessageTag.S_DATA_CONFIGS)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -36,7 +36,7 @@ public class MessageParser
 			}
 			GameController.onLoadDataConfigs(operation_response);
 		}
-		else if (tag == 201)
+		else if (tag == MessageTag.S_LOGIN_SUCCESS)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -45,7 +45,7 @@ public class MessageParser
 			Debug.Log("S_LOGIN_SUCCESS");
 			GameController.Instance.onLoginResponse(operation_response);
 		}
-		else if (tag == 204)
+		else if (tag == MessageTag.S_GAME_LIST)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -54,7 +54,7 @@ public class MessageParser
 			GameController.Instance.onGameListResponse(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 410)
+		else if (tag == MessageTag.S_NOTIFICATION)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -63,7 +63,7 @@ public class MessageParser
 			PopupNotification.GotResponse(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 203)
+		else if (tag == MessageTag.S_BOARD_LIST)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -72,7 +72,7 @@ public class MessageParser
 			GameController.Instance.onBoardListResponse(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 206)
+		else if (tag == MessageTag.S_BOARD_INFOS_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -81,7 +81,7 @@ public class MessageParser
 			GameController.Instance.onBoardInfosResponse(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 207)
+		else if (tag == MessageTag.S_ANOTHER_PLAYER_JOIN_BOARD)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -89,7 +89,7 @@ public class MessageParser
 			}
 			GameController.CurrentBoard.onAnotherPlayerJoinBoard(operation_response);
 		}
-		else if (tag == 208)
+		else if (tag == MessageTag.S_READY)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -101,7 +101,7 @@ public class MessageParser
 			bool is_ready = (bool)operation_response[2];
 			GameController.CurrentBoard.onPlayerReady(index, is_ready);
 		}
-		else if (tag == 215)
+		else if (tag == MessageTag.S_START_GAME)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -109,7 +109,7 @@ public class MessageParser
 			}
 			GameController.CurrentBoard.onStartGame(operation_response);
 		}
-		else if (tag == 210)
+		else if (tag == MessageTag.S_TURN)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -117,7 +117,7 @@ public class MessageParser
 			}
 			GameController.CurrentBoard.onTurn(operation_response);
 		}
-		else if (tag == 600)
+		else if (tag == MessageTag.UpdateMoneyPoker)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -128,7 +128,7 @@ public class MessageParser
 			Mine.Zen = (long)operation_response[1];
 			Mine.Gold = (long)operation_response[2];
 		}
-		else if (tag == 216)
+		else if (tag == MessageTag.S_END_GAME)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -136,7 +136,7 @@ public class MessageParser
 			}
 			GameController.CurrentBoard.onBaseEndGame(operation_response);
 		}
-		else if (tag == 222)
+		else if (tag == MessageTag.S_TOAST)
 		{
 			string text = (string)operation_response[1];
 			if (NetworkController.Instance.isDebug)
@@ -146,7 +146,7 @@ public class MessageParser
 			PopupLoading.Hide();
 			PopupToast.Show(text);
 		}
-		else if (tag == 405)
+		else if (tag == MessageTag.S_CONFIRM)
 		{
 			string content = (string)operation_response[1];
 			if (NetworkController.Instance.isDebug)
@@ -156,13 +156,13 @@ public class MessageParser
 			PopupLoading.Hide();
 			PopupConfirm.Show(content, null, null, true);
 		}
-		else if (tag == 213)
+		else if (tag == MessageTag.S_MESSAGE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
 				Debug.Log("S_MESSAGE");
 			}
-			string content2 = (string)operation_response[1];
+			string content = (string)operation_response[1];
 			string link = string.Empty;
 			// The link is optional; without it an empty string is passed to OpenURL when the
 			// dialog is confirmed.
@@ -172,12 +172,12 @@ public class MessageParser
 			}
 			PopupLoading.Hide();
 			// The lambda captures link, so the value at confirm time is what this reply set.
-			PopupConfirm.Show(content2, delegate()
+			PopupConfirm.Show(content, delegate()
 			{
 				Application.OpenURL(link);
 			}, null, false);
 		}
-		else if (tag == 221)
+		else if (tag == MessageTag.S_EXIT_BOARD_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -185,7 +185,7 @@ public class MessageParser
 			}
 			GameController.CurrentBoard.onExitBoardResponse(operation_response);
 		}
-		else if (tag == 223)
+		else if (tag == MessageTag.S_ANOTHER_PLAYER_EXIT_BOARD)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -193,23 +193,23 @@ public class MessageParser
 			}
 			GameController.CurrentBoard.onAnotherPlayerExitBoard(operation_response);
 		}
-		else if (tag == 225)
+		else if (tag == MessageTag.S_SET_BOARD_OWNER)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
 				Debug.Log("S_SET_BOARD_OWNER");
 			}
-			int index2 = (int)operation_response[1];
-			GameController.CurrentBoard.onSetOwner(index2, true);
+			int index = (int)operation_response[1];
+			GameController.CurrentBoard.onSetOwner(index, true);
 		}
-		else if (tag == 220)
+		else if (tag == MessageTag.S_BILLING_CARD_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
 				Debug.Log("S_BILLING_CARD_RESPONSE");
 			}
 		}
-		else if (tag == 236)
+		else if (tag == MessageTag.S_UPDATE_ROOM_STATUS)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -217,7 +217,7 @@ public class MessageParser
 			}
 			GameController.Instance.onUpdateRoomStatus(operation_response);
 		}
-		else if (tag == 235)
+		else if (tag == MessageTag.S_UPDATE_BOARD_STATUS)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -225,7 +225,7 @@ public class MessageParser
 			}
 			GameController.Instance.onUpdateBoardStatus(operation_response);
 		}
-		else if (tag == 226)
+		else if (tag == MessageTag.S_GET_PLAYER_TO_INVITE_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -233,7 +233,7 @@ public class MessageParser
 			}
 			GameController.Instance.onGetPlayerToInviteResponse(operation_response);
 		}
-		else if (tag == 227)
+		else if (tag == MessageTag.S_INVITE_TO_PLAY)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -241,7 +241,7 @@ public class MessageParser
 			}
 			GameController.Instance.onInviteToPlay(operation_response);
 		}
-		else if (tag == 229)
+		else if (tag == MessageTag.S_QUICK_PLAY_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -250,7 +250,7 @@ public class MessageParser
 			GameController.Instance.onQuickPlayResponse(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 230)
+		else if (tag == MessageTag.S_CHANGE_BOARD_SETTING_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -259,7 +259,7 @@ public class MessageParser
 			GameController.CurrentBoard.onChangeBoardSettingResponse(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 243)
+		else if (tag == MessageTag.S_CHAT_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -269,17 +269,17 @@ public class MessageParser
 			GameController.Instance.onChatAllResponse(message);
 			PopupLoading.Hide();
 		}
-		else if (tag == 242)
+		else if (tag == MessageTag.S_CHAT_LOBBY_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
 				Debug.Log("S_CHAT_LOBBY_RESPONSE");
 			}
-			string message2 = (string)operation_response[2];
-			GameController.Instance.onChatLobbyResponse(message2);
+			string message = (string)operation_response[2];
+			GameController.Instance.onChatLobbyResponse(message);
 			PopupLoading.Hide();
 		}
-		else if (tag == 233)
+		else if (tag == MessageTag.S_LOGOUT_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -289,7 +289,7 @@ public class MessageParser
 			// handling.
 			PhotonNetwork.Disconnect();
 		}
-		else if (tag == 244)
+		else if (tag == MessageTag.S_UPDATE_USER_INFOS_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -298,7 +298,7 @@ public class MessageParser
 			GameController.Instance.onUpdateUserInfosResponse(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 214)
+		else if (tag == MessageTag.S_UPDATE_BALANCE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -309,7 +309,7 @@ public class MessageParser
 			int reason = (int)operation_response[3];
 			Mine.setBalance(zen, gold, reason);
 		}
-		else if (tag == 234)
+		else if (tag == MessageTag.S_PROMOTION_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -317,16 +317,16 @@ public class MessageParser
 			}
 			GameController.Instance.onPromotionResponse(operation_response);
 		}
-		else if (tag == 238)
+		else if (tag == MessageTag.S_TOP_MESSAGE)
 		{
-			string text2 = (string)operation_response[1];
+			string text = (string)operation_response[1];
 			int value_type = (int)operation_response[2];
 			if (NetworkController.Instance.isDebug)
 			{
-				Debug.Log("S_TOP_MESSAGE: " + text2);
+				Debug.Log("S_TOP_MESSAGE: " + text);
 			}
 		}
-		else if (tag == 217)
+		else if (tag == MessageTag.S_TOP_BALANCE_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -334,7 +334,7 @@ public class MessageParser
 			}
 			GameController.Instance.onTopBalanceResponse(operation_response);
 		}
-		else if (tag == 218)
+		else if (tag == MessageTag.S_TOP_ACHIEVEMENT_RESPONSE)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -342,7 +342,7 @@ public class MessageParser
 			}
 			GameController.Instance.onTopAchievementResponse(operation_response);
 		}
-		else if (tag == 254)
+		else if (tag == MessageTag.S_SET_NAME)
 		{
 			if (NetworkController.Instance.isDebug)
 			{
@@ -350,68 +350,68 @@ public class MessageParser
 			}
 			GameController.Instance.onSetNameComplete(operation_response);
 		}
-		else if (tag == 402)
+		else if (tag == MessageTag.S_GOT_RANKING)
 		{
 			Ranking.GetInstance().GotResponse(operation_response);
 		}
-		else if (tag == 404)
+		else if (tag == MessageTag.S_SHOPPING)
 		{
 			ShopClient.GetInstance().GotResponse(operation_response);
 		}
-		else if (tag == 406)
+		else if (tag == MessageTag.S_GOT_GIFT_EVENT)
 		{
 			GiftEventClient.GetInstance().GotResponse(operation_response);
 		}
-		else if (tag == 205)
+		else if (tag == MessageTag.S_CREATE_BOARD_RESPONSE)
 		{
 			PopupCreateBoard.UpdateBoard(operation_response);
 			PopupLoading.Hide();
 		}
-		else if (tag == 417)
+		else if (tag == MessageTag.S_RESPONSE_LIST_ADVERTISEMENT)
 		{
 			GameController.Instance.onReceiveAds(operation_response);
 		}
-		else if (tag == 418)
+		else if (tag == MessageTag.S_RESPONSE_VALIDATE_GIFT_CODE)
 		{
 			GameController.Instance.onValidationGiftCode(operation_response);
 		}
-		else if (tag == 420)
+		else if (tag == MessageTag.S_RESPONSE_ONLINE_BONUS)
 		{
 			GameController.Instance.onResponseOnlineBonus(operation_response);
 		}
-		else if (tag == 422)
+		else if (tag == MessageTag.S_RESPONSE_ONLINE_DAY_BONUS)
 		{
 			GameController.Instance.onResponseOnlineDayBonus(operation_response);
 		}
-		else if (tag == 424)
+		else if (tag == MessageTag.S_WIN_JACKPOT)
 		{
 			GameController.Instance.winJackPot(operation_response);
 		}
-		else if (tag == 700)
+		else if (tag == MessageTag.S_ZEN_HISTORY_RESPONSE)
 		{
 			GameController.Instance.makeZenHistory(operation_response);
 		}
-		else if (tag == 701)
+		else if (tag == MessageTag.S_GOLD_HISTORY_RESPONSE)
 		{
 			GameController.Instance.makeGoldHistory(operation_response);
 		}
-		else if (tag == 702)
+		else if (tag == MessageTag.S_PHONE_CARD_HISTORY_RESPONE)
 		{
 			GameController.Instance.makeChangeCardHistory(operation_response);
 		}
-		else if (tag == 425)
+		else if (tag == MessageTag.S_UPDATE_TIME_MINI_GAME)
 		{
 			GameController.Instance.onTimePhienResponse(operation_response);
 		}
-		else if (tag == 426)
+		else if (tag == MessageTag.S_JP_HISTORY)
 		{
 			GameController.Instance.showJPHistory(operation_response);
 		}
-		else if (tag == 429)
+		else if (tag == MessageTag.S_ALLOW_BONUS)
 		{
 			GameController.Instance.showEffectReceiveBonus();
 		}
-		else if (tag == 431)
+		else if (tag == MessageTag.S_ANOTHER_LOGGED)
 		{
 			Debug.Log("S_ANOTHER_LOGGED");
 			// The flag is set before disconnecting so the disconnect handling can tell this case
@@ -422,30 +422,30 @@ public class MessageParser
 			Mine.clearUserInfor();
 			PhotonNetwork.Disconnect();
 		}
-		else if (tag == 415)
+		else if (tag == MessageTag.S_RESPONSE_LIST_MAIL_BOX)
 		{
 			Debug.Log("S_RESPONSE_LIST_MAIL_BOX");
 			GameController.Instance.loadMail(operation_response);
 		}
-		else if (tag == 413)
+		else if (tag == MessageTag.S_SEND_MAIL_BOX)
 		{
 			Debug.Log("S_SEND_MAIL_BOX");
 			GameController.Instance.receiveMail(operation_response);
 		}
-		else if (tag == 501)
+		else if (tag == MessageTag.S_JACKPOT_INFO)
 		{
 			Debug.Log("S_JACKPOT_INFO");
 			GameController.Instance.OnJackPotInfo(operation_response);
 		}
-		else if (tag == 502)
+		else if (tag == MessageTag.S_ROLL_WHEEL_RES)
 		{
 			Debug.Log("S_ROLL_WHEEL_RES");
 			// The three ints are passed in the order the server sent them; swapping parameter keys
 			// would mix up the wheel values.
-			int ZRollWheel = (int)operation_response[1];
-			int ZRando = (int)operation_response[2];
-			int ZNoHu = (int)operation_response[3];
-			PanelGeneral.Instance.rollWheel(ZRollWheel, ZRando, ZNoHu);
+			int time = (int)operation_response[1];
+			int index = (int)operation_response[2];
+			int value = (int)operation_response[3];
+			PanelGeneral.Instance.rollWheel(time, index, value);
 		}
 	}
 }

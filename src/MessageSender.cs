@@ -17,7 +17,7 @@ public class MessageSender : MonoBehaviour {
 		msg [1] = type;
 		msg [2] = code;
 		msg [3] = serial;
-		NetworkController.sendMessage (428, msg);
+		NetworkController.sendMessage (MessageTag.M_CHARGE_CARD, msg);
 	}
 
 	public static void MTranferZen(TransferZenItem item){
@@ -26,7 +26,7 @@ public class MessageSender : MonoBehaviour {
 		// The whole item travels as one JSON string in slot 1, so renaming its fields changes what
 		// the server receives.
 		msg [1] = JsonMapper.ToJson (item);
-		NetworkController.sendMessage(423, msg );
+		NetworkController.sendMessage(MessageTag.M_TRANFER_ZEN, msg );
 	}
 
 	public static void MCashOut(CashOutItem item){
@@ -35,13 +35,13 @@ public class MessageSender : MonoBehaviour {
 		msg [1] = JsonMapper.ToJson (item);
 		// The device OS goes alongside the cash-out JSON in slot 2.
 		msg [2] = GameController.getDeviceOs ();
-		NetworkController.sendMessage(422, msg );
+		NetworkController.sendMessage(MessageTag.M_CASH_OUT, msg );
 	}
 
 	public static void MAvatar(byte[] pngData){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg [1] = pngData;
-		NetworkController.sendMessage(114, msg );
+		NetworkController.sendMessage(MessageTag.M_AVATAR, msg );
 	}
 
 	public static void MChat(String chatText){
@@ -50,7 +50,7 @@ public class MessageSender : MonoBehaviour {
 		chatText = chatText.Trim ();
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg [1] = chatText;
-		NetworkController.sendMessage(112, msg );
+		NetworkController.sendMessage(MessageTag.M_CHAT, msg );
 	}
 
 	public static void MChatLobby(CurrentStateChat status, String chatText){
@@ -58,7 +58,7 @@ public class MessageSender : MonoBehaviour {
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg [1] = status;
 		msg [2] = chatText;
-		NetworkController.sendMessage(139, msg );
+		NetworkController.sendMessage(MessageTag.M_CHAT_LOBBY, msg );
 	}
 
 	public static void MLogin(LoginType login_type, String username, String display_name, String facebook_id, String password, String version, String os, 
@@ -81,7 +81,7 @@ public class MessageSender : MonoBehaviour {
 		// Slot 79 carries the CP id from the GameController instance, separate from the cp_id
 		// argument in slot 8; MRegister sets the same slot.
 		msg[79] = GameController.Instance.CPId;
-		NetworkController.sendMessage(101, msg );
+		NetworkController.sendMessage(MessageTag.M_LOGIN, msg );
 	}
 
 	public static void MLogout(bool is_logout_sdk = true){
@@ -94,19 +94,19 @@ public class MessageSender : MonoBehaviour {
 		// Stored as the string "false", not a bool, so readers of this pref must compare strings.
 		PlayerPrefs.SetString("SavePassword","false");
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
-		NetworkController.sendMessage(116, msg );
+		NetworkController.sendMessage(MessageTag.M_LOGOUT, msg );
 	}
 
 	public static void MRegister(Dictionary<byte, object> msgData){
 		// The caller's dictionary is changed in place, and sendMessage later adds slot 100 to it
 		// as well.
 		msgData [79] = GameController.Instance.CPId;
-		NetworkController.sendMessage(100, msgData );
+		NetworkController.sendMessage(MessageTag.M_REGISTER, msgData );
 	}
 
 	public static void MGameListRequest(){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
-		NetworkController.sendMessage(105, msg );
+		NetworkController.sendMessage(MessageTag.M_GAME_LIST_REQ, msg );
 	}
 
 	/// <summary>
@@ -120,7 +120,7 @@ public class MessageSender : MonoBehaviour {
 		msg[3] = moneyCode;
 		msg[4] = IdOrName;
 		msg [5] = board_value;
-		NetworkController.sendMessage(104, msg );
+		NetworkController.sendMessage(MessageTag.M_BOARD_LIST_REQUEST, msg );
 	}
 
 	public static void MCreateBoard(String name, TypeMoney moneyCode, long value, TypeBoard type){
@@ -129,20 +129,20 @@ public class MessageSender : MonoBehaviour {
 		msg[2] = moneyCode;
 		msg[3] = value;
 		msg[4] = type;
-		NetworkController.sendMessage(106, msg );
+		NetworkController.sendMessage(MessageTag.M_CREATE_BOARD_REQUEST, msg );
 	}
 
 	public static void MJoinBoard(long tableId, string passBoard = ""){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = tableId;
 		msg[2] = passBoard;
-		NetworkController.sendMessage(107, msg );
+		NetworkController.sendMessage(MessageTag.M_JOIN_BOARD_REQUEST, msg );
 	}
 
 	public static void MReady(bool ready){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = ready;
-		NetworkController.sendMessage(108, msg );
+		NetworkController.sendMessage(MessageTag.M_PLAYER_READY, msg );
 	}
 
 	public static void MExitBoardRequest(bool show_loading = true, bool is_idle = false){
@@ -151,27 +151,27 @@ public class MessageSender : MonoBehaviour {
 		}
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = is_idle;
-		NetworkController.sendMessage(111, msg );
+		NetworkController.sendMessage(MessageTag.M_EXIT_BOARD_REQUEST, msg );
 	}
 
 	/// <summary>
 	/// The caller builds the whole turn payload; sendMessage adds slot 100 to that same dictionary.
 	/// </summary>
 	public static void MTurn(System.Collections.Generic.Dictionary<byte, object> msgData){
-		NetworkController.sendMessage(110, msgData );
+		NetworkController.sendMessage(MessageTag.M_TURN, msgData );
 	}
 
 	/********** INVITE TO PLAY ************/
 	public static void MGetPlayerToInvite(InviteToPlayType invite_type){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = invite_type;
-		NetworkController.sendMessage(120, msg );
+		NetworkController.sendMessage(MessageTag.M_GET_PLAYERS_TO_INVITE, msg );
 	}
 
 	public static void MInviteToPlay(object invite_ids){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = invite_ids;
-		NetworkController.sendMessage(121, msg );
+		NetworkController.sendMessage(MessageTag.M_INVITE_TO_PLAY, msg );
 	}
 
 	public static void MAcceptInviteToPlay(GameCode game_id, RoomType room_id, long board_id){
@@ -179,24 +179,24 @@ public class MessageSender : MonoBehaviour {
 		msg[1] = game_id;
 		msg[2] = room_id;
 		msg[3] = board_id;
-		NetworkController.sendMessage(122, msg );
+		NetworkController.sendMessage(MessageTag.M_ACCEPT_INVITE_TO_PLAY, msg );
 	}
 
 	public static void MQuickPlay(){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
-		NetworkController.sendMessage(123, msg );
+		NetworkController.sendMessage(MessageTag.M_QUICK_PLAY, msg );
 	}
 
 	public static void MKickPlayerOutBoard(int player_id){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = player_id;
-		NetworkController.sendMessage(119, msg );
+		NetworkController.sendMessage(MessageTag.M_KICK_PLAYER_OUT_BOARD, msg );
 	}
 
 	public static void MUpdateAlowInvitePlay(bool alow){
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = alow;
-		NetworkController.sendMessage(138, msg );
+		NetworkController.sendMessage(MessageTag.M_UPDATE_ALOW_INVITE_PLAY, msg );
 	}
 
 	/******** NOTIFICATION *********/
@@ -206,7 +206,7 @@ public class MessageSender : MonoBehaviour {
 		// Sent as an int rather than as the enum, unlike the other enum fields in this class.
 		msg[1] = (int)platform;
 		msg[2] = reg_Id;
-		NetworkController.sendMessage(142, msg );
+		NetworkController.sendMessage(MessageTag.M_NOTIFICATION_REGISTER, msg );
 	}
 
 	//friend
@@ -215,7 +215,7 @@ public class MessageSender : MonoBehaviour {
 		Debug.Log("M_ADD_FRIEND");
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = user_id;
-		NetworkController.sendMessage(404, msg );
+		NetworkController.sendMessage(MessageTag.M_ADD_FRIEND, msg );
 	}
 
 	public static void MAcceptOrDenyFriend(int friend_id, bool status){
@@ -224,7 +224,7 @@ public class MessageSender : MonoBehaviour {
 		// Status is in slot 1 and friend_id in slot 2, the reverse of the argument order.
 		msg[1] = status;
 		msg[2] = friend_id;
-		NetworkController.sendMessage(405, msg );
+		NetworkController.sendMessage(MessageTag.M_ACCEPT_OR_DENY_FRIEND, msg );
 	}
 
 	//mail box
@@ -234,14 +234,14 @@ public class MessageSender : MonoBehaviour {
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
 		msg[1] = friend_id;
 		msg[2] = content;
-		NetworkController.sendMessage(406, msg );
+		NetworkController.sendMessage(MessageTag.M_SEND_MAIL_BOX, msg );
 	}
 
 	public static void MGetListMails()
 	{
 		Debug.Log ("M_GET_LIST_MAIL_BOX");
 		Dictionary<byte, object> msg = new Dictionary<byte, object> ();
-		NetworkController.sendMessage (408, msg);
+		NetworkController.sendMessage (MessageTag.M_GET_LIST_MAIL_BOX, msg);
 	}
 
 	public static void MReadMail(int maildId)
@@ -249,7 +249,7 @@ public class MessageSender : MonoBehaviour {
 		Debug.Log ("M_READ_MAIL");
 		Dictionary<byte, object> msg = new Dictionary<byte, object> ();
 		msg[1] = maildId;
-		NetworkController.sendMessage (409, msg);
+		NetworkController.sendMessage (MessageTag.M_READ_MAIL, msg);
 	}
 
 	public static void MDeleteMail(int maildId)
@@ -257,7 +257,7 @@ public class MessageSender : MonoBehaviour {
 		Debug.Log ("M_DELETE_MAIL");
 		Dictionary<byte, object> msg = new Dictionary<byte, object> ();
 		msg[1] = maildId;
-		NetworkController.sendMessage (410, msg);
+		NetworkController.sendMessage (MessageTag.M_DELETE_MAIL, msg);
 	}
 
 	//advertisement
@@ -265,7 +265,7 @@ public class MessageSender : MonoBehaviour {
 	{
 		Debug.Log ("M_GET_LIST_ADVERTISEMENT");
 		Dictionary<byte, object> msg = new Dictionary<byte, object> ();
-		NetworkController.sendMessage (411, msg);
+		NetworkController.sendMessage (MessageTag.M_GET_LIST_ADVERTISEMENT, msg);
 	}
 	//gift code
 
@@ -274,7 +274,7 @@ public class MessageSender : MonoBehaviour {
 		Debug.Log ("M_SEND_GIFT_CODE");
 		Dictionary<byte, object> msg = new Dictionary<byte, object> ();
 		msg [1] = code;
-		NetworkController.sendMessage (412, msg);
+		NetworkController.sendMessage (MessageTag.M_SEND_GIFT_CODE, msg);
 	}
 
 	//online reward
@@ -283,7 +283,7 @@ public class MessageSender : MonoBehaviour {
 	{
 		Debug.Log ("M_GET_ONLINE_BONUS");
 		Dictionary<byte, object> msg = new Dictionary<byte, object> ();
-		NetworkController.sendMessage (414, msg);
+		NetworkController.sendMessage (MessageTag.M_GET_ONLINE_BONUS, msg);
 	}
 
 	public static void MUseOnlineBonus(int logCode)
@@ -291,19 +291,19 @@ public class MessageSender : MonoBehaviour {
 		Debug.Log ("M_USE_ONLINE_BONUS");
 		Dictionary<byte, object> msg = new Dictionary<byte, object> ();
 		msg [1] = logCode;
-		NetworkController.sendMessage (415, msg);
+		NetworkController.sendMessage (MessageTag.M_USE_ONLINE_BONUS, msg);
 	}
 
 	//day reward
 
 	public static void MGetOnlineDayBonus(){
 		Debug.Log("M_GET_ONLINE_DAY_BONUS");
-		NetworkController.sendMessage(416, new Dictionary<byte, object> { });
+		NetworkController.sendMessage(MessageTag.M_GET_ONLINE_DAY_BONUS, new Dictionary<byte, object> { });
 	}
 
 	public static void MUseOnlineDayBonus(int logCode){
 		Debug.Log("M_USE_ONLINE_DAY_BONUS");
-		NetworkController.sendMessage(417, new Dictionary<byte,object>{{1,logCode}});
+		NetworkController.sendMessage(MessageTag.M_USE_ONLINE_DAY_BONUS, new Dictionary<byte,object>{{1,logCode}});
 	}
 
 	//history payment
@@ -312,12 +312,12 @@ public class MessageSender : MonoBehaviour {
 		Debug.Log("M_PAYMENT_HISTORY_REQUEST");
 		// Slots are page, limit, then tab, which is not the argument order; the defaults ask for
 		// page 1 with 10 rows.
-		NetworkController.sendMessage(426, new Dictionary<byte, object>{{1,page},{2,limit},{3, index_tab}});
+		NetworkController.sendMessage(MessageTag.M_PAYMENT_HISTORY_REQUEST, new Dictionary<byte, object>{{1,page},{2,limit},{3, index_tab}});
 	}
 	public static void MJPHistory(TypeMoney type_money)
 	{
 		Debug.Log ("M_JP_HISTORY");
-		NetworkController.sendMessage (418, new Dictionary<byte,object>
+		NetworkController.sendMessage (MessageTag.M_JP_HISTORY, new Dictionary<byte,object>
 			{ 
 				{1, type_money}
 			});
@@ -329,7 +329,7 @@ public class MessageSender : MonoBehaviour {
 	public static void MJPHistory(TypeMoney type_money, GameCode game)
 	{
 		Debug.Log ("M_JP_HISTORY");
-		NetworkController.sendMessage (418, new Dictionary<byte,object>
+		NetworkController.sendMessage (MessageTag.M_JP_HISTORY, new Dictionary<byte,object>
 			{ 
 				{1, type_money}, 
 				{2, game},
@@ -343,7 +343,7 @@ public class MessageSender : MonoBehaviour {
 		msg [1] = oldPass;
 		msg [2] = newPass;
 		msg [3] = rePass;
-		NetworkController.sendMessage (429, msg);
+		NetworkController.sendMessage (MessageTag.M_CHANGE_PASS, msg);
 	}
 
 	public static void MUpdatePhone(string number){
@@ -352,7 +352,7 @@ public class MessageSender : MonoBehaviour {
 		// Slot 1 names the field being updated, and slot 2 holds the new value.
 		msg [1] = "PhoneNumber";
 		msg [2] = number;
-		NetworkController.sendMessage (135, msg);
+		NetworkController.sendMessage (MessageTag.M_UPDATE_USER_INFOS, msg);
 	}
 
 	// Iap Validation
@@ -364,13 +364,13 @@ public class MessageSender : MonoBehaviour {
 		msg [2] = receipt;
 		msg [3] = price;
 		msg [4] = orderId;
-		NetworkController.sendMessage (430, msg);
+		NetworkController.sendMessage (MessageTag.M_IAP_VALIDATION, msg);
 	}
 
 	// Roll Wheel Request 
 	public static void MRollWheel(){
 		Debug.Log("M_ROLL_WHEEL_REQ");
 		Dictionary<byte, object> msg = new Dictionary<byte, object>();
-		NetworkController.sendMessage(431, msg);
+		NetworkController.sendMessage(MessageTag.M_ROLL_WHEEL_REQ, msg);
 	}
 }

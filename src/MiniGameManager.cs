@@ -113,7 +113,7 @@ public class MiniGameManager : MonoBehaviour
     {
         // All mini-game traffic uses custom operation 101 with reliable delivery; key 102 holds
         // the game id and 103 the sub-operation.
-        PhotonNetwork.networkingPeer.OpCustom((byte)101, data, true);
+        PhotonNetwork.networkingPeer.OpCustom(MessageTag.MINI_OPERATION_CODE, data, true);
     }
 
     public static void OnOperationResponse(ExitGames.Client.Photon.OperationResponse operationResponse)

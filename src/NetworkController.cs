@@ -25,8 +25,8 @@ public class NetworkController : MonoBehaviour {
 	/// for reliable delivery.
 	/// </summary>
 	public static void sendMessage(int message_tag, Dictionary<byte, object> msgData){
-		msgData [100] = message_tag;
-		PhotonNetwork.networkingPeer.OpCustom (200, msgData, true);
+		msgData [MessageTag.DORROTEC_OPERATION_TAG] = message_tag;
+		PhotonNetwork.networkingPeer.OpCustom (MessageTag.DORROTEC_OPERATION_CODE, msgData, true);
 	}
 
 	public void Reconnect(){

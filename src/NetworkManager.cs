@@ -90,7 +90,7 @@ public class NetworkManager : Photon.PunBehaviour, IPhotonPeerListener {
 	{
 		// Responses with operation code 101 go to the mini-game handler and all others go to the
 		// main parser.
-		if (operationResponse.OperationCode == 101) {
+		if (operationResponse.OperationCode == MessageTag.MINI_OPERATION_CODE) {
 			MiniGameManager.OnOperationResponse (operationResponse);
 		} else {
 			MessageParser.parse(operationResponse);

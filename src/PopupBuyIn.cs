@@ -44,7 +44,7 @@ public class PopupBuyIn : PopupBase
         data[(byte)3] = gameCode;
         data[(byte)4] = roomType;
         data[(byte)5] = AutoBuyChip.value;
-        NetworkController.sendMessage(137, data);
+        NetworkController.sendMessage(MessageTag.M_BUY_CHIP_POKER, data);
         gameObject.SetActive(false);
     }
     public void onCancel()

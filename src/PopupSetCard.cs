@@ -357,7 +357,7 @@ public class PopupSetCard : MonoBehaviour
         Dictionary<byte, object> send_param = new Dictionary<byte, object>();
         send_param[(byte)1] = LitJson.JsonMapper.ToJson(ListDetail);
         send_param[(byte)2] = GameController.CurrentGameId;
-        NetworkController.sendMessage(413, send_param);
+        NetworkController.sendMessage(MessageTag.M_SET_DEAL_CARD, send_param);
     }
 
     /// <summary>
@@ -367,7 +367,7 @@ public class PopupSetCard : MonoBehaviour
     {
         Dictionary<byte, object> send_param = new Dictionary<byte, object>();
         send_param[(byte)2] = GameCode.UP_DOWN;
-        NetworkController.sendMessage(413, send_param);
+        NetworkController.sendMessage(MessageTag.M_SET_DEAL_CARD, send_param);
     }
 
     /// <summary>

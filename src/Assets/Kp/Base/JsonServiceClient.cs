@@ -42,8 +42,7 @@ namespace Assets.Kp.Base
             // The cast throws if key 1 is missing or is not a byte array.
             byte[] dataBytes = (byte[])operation_response[(byte)1];
 	
-            ResponseBase response= ResponseBase.DoDeseriallize(dataBytes);
-            return response;
+            return ResponseBase.DoDeseriallize(dataBytes);
         }
 
     }
