@@ -73,9 +73,9 @@ public class GameController : MonoBehaviour
         if (lbTimeCountMiniGame.gameObject.activeSelf == true)
         {
             int minutes = CurentTimePhien / 60;
-            int segundos = CurentTimePhien % 60;
+            int seconds = CurentTimePhien % 60;
 
-            lbTimeCountMiniGame.text = minutes.ToString() + ":" + segundos.ToString("00");
+            lbTimeCountMiniGame.text = minutes.ToString() + ":" + seconds.ToString("00");
         }
     }
 
@@ -353,7 +353,7 @@ public class GameController : MonoBehaviour
         long zen = (long)operation_response[(byte)4];
         bool hadGift = (bool)operation_response[(byte)7];
         string password = (string)operation_response[(byte)8];
-        string facookId = (string)operation_response[(byte)10];
+        string facebookId = (string)operation_response[(byte)10];
         string phone_number = (string)operation_response[(byte)11];
         int level = (int)operation_response[(byte)12];
         Debug.Log("Level ---" + (int)operation_response[(byte)12]);
@@ -361,7 +361,7 @@ public class GameController : MonoBehaviour
         string pwd = (string)operation_response[(byte)14];
         IsLogout = false;
         IsLogin = true;
-        Mine.init(userId, displayName, password, pwd, gold, zen, hadGift, facookId, phone_number, level);
+        Mine.init(userId, displayName, password, pwd, gold, zen, hadGift, facebookId, phone_number, level);
         ShopClient.GetInstance().CheckSubscription();
 
         if (operation_response.Parameters.ContainsKey((byte)5) && operation_response.Parameters.ContainsKey((byte)6))
@@ -405,21 +405,21 @@ public class GameController : MonoBehaviour
     public void onGameListResponse(OperationResponse operation_response)
     {
         ListGames = new List<CGame>();
-        object[][] objs = (object[][])operation_response[(byte)1];
-        for (int i = 0; i < objs.Length; i++)
+        object[][] games = (object[][])operation_response[(byte)1];
+        for (int i = 0; i < games.Length; i++)
         {
             CGame game = new CGame();
-            game.Id = (GameCode)objs[i][0];
-            game.Name = (string)objs[i][1];
-            game.MaxPlayerInBoard = (int)objs[i][2];
-            game.Active = (bool)objs[i][3];
-            game.SortName = (string)objs[i][4];
-            game.Sort = (int)objs[i][5];
+            game.Id = (GameCode)games[i][0];
+            game.Name = (string)games[i][1];
+            game.MaxPlayerInBoard = (int)games[i][2];
+            game.Active = (bool)games[i][3];
+            game.SortName = (string)games[i][4];
+            game.Sort = (int)games[i][5];
             ListGames.Add(game);
         }
 
-        object[][] objs2 = (object[][])operation_response[(byte)2];
-        MiniGameManager.OnSMiniGameListResponse(objs2);
+        object[][] miniGames = (object[][])operation_response[(byte)2];
+        MiniGameManager.OnSMiniGameListResponse(miniGames);
 
         GameController.IsLuckyWheelActive = (bool)operation_response[(byte)3];
 

@@ -35,9 +35,9 @@ public class PanelListBoard : MonoBehaviour {
 				item = go.GetComponent<BoardItem>();
 			}
 			
-			long boadId = listBoards[i].Id;
+			long boardId = listBoards[i].Id;
 			item.init(listBoards[i], delegate(){
-				onBoardItemClick(boadId);
+				onBoardItemClick(boardId);
 			});
 		}
 

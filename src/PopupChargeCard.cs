@@ -194,12 +194,11 @@ public class PopupChargeCard : PopupBase {
             PopupToast.Show("Đã có lỗi xảy ra, vui lòng thử lại sau");
             return;
         }
-        string num = string.Empty;
         // SmsSend.Text is a format string whose {0} becomes the player id, so the server can
         // credit the sender.
-        num = string.Format("sms:{0}?body={1}", SmsSend.PhoneNumber, string.Format(SmsSend.Text, Mine.Id));
-        Debug.Log("sms " + num);
-        Application.OpenURL(num);
+        string url = string.Format("sms:{0}?body={1}", SmsSend.PhoneNumber, string.Format(SmsSend.Text, Mine.Id));
+        Debug.Log("sms " + url);
+        Application.OpenURL(url);
     }
     public void onCloseCarrier() {
         PanelCarrier.SetActive(false);

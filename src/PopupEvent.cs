@@ -151,8 +151,8 @@ public class PopupEvent : MonoBehaviour {
             return item;
         }
         else {
-            var s = NGUITools.AddChild(HistoryGrid.gameObject, HistoryItemPrefab);
-            var item = s.GetComponent<GiftEventHistoryItem>();
+            var row = NGUITools.AddChild(HistoryGrid.gameObject, HistoryItemPrefab);
+            var item = row.GetComponent<GiftEventHistoryItem>();
             createdObjs.Add(item);
             return item;
         }
