@@ -167,7 +167,7 @@ public class BaseBoardController : MonoBehaviour
         var list_gold = (long[]) operation_response[44];
 
         Debug.Log("onBoardInfosResponse ids =" + list_id.Length);
-        var jackpot = 0l;
+        var jackpot = 0L;
         // The jackpot key is optional and defaults to 0 when the server leaves it out.
         if (operation_response.Parameters.ContainsKey(45))
         {
@@ -426,7 +426,7 @@ public class BaseBoardController : MonoBehaviour
             StartCoroutine(board.onEndGame(operation_response));
         }
 
-        var jackpot = 0l;
+        var jackpot = 0L;
         // The jackpot arrives under key 5 here, not key 45 as in board info, and a missing key
         // animates the jackpot toward 0.
         if (operation_response.Parameters.ContainsKey(5))
