@@ -267,7 +267,7 @@ public class TccBoardController : MonoBehaviour, IGame
 			
 			Int32 timeRemain = (Int32)operationResponse [(byte)20];
 			BoardNumber = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
-			MoneyType = (TypeMoney)operationResponse [(byte)(PropertyCode.ParamMoneyType)];
+			MoneyType = (TypeMoney)operationResponse [PropertyCode.ParamMoneyType];
 			long[] totalBetValues = (long[])operationResponse [(byte)25];
 
 			player.BalanceZen = (long)operationResponse[(byte)22];
@@ -341,7 +341,7 @@ public class TccBoardController : MonoBehaviour, IGame
 			totalBetValues = (long[])operationResponse [(byte)25];
 			Int32 boardNumber = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
 			 
-			TypeMoney betMoneyType = (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
+			TypeMoney betMoneyType = (TypeMoney) operationResponse [PropertyCode.ParamMoneyType];
 
 			// Total-bet broadcasts arrive for every board. Only the board being viewed is redrawn,
 			// otherwise another table's totals would show here.
@@ -372,7 +372,7 @@ public class TccBoardController : MonoBehaviour, IGame
 			/// <notes> TetraCC uses BoardNumber instead of AssetValue as the others do. </notes>
 			long[] userBetValues2 = (long[])operationResponse [(byte)26];
 			Int32 boardNumber2 = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
-			TypeMoney MoneyType2 = (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
+			TypeMoney MoneyType2 = (TypeMoney) operationResponse [PropertyCode.ParamMoneyType];
 			// The server's confirmed amounts replace the local ones. The pending (temp) amount for
 			// that board is cleared so the same chips are not sent again.
 			for (int i = 0; i < Cells.Count; i++) {
@@ -409,7 +409,7 @@ public class TccBoardController : MonoBehaviour, IGame
 			
 			totalBetValues = (long[])operationResponse [(byte)25];
 			BoardNumber = (Int32)operationResponse [PropertyCode.ParamBoardNumber];
-			MoneyType = (TypeMoney) operationResponse [(byte)(PropertyCode.ParamMoneyType)];
+			MoneyType = (TypeMoney) operationResponse [PropertyCode.ParamMoneyType];
 			userBetValues = (long[])operationResponse [(byte)26];
 			loadDataCell(totalBetValues, userBetValues);
 			
@@ -643,10 +643,10 @@ public class TccBoardController : MonoBehaviour, IGame
 		}
 		if(!IsTimeOut && send_data)
 			MiniGameManager.SendMessage (new Dictionary<byte, object>(){
-				{(byte)PropertyCode.ParamGameCode, this.Code},
-				{(byte)PropertyCode.ParamOperation, OperationCode.SET_BOARD},
-				{(byte)PropertyCode.ParamBoardNumber, numberBoard},
-				{(byte)PropertyCode.ParamMoneyType, MoneyType}
+				{PropertyCode.ParamGameCode, this.Code},
+				{PropertyCode.ParamOperation, OperationCode.SET_BOARD},
+				{PropertyCode.ParamBoardNumber, numberBoard},
+				{PropertyCode.ParamMoneyType, MoneyType}
 			});
 	}
 	/// <summary>
@@ -659,10 +659,10 @@ public class TccBoardController : MonoBehaviour, IGame
 			if(MoneyType == TypeMoney.Zen) otherTypeMoney = TypeMoney.Gold;
 			else otherTypeMoney = TypeMoney.Zen;
 			MiniGameManager.SendMessage (new Dictionary<byte, object>(){
-				{(byte)PropertyCode.ParamGameCode, this.Code},
-				{(byte)PropertyCode.ParamOperation, OperationCode.SET_BOARD},
-				{(byte)PropertyCode.ParamBoardNumber, BoardNumber},
-				{(byte)PropertyCode.ParamMoneyType, otherTypeMoney}
+				{PropertyCode.ParamGameCode, this.Code},
+				{PropertyCode.ParamOperation, OperationCode.SET_BOARD},
+				{PropertyCode.ParamBoardNumber, BoardNumber},
+				{PropertyCode.ParamMoneyType, otherTypeMoney}
 			});
 		}else{
 			PopupToast.Show(Localization.Get("end_time_to_change"));
@@ -810,12 +810,12 @@ public class TccBoardController : MonoBehaviour, IGame
 		}
 		if (checkBet) {
 			MiniGameManager.SendMessage (new Dictionary<byte, object>(){
-				{(byte)PropertyCode.ParamGameCode, this.Code},
-				{(byte)PropertyCode.ParamOperation, OperationCode.BOARD_BET},
+				{PropertyCode.ParamGameCode, this.Code},
+				{PropertyCode.ParamOperation, OperationCode.BOARD_BET},
 				{(byte)29, userBet},
 				{(byte)28, totalValue},
-				{(byte)PropertyCode.ParamBoardNumber, BoardNumber},
-				{(byte)PropertyCode.ParamMoneyType, MoneyType}
+				{PropertyCode.ParamBoardNumber, BoardNumber},
+				{PropertyCode.ParamMoneyType, MoneyType}
 			});
 			// After a confirmed send, rebet and x2 are closed for this board and currency for the
 			// rest of the round. The sent amounts are added to this round's total.
@@ -1008,8 +1008,8 @@ public class TccBoardController : MonoBehaviour, IGame
 		MiniGameManager.Instance.HideGameBoard((GameCode)this.Code);
 		
 		MiniGameManager.SendMessage(new Dictionary<byte, object>(){
-			{(byte)PropertyCode.ParamGameCode, this.Code},
-			{(byte)PropertyCode.ParamOperation, OperationCode.OUT_TABLE}});
+			{PropertyCode.ParamGameCode, this.Code},
+			{PropertyCode.ParamOperation, OperationCode.OUT_TABLE}});
 	}
 
 	public void onCloseTutorial(){
